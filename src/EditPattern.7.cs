@@ -1170,18 +1170,5 @@ namespace Detail_Motion
                 }
             }
         }
-
-        /// <summary>
-        /// Disposes the designer components only when disposing is true, then lets the base Form
-        /// release the rest.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
     }
 }

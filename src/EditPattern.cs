@@ -475,7 +475,6 @@ namespace Detail_Motion
         //struct for storing graph display color
         public CompornetColor ErrCol = new CompornetColor();
 
-        private System.ComponentModel.IContainer components = null;
 
         #region INIT
         public EditPattern(Form1 f)

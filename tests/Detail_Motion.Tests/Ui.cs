@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Detail_Motion;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Detail_Motion.Tests
+{
+    /// <summary>
+    /// Runs every test body on one STA thread, as the program's own UI thread would, and builds
+    /// Form1 the way Program.Main does, inside a fresh working folder.
+    /// </summary>
+    static class Ui
+    {
+        static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var t = new Thread(() => { foreach (var a in queue.GetConsumingEnumerable()) a(); });
+            t.SetApartmentState(ApartmentState.STA);
+            t.IsBackground = true;
+            t.Start();
+        }
+
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                queue.Add(() =>
+                {
+                    try { body(); }
+                    catch (Exception e) { error = e; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null) throw new Exception(error.Message, error);
+        }
+
+        /// <summary>New Form1 in an empty working folder (Program.Main creates it the same way).</summary>
+        public static Form1 NewForm1()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dm_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.CurrentDirectory = dir;
+            var f = new Form1();
+            f.Show();
+            Application.DoEvents();
+            return f;
+        }
+
+        /// <summary>Opens the pattern editor the way the main window's button does.</summary>
+        public static EditPattern OpenEditor(Form1 f)
+        {
+            f.bt_editWave.PerformClick();
+            Application.DoEvents();
+            return f.hEP;
+        }
+
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
+        }
+    }
+}
