@@ -795,6 +795,7 @@ namespace Detail_Motion
             }
             else if (fm1.DeviceType == 4)
             {
+                hPCL6240E.Write_COM_PileUp(ds, jk, 0x20);
             }
             else
             {
@@ -1042,7 +1043,7 @@ namespace Detail_Motion
                 for (int i = 0; i < fm1.hEP.ExeAxisCnt; i++)
                 {
 
-                    if ((fm1.RENV[i].renv1 & 0x800) == 0x800)
+                    if ((fm1.RENV[fm1.hEP.ExeSelAxis[i]].renv1 & 0x800) == 0x800)
                     {
                         //ソフト制御
                         int jk = fm1.hEP.ExeSelAxis[i];
@@ -1155,7 +1156,7 @@ namespace Detail_Motion
             {
                 for (int i = 0; i < fm1.hEP.ExeAxisCnt; i++)
                 {
-                    if ((fm1.RENV[i].renv1 & 0x800) == 0x800)
+                    if ((fm1.RENV[fm1.hEP.ExeSelAxis[i]].renv1 & 0x800) == 0x800)
                     {
                         //ソフト制御
                         int jk = fm1.hEP.ExeSelAxis[i];
