@@ -1,0 +1,110 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FTD2XX_NET.Sim;
+using Xunit;
+
+namespace Detail_Motion.Tests
+{
+    public class RunTests
+    {
+        // Form1 connected to a stand-in board with one PCL6240, editor open on axes 0 and 1
+        static EditPattern Connect(out Form1 f)
+        {
+            Environment.SetEnvironmentVariable(SimBoard.Variable, "4");
+            f = Ui.NewForm1();
+            f.NowSelAxis = new[] { 0, 1, -1, -1 };
+            f.SetSelectedDevices();
+            f.ConectCheck();
+            Assert.Equal(4, f.DeviceType);
+            return Ui.OpenEditor(f);
+        }
+
+        // One command at position i of axis ax (parameter number = position)
+        static void Cmd(Form1 f, int ax, int i, byte mod, uint rmv, Action<Form1.PARAMs[,]> more = null)
+        {
+            f.Clear_parameter(ax, i, 2, 0);
+            f.PAR[ax, i].mod = mod;
+            f.PAR[ax, i].rmv = rmv;
+            f.PAR[ax, i].fl = 100;
+            f.PAR[ax, i].fh = 1000;
+            f.PAR[ax, i].AccT = f.PAR[ax, i].DecT = 0;
+            more?.Invoke(f.PAR);
+            f.FreeOrder[ax, i] = true;
+            f.Par_Count[ax] = Math.Max(f.Par_Count[ax], i + 1);
+            f.hPCL.CulcRegs(f, ax, i);
+            Assert.Equal(0u, f.ParaErr[ax, i]);
+        }
+
+        // Start/stop command codes, port bytes and PRMV loads the board received, per axis
+        static string Received(int ax)
+        {
+            return string.Join(" ", SimBoard.Log.Where(w => w.Axis == ax && (w.Kind != 'W' || w.Code == 0x80))
+                .Select(w => w.Kind == 'W' ? "M" + w.Value : w.Kind == 'P' ? "P" + w.Value.ToString("X")
+                    : w.Code >= 0x51 && w.Code <= 0x53 ? "S" : w.Code.ToString("X2")));
+        }
+
+        [Fact]
+        public void PatternRunsToItsEndThroughTheEditorsStart()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f);
+                // 軸0: 移動→通知1, 除外, 原点復帰
+                Cmd(f, 0, 0, 0, 1000, p => { p[0, 0].notify = true; p[0, 0].notifyNum = 1; });
+                Cmd(f, 0, 1, 0, 9999, p => p[0, 1].ignore = true);
+                Cmd(f, 0, 2, 1, 1500, p => p[0, 2].push = 300);
+                // 軸1: 軸0の通知1を待って移動, ラベル top (ポート変更), top へ2回ジャンプ
+                Cmd(f, 1, 0, 0, 2000, p => { p[1, 0].stim = 2; p[1, 0].stim_sub2 = 0x010001; });
+                Cmd(f, 1, 1, 0, 2100, p => { p[1, 1].label = "top"; p[1, 1].port = 0x10; });
+                Cmd(f, 1, 2, 0, 2200, p => { p[1, 2].jump = true; p[1, 2].jumpTo = "top"; p[1, 2].jump_tims = 2; });
+                SimBoard.Units[0].Reg[0, 0x1A] = 1800;     // 原点復帰後のカウンタ (押し当て300を含む)
+                SimBoard.Log.Clear();
+
+                Ui.Call(ep, "Bt_start_Click", null, EventArgs.Empty);
+                var sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 500) Application.DoEvents();
+
+                Assert.False(f.ControlRunning);
+                Assert.Equal("M1000 S M300 20 S 24", Received(0));
+                Assert.Equal("M2000 S M2100 P10 S M2200 P0 S M2100 P10 S M2200 P0 S M2100 P10 S M2200 P0 S", Received(1));
+                // 軸1 は軸0 の最初の命令が終わってから開始する
+                Assert.True(SimBoard.Log.FindIndex(w => w.Axis == 1 && w.Kind == 'C') >
+                            SimBoard.Log.FindIndex(w => w.Axis == 0 && w.Kind == 'C'));
+                Assert.Equal(-1, ep.DispP[0]);
+                string log = Directory.GetFiles(Environment.CurrentDirectory, "*OriginAnalysis.csv", SearchOption.AllDirectories).Single();
+                Assert.Contains("        1500,         1500,", File.ReadAllText(log, System.Text.Encoding.GetEncoding("shift_jis")));
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void StopDuringALongTimerEndsTheRunAtOnce()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f);
+                Cmd(f, 0, 0, 3, 60000);
+                Cmd(f, 1, 0, 3, 60000);
+                SimBoard.Units[0].Msts[0] = SimBoard.Units[0].Msts[1] = 1;    // 動作中のまま
+                var t = new Timer { Interval = 300 };
+                t.Tick += (s, e) => { t.Stop(); Ui.Call(ep, "Bt_stop_Click", null, EventArgs.Empty); };
+                t.Start();
+                var sw = Stopwatch.StartNew();
+
+                Ui.Call(ep, "Bt_start_Click", null, EventArgs.Empty);
+
+                Assert.True(sw.ElapsedMilliseconds < 5000);
+                Assert.False(f.ControlRunning);
+                Assert.Equal(0, f.ControlStop);
+                Assert.Equal("49", Received(0).Split(' ').Last());
+                Assert.Equal("49", Received(1).Split(' ').Last());
+                ep.Close();
+                f.Close();
+            });
+        }
+    }
+}
