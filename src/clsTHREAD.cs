@@ -82,7 +82,7 @@ namespace Detail_Motion
 
         private void ThreadLoop()
         {
-            while (true)
+            while (!fm1.IsDisposed)
             {
                 if (fm1.ControlRunning)
                 {
