@@ -240,6 +240,7 @@ namespace Detail_Motion
             cb_DeviceSelect.SelectedIndex = DeviceType;
             InitialOrder();
             SetSelectedDevices();
+            InitBle();
             timer1.Start();
         }
 
@@ -410,6 +411,7 @@ namespace Detail_Motion
         {
             timer1.Stop();
             ControlStop = ControlRunning ? 1 : 0;
+            hBLE.FormClosing();
         }
     }
 
