@@ -16,8 +16,11 @@ namespace Detail_Motion
         /// </summary>
         private void InitBle()
         {
-            bt_ble = new Button { Name = "bt_ble", Text = "BLE", Location = new Point(330, 104), Size = new Size(72, 26) };
-            bt_bleOff = new Button { Name = "bt_bleOff", Text = "BLE off", Location = new Point(408, 104), Size = new Size(72, 26), Visible = false };
+            // 調整ボタンの右、軸表示の右端まで (デザイナの配置はスケール済みなので既存のボタンから測る)
+            int gap = tx_SelAxis.Left - bt_SelectTarget.Right;
+            int w = (tx_SelAxis.Right - bt_tuning.Right - gap * 2) / 2;
+            bt_ble = new Button { Name = "bt_ble", Text = "BLE", Bounds = new Rectangle(bt_tuning.Right + gap, bt_tuning.Top, w, bt_tuning.Height) };
+            bt_bleOff = new Button { Name = "bt_bleOff", Text = "BLE off", Bounds = new Rectangle(tx_SelAxis.Right - w, bt_tuning.Top, w, bt_tuning.Height), Visible = false };
             bt_ble.Click += Bt_ble_Click;
             bt_bleOff.Click += Bt_bleOff_Click;
             Controls.Add(bt_ble);
