@@ -241,6 +241,7 @@ namespace Detail_Motion
             SetInitial();
             InitialOrder();
             SetSelectedDevices();
+            InitBle();
             timer1.Start();
         }
 
@@ -411,6 +412,7 @@ namespace Detail_Motion
         {
             timer1.Stop();
             ControlStop = ControlRunning ? 1 : 0;
+            hBLE.FormClosing();
         }
     }
 
