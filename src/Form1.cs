@@ -238,6 +238,7 @@ namespace Detail_Motion
             hSampleOut = new clsSampleOut(this);
 
             cb_DeviceSelect.SelectedIndex = DeviceType;
+            SetInitial();
             InitialOrder();
             SetSelectedDevices();
             timer1.Start();
