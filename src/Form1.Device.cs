@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using FTD2XX_NET;
 
 namespace Detail_Motion
 {
@@ -10,6 +11,43 @@ namespace Detail_Motion
         /// </summary>
         public void ConectCheck()
         {
+            if (ControlRunning)
+            {
+                return;
+            }
+            int Hard = -1;
+            hFTDI.LSI_Close();
+            if (hFTDI.LSI_Open() == FTDI.FT_STATUS.FT_OK)
+            {
+                Hard = hPCL.CheckHardWare();
+            }
+            if (Hard >= 0)
+            {
+                DeviceType = Hard & 0x0F;
+                MaxDsAxis = Hard >> 4;
+                DeviceFine = DeviceType;
+                cb_DeviceSelect.SelectedIndex = DeviceType;     // Connect==1 なので機種変更の処理はしない
+                hPCL.PCL_initial();
+            }
+            else
+            {
+                // 種類の混在(-2)でも CheckHardWare は Connect=1 にしている
+                Connect = 0;
+                hFTDI.LSI_Close();
+            }
+            pc_connect.Image = imageList1.Images[Connect];
+            if (hEP != null && !hEP.IsDisposed)
+            {
+                hEP.pc_connect.Image = imageList1.Images[Connect];
+                hEP.bt_start.Enabled = Connect == 1;
+            }
+            if (Hard < 0)
+            {
+                string s = Hard == -2
+                    ? (Lng == 0 ? "種類の異なる LSI が混在しています。" : "Different LSI types are mixed on the board.")
+                    : (Lng == 0 ? "ボードが見つかりません。" : "No board found.");
+                CustomMessageBox.Show(this, s, "Connect", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         /// <summary>
@@ -17,6 +55,19 @@ namespace Detail_Motion
         /// </summary>
         private void MonitorStatus()
         {
+            if (Connect != 1 || ControlRunning)
+            {
+                return;
+            }
+            if (hPCL.Read_STATUS_PORT_TimerAll(ref hPCL.ReadBuffer) != FTDI.FT_STATUS.FT_OK)
+            {
+                // 読み残しを捨てて次の読み出しをそろえる
+                hPCL.AllReadUsb();
+            }
+            if (hTU != null && !hTU.IsDisposed)
+            {
+                hTU.PortSet();
+            }
         }
     }
 }

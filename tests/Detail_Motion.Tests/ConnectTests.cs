@@ -1,0 +1,99 @@
+using System;
+using System.Windows.Forms;
+using FTD2XX_NET.Sim;
+using Xunit;
+
+namespace Detail_Motion.Tests
+{
+    public class ConnectTests
+    {
+        // Connects with the stand-in board set to `board` (DM_BOARD), by the main window's Connect button.
+        static void WithBoard(string board, Action<Form1, EditPattern> body)
+        {
+            Environment.SetEnvironmentVariable(SimBoard.Variable, board);
+            try
+            {
+                Ui.Run(() =>
+                {
+                    var f = Ui.NewForm1();
+                    var ep = Ui.OpenEditor(f);
+                    Ui.Call(f, "Bt_connect_Click", f, EventArgs.Empty);
+                    body(f, ep);
+                    ep.Close();
+                    f.Close();
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(SimBoard.Variable, null);
+            }
+        }
+
+        [Theory]
+        [InlineData("0", 0, 4)]
+        [InlineData("1:2,1:2", 1, 2)]
+        [InlineData("2", 2, 1)]
+        [InlineData("3:4", 3, 4)]
+        [InlineData("4", 4, 4)]
+        public void ConnectDetectsTheModelAndAxesOfTheBoard(string board, int type, int axes)
+        {
+            WithBoard(board, (f, ep) =>
+            {
+                Assert.Equal(1, f.Connect);
+                Assert.Equal(type, f.DeviceType);
+                Assert.Equal(axes, f.MaxDsAxis);
+                Assert.Equal(type, f.cb_DeviceSelect.SelectedIndex);
+                Assert.True(ep.bt_start.Enabled);
+                Assert.True(f.UseDevNo[axes - 1]);
+                Assert.False(f.UseDevNo[axes]);
+            });
+        }
+
+        [Theory]
+        [InlineData("empty")]
+        [InlineData("1:4,3:4")]
+        public void NoBoardOrMixedChipsStaysNotConnectedAndSaysSo(string board)
+        {
+            bool told = false;
+            Timer closer = null;
+            Ui.Run(() =>
+            {
+                // closes the message box the failed connect shows
+                closer = new Timer { Interval = 50 };
+                closer.Tick += (s, e) =>
+                {
+                    foreach (Form w in Application.OpenForms)
+                    {
+                        if (!(w is Form1) && !(w is EditPattern))
+                        {
+                            told = true;
+                            w.Close();
+                            return;
+                        }
+                    }
+                };
+                closer.Start();
+            });
+            WithBoard(board, (f, ep) =>
+            {
+                closer.Dispose();
+                Assert.True(told);
+                Assert.Equal(0, f.Connect);
+                Assert.False(ep.bt_start.Enabled);
+            });
+        }
+
+        [Fact]
+        public void TimerReadsStatusAndPortsOfTheConnectedAxes()
+        {
+            WithBoard(null, (f, ep) =>
+            {
+                SimBoard.Units[0].Port[2] = 0x5A;
+                SimBoard.Units[0].Msts[2] = 0x0123;
+                Ui.Call(f, "Timer1_Tick", f, EventArgs.Empty);
+                Assert.Equal(0x5A, f.PORT[2]);
+                Assert.Equal(0x0123u, f.MSTS[2]);
+            });
+        }
+    }
+}
