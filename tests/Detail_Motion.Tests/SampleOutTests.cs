@@ -103,5 +103,20 @@ namespace Detail_Motion.Tests
                 f.Close();
             });
         }
+
+        [Fact]
+        public void NoSourceIsGeneratedWhileARunIsGoing()
+        {
+            Ui.Run(() =>
+            {
+                var f = TwoAxisPattern(out var ep);
+                f.ControlRunning = true;
+                Assert.False(f.hSampleOut.Generate_CS_Source());
+                Assert.False(f.hSampleOut.Generate_Cpp_Source());
+                f.ControlRunning = false;
+                ep.Close();
+                f.Close();
+            });
+        }
     }
 }
