@@ -238,8 +238,10 @@ namespace Detail_Motion
             hSampleOut = new clsSampleOut(this);
 
             cb_DeviceSelect.SelectedIndex = DeviceType;
+            SetInitial();
             InitialOrder();
             SetSelectedDevices();
+            InitBle();
             timer1.Start();
         }
 
@@ -410,6 +412,7 @@ namespace Detail_Motion
         {
             timer1.Stop();
             ControlStop = ControlRunning ? 1 : 0;
+            hBLE.FormClosing();
         }
     }
 
