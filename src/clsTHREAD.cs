@@ -15,9 +15,6 @@ namespace Detail_Motion
         public int[] sw_time = new int[4];      // 命令を開始した時刻 (hEP.sw の ms)
         public bool[] ExeNow = new bool[4];     // 命令実行中
 
-        // 即時停止コマンド
-        private const byte StopComm = 0x49;
-
         // 実行軸ごとの状態
         private const int LOAD = 0;     // 次の命令を読み込む
         private const int WAIT = 1;     // 開始条件待ち
@@ -363,7 +360,7 @@ namespace Detail_Motion
             fm1.index = 0;
             for (int i = 0; i < fm1.ControlCnt; i++)
             {
-                fm1.hPCL.Write_COMr_PileUp(fm1.ControlDs[i], fm1.ControlAx[i], StopComm);
+                fm1.hPCL.Write_COMr_PileUp(fm1.ControlDs[i], fm1.ControlAx[i], Form1.StopComm);
             }
             fm1.hPCL.SendUsb();
 
