@@ -91,13 +91,26 @@ namespace Detail_Motion.Tests
                 Cmd(f, 1, 0, 3, 60000);
                 SimBoard.Units[0].Msts[0] = SimBoard.Units[0].Msts[1] = 1;    // 動作中のまま
                 var t = new Timer { Interval = 300 };
-                t.Tick += (s, e) => { t.Stop(); Ui.Call(ep, "Bt_stop_Click", null, EventArgs.Empty); };
+                var pulse = Ui.Field<PictureBox[,]>(ep, "P_Pulse");
+                bool lit = false;
+                string tip = null;
+                t.Tick += (s, e) =>
+                {
+                    // 実行中の命令が強調され、残り時間が出ている
+                    t.Stop();
+                    lit = pulse[0, 3].Image != null && pulse[1, 3].Image != null;
+                    tip = Ui.Field<ToolTip>(ep, "toolTip1").GetToolTip(pulse[0, 6]);
+                    Ui.Call(ep, "Bt_stop_Click", null, EventArgs.Empty);
+                };
                 t.Start();
                 var sw = Stopwatch.StartNew();
 
                 Ui.Call(ep, "Bt_start_Click", null, EventArgs.Empty);
 
                 Assert.True(sw.ElapsedMilliseconds < 5000);
+                Assert.True(lit);
+                Assert.StartsWith(f.Mess_str[f.Lng, 62], tip);
+                Assert.EndsWith("ms ", tip);
                 Assert.False(f.ControlRunning);
                 Assert.Equal(0, f.ControlStop);
                 Assert.Equal("49", Received(0).Split(' ').Last());
