@@ -857,7 +857,7 @@ namespace Detail_Motion
             // and "a.b" becomes "a.rnv".
             string fn = Path.ChangeExtension(tx_fname.Text, Extension);
 
-            string fname = DataDir +"\\"+ fn;
+            string fname = DataDir + Path.DirectorySeparatorChar + fn;
 
             ret = SaveFile(fname);
 
@@ -892,7 +892,7 @@ namespace Detail_Motion
 
                 string fname = Path.ChangeExtension(st, Extension);
 
-                fname = DataDir + "\\"+ fname;
+                fname = DataDir + Path.DirectorySeparatorChar + fname;
 
                 SaveFile(fname);
 
@@ -937,7 +937,7 @@ namespace Detail_Motion
                 {
                     for (int i = 0; i < ww; i++)
                     {
-                        string fname = DataDir +"\\"+ st[i] + Extension;
+                        string fname = DataDir + Path.DirectorySeparatorChar + st[i] + Extension;
 
                         try
                         {
@@ -973,7 +973,7 @@ namespace Detail_Motion
             // LoadFile's code, or 0 when no file was loaded.
             int flg = 0;
 
-            string fname = DataDir + "\\";
+            string fname = DataDir + Path.DirectorySeparatorChar;
 
             if (lb_renvList.SelectedIndex == 0)
             {
@@ -1060,7 +1060,7 @@ namespace Detail_Motion
             if (lb_renvList.SelectedIndex >= 0)
             {
                 StreamReader fin = null;
-                string fname = DataDir + "\\" + lb_renvList.SelectedItem.ToString()+Extension;
+                string fname = DataDir + Path.DirectorySeparatorChar + lb_renvList.SelectedItem.ToString()+Extension;
 
                 try
                 {
