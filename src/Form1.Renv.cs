@@ -50,7 +50,8 @@ namespace Detail_Motion
         {
             for (int ax = 0; ax < MaxAxis; ax++)
             {
-                // ポート属性 → UsePort (bit0:出力 bit1:EX bit2:CD)、OutPortCnt (出力行数、0x80:EX/CD行なし)
+                // ポート属性 → UsePort (bit0:出力 bit1:EX bit2:CD)
+                // OutPortCnt: 下部テキストの行数 (汎用出力 + EX/CD行)、0x80 = 先頭行をEX/CDに使う (SettingSize)
                 hPCL.PortAttribute_check(this, ax);
                 int cnt = 0;
                 for (int p = 0; p < 8; p++)
@@ -70,9 +71,9 @@ namespace Detail_Motion
                         cnt++;
                     }
                 }
-                if (ExPort[ax, 2] != 1 && CdPort[ax, 2] != 1)
+                if (ExPort[ax, 2] == 1 || CdPort[ax, 2] == 1)
                 {
-                    cnt |= 0x80;
+                    cnt = (cnt + 1) | 0x80;
                 }
                 OutPortCnt[ax] = cnt;
 

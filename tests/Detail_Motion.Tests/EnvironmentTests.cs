@@ -167,7 +167,7 @@ namespace Detail_Motion.Tests
 
                 Setting(ep, "bt_cancel", ("LPsel", "500"), ("EX_port", "1"), ("EX_use", "1"));
                 Assert.Equal(10000, f.LPsel[0]);
-                Assert.Equal(2 | 0x80, f.OutPortCnt[0]);
+                Assert.Equal(2, f.OutPortCnt[0]);
                 Assert.Equal(reg, tx_reg.Text);
                 Assert.Equal(0, exc[0]);
 
@@ -175,7 +175,7 @@ namespace Detail_Motion.Tests
                 Setting(ep, "bt_ok", ("LPsel", "500"), ("EX_port", "1"), ("EX_use", "1"));
                 Assert.Equal(500, f.LPsel[0]);
                 Assert.Equal(3, f.UsePort[0, 1]);
-                Assert.Equal(1, f.OutPortCnt[0]);
+                Assert.Equal(2 | 0x80, f.OutPortCnt[0]);   // PORT0 + EX行
                 Assert.Equal(1, exc[0]);
                 Assert.Contains("error", tx_reg.Text);
                 Assert.False(f.SetRenvs_save);
