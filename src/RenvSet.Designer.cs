@@ -75,7 +75,7 @@ namespace Detail_Motion
             this.Controls.Add(this.p_fields);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
             this.Name = "RenvSet";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Environment Setting";
             this.Load += new System.EventHandler(this.RenvSet_Load);
             this.ResumeLayout(false);

@@ -80,10 +80,6 @@ namespace Detail_Motion
                 tx[i].Size = new Size(86, 19);
                 p_fields.Controls.Add(tx[i]);
             }
-
-            // メインフォームの中央に表示
-            this.Left = fm1.Left + (fm1.Width - this.Width) / 2;
-            this.Top = fm1.Top + (fm1.Height - this.Height) / 2;
         }
 
         /// <summary>

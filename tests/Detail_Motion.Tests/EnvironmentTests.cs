@@ -26,7 +26,6 @@ namespace Detail_Motion.Tests
         /// <summary>Opens Renv_management non-modally in the given mode, as Launch_Renv_SaveLoad sets it up.</summary>
         static Renv_management Open(Form1 f, int type, string ext = ".rnv")
         {
-            f.EnvSet_str[f.Lng, 0] = f.EnvSet_str[f.Lng, 0] ?? "(current)";   // 一覧の先頭行 (文字列表が空の時)
             var rm = new Renv_management(f) { type = type, Extension = ext };
             rm.Show();
             Application.DoEvents();
