@@ -69,7 +69,7 @@ namespace FTD2XX_NET.Sim
         {
             switch (type)
             {
-                case 0: return new SimPcl(2, 1, 4, 0);          // PSPC4: for now the PCL6240 file without its ID
+                case 0: return new SimPcl(2, 1, 4, 0);          // PSPC4: 16-bit file as the PCL6240, no ID (clsPSPC4 frames)
                 case 1: return new SimPcl(4, 2, axes, 0);       // PCL61x5
                 case 2: return new SimPcd2112();
                 case 3: return new SimPcd46x1(axes);

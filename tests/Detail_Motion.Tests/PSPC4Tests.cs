@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using FTD2XX_NET.Sim;
 using Xunit;
 
 namespace Detail_Motion.Tests
@@ -80,6 +82,56 @@ namespace Detail_Motion.Tests
                 ep.Close();
                 f.Close();
             });
+        }
+            [Fact]
+        public void ConnectFindsThePSPC4AndAStepRunsOnIt()
+        {
+            Environment.SetEnvironmentVariable(SimBoard.Variable, "0");
+            try
+            {
+                Ui.Run(() =>
+                {
+                    var f = Ui.NewForm1();
+                    f.RENV[1].renv1 = 0x0100;
+                    f.ConectCheck();
+                    Assert.Equal(0, f.DeviceType);
+                    Assert.Equal(1, f.Connect);
+                    var chip = SimBoard.Units[0];
+                    Assert.Equal(0x0100u, chip.Reg[1, 0x18]);   // PCL_initial: RENV1
+
+                    // axis Y runs one move: registers as the editor collects them, start, RFL at the start
+                    f.NowSelAxis = new[] { 1, -1, -1, -1 };
+                    f.PAR[1, 0] = f.PAR[0, 0];
+                    f.PAR[1, 0].mod = 0;
+                    f.hPCL.CulcRegs(f, 1, 0);
+                    var ep = Ui.OpenEditor(f);
+                    ep.CollectData();
+                    int dp = (int)ep.COMMr[0, 2];
+                    f.index = 0;
+                    f.hPCL.OneSet_REG_PileUp(ref dp, 0, 2, 1);
+                    f.hPCL.Rfl_REG_PileUp(new[] { true, false, false, false });
+                    f.hPCL.Write_COMr_PileUp(0, 2, (byte)ep.REG_D[dp]);
+                    f.hPCL.SendUsb();
+                    Assert.Equal(f.REGs[1, 0].r_rmv, chip.Reg[1, 0x00]);   // PRMV
+                    Assert.Equal(f.REGs[1, 0].r_rfl, chip.Reg[1, 0x11]);   // RFL
+                    Assert.Equal(f.REGs[1, 0].r_rmd, chip.Reg[1, 0x07]);   // PRMD
+                    Assert.Contains(SimBoard.Log, w => w.Axis == 1 && w.Kind == 'C' && w.Code == f.REGs[1, 0].r_com);
+
+                    bool err = false;
+                    chip.Msts[1] = 0x0001;   // 動作中
+                    f.hPCL.Read_STATUS_PORT_ControllAll(ref f.hPCL.ReadBuffer, ref err);
+                    Assert.False(f.hPCL.StopCheck(1));
+                    chip.Msts[1] = 0;
+                    f.hPCL.Read_STATUS_PORT_ControllAll(ref f.hPCL.ReadBuffer, ref err);
+                    Assert.True(f.hPCL.StopCheck(1));
+                    ep.Close();
+                    f.Close();
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(SimBoard.Variable, null);
+            }
         }
     }
 }
