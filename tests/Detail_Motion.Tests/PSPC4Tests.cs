@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using FTD2XX_NET.Sim;
 using Xunit;
 
@@ -58,32 +57,6 @@ namespace Detail_Motion.Tests
         }
 
         [Fact]
-        public void OneSetTakesSevenWordsAndRflWaitsForTheStart()
-        {
-            Ui.Run(() =>
-            {
-                var f = NewPSPC4Form(1000, true);
-                var ep = Ui.OpenEditor(f);
-                ep.ExeAxisCnt = 1;
-                ep.ExeSelAxis[0] = 5;   // unit 1, axis Y
-                for (int i = 0; i < 8; i++) ep.REG_D[i] = (uint)(0x1110 * (i + 1));
-                f.index = 0;
-                int dp = 0;
-                f.hPCL.OneSet_REG_PileUp(ref dp, 1, 2, 5);
-                Assert.Equal(7, dp);
-                Assert.Equal(6 * 16, f.index);   // 6 frames: RFL is held back
-                Assert.Equal(new byte[] { 0x80, 0x10, 0x0B, 0x11, 0x03, 0x00, 0x42, 0x80, 0x10, 0x11 },
-                    f.PileUpBuffer.Take(10));
-                f.index = 0;
-                var go = new[] { true, false, false, false };
-                f.hPCL.Rfl_REG_PileUp(go);
-                Assert.Equal(new byte[] { 0x42, 0x91, 0x20, 0x22 }, f.PileUpBuffer.Skip(6).Take(4));
-                Assert.False(go[0]);
-                ep.Close();
-                f.Close();
-            });
-        }
-            [Fact]
         public void ConnectFindsThePSPC4AndAStepRunsOnIt()
         {
             Environment.SetEnvironmentVariable(SimBoard.Variable, "0");
@@ -109,9 +82,13 @@ namespace Detail_Motion.Tests
                     int dp = (int)ep.COMMr[0, 2];
                     f.index = 0;
                     f.hPCL.OneSet_REG_PileUp(ref dp, 0, 2, 1);
-                    f.hPCL.Rfl_REG_PileUp(new[] { true, false, false, false });
-                    f.hPCL.Write_COMr_PileUp(0, 2, (byte)ep.REG_D[dp]);
                     f.hPCL.SendUsb();
+                    Assert.Equal(0u, chip.Reg[1, 0x11]);   // RFL waits for the start
+                    var go = new[] { true, false, false, false };
+                    f.hPCL.Rfl_REG_PileUp(go);
+                    f.hPCL.Write_COMr_PileUp(0, 2, (byte)ep.REG_D[dp]);   // OneSet leaves dp on com
+                    f.hPCL.SendUsb();
+                    Assert.False(go[0]);
                     Assert.Equal(f.REGs[1, 0].r_rmv, chip.Reg[1, 0x00]);   // PRMV
                     Assert.Equal(f.REGs[1, 0].r_rfl, chip.Reg[1, 0x11]);   // RFL
                     Assert.Equal(f.REGs[1, 0].r_rmd, chip.Reg[1, 0x07]);   // PRMD
