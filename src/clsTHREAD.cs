@@ -28,7 +28,6 @@ namespace Detail_Motion
         private uint[] JumpW = new uint[4];     // ジャンプ情報 (下位:ラベル位置 上位:回数)
         private uint[] StimW = new uint[4];     // 開始条件の情報
         private bool[] Ok = new bool[4];        // 開始条件が成立した
-        private bool[] StGo = new bool[4];      // このサイクルで開始する
         private int[] LabelBase = new int[4];   // ラベル位置から COMMr 番号への補正
         private int[,] NtCnt = new int[16, 256];    // 軸・通知番号ごとの未消費の通知数
         private byte[] RdBuf = new byte[4096];
@@ -252,13 +251,14 @@ namespace Detail_Motion
         /// </summary>
         private void StartCommands(EditPattern ep)
         {
-            for (int n = 0; n < 4; n++)
+            bool[] go = new bool[4];
+            for (int n = 0; n < ep.ExeAxisCnt; n++)
             {
-                StGo[n] = n < ep.ExeAxisCnt && Phase[n] == WAIT && Ok[n] && GroupReady(ep, n);
+                go[n] = Phase[n] == WAIT && Ok[n] && GroupReady(ep, n);
             }
             for (int n = 0; n < ep.ExeAxisCnt; n++)
             {
-                if (StGo[n])
+                if (go[n])
                 {
                     int ax = ep.ExeSelAxis[n];
                     uint f = ep.COMMr[Pc[n], 0];
@@ -272,10 +272,11 @@ namespace Detail_Motion
                     }
                 }
             }
-            fm1.hPCL.Rfl_REG_PileUp(StGo);
+            // PSPC4 は開始する軸の RFL をここで書く (渡した配列は消される)
+            fm1.hPCL.Rfl_REG_PileUp((bool[])go.Clone());
             for (int n = 0; n < ep.ExeAxisCnt; n++)
             {
-                if (StGo[n])
+                if (go[n])
                 {
                     int ax = ep.ExeSelAxis[n];
                     fm1.hPCL.Write_COMr_PileUp((ax >> 2) & 3, 1 << (ax & 3), (byte)Com[n]);

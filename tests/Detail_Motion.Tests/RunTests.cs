@@ -90,24 +90,28 @@ namespace Detail_Motion.Tests
                 Cmd(f, 0, 0, 3, 60000);
                 Cmd(f, 1, 0, 3, 60000);
                 SimBoard.Units[0].Msts[0] = SimBoard.Units[0].Msts[1] = 1;    // 動作中のまま
-                var t = new Timer { Interval = 300 };
                 var pulse = Ui.Field<PictureBox[,]>(ep, "P_Pulse");
                 bool lit = false;
-                string tip = null;
+                string tip = "";
+                var sw = Stopwatch.StartNew();
+                var t = new Timer { Interval = 100 };
                 t.Tick += (s, e) =>
                 {
-                    // 実行中の命令が強調され、残り時間が出ている
-                    t.Stop();
+                    // 実行中の命令が強調され、残り時間が出たら Stop
                     lit = pulse[0, 3].Image != null && pulse[1, 3].Image != null;
-                    tip = Ui.Field<ToolTip>(ep, "toolTip1").GetToolTip(pulse[0, 6]);
-                    Ui.Call(ep, "Bt_stop_Click", null, EventArgs.Empty);
+                    tip = Ui.Field<ToolTip>(ep, "toolTip1").GetToolTip(pulse[0, 6]) ?? "";
+                    if ((lit && tip != "") || sw.ElapsedMilliseconds > 3000)
+                    {
+                        t.Stop();
+                        sw.Restart();
+                        Ui.Call(ep, "Bt_stop_Click", null, EventArgs.Empty);
+                    }
                 };
                 t.Start();
-                var sw = Stopwatch.StartNew();
 
                 Ui.Call(ep, "Bt_start_Click", null, EventArgs.Empty);
 
-                Assert.True(sw.ElapsedMilliseconds < 5000);
+                Assert.True(sw.ElapsedMilliseconds < 1000);
                 Assert.True(lit);
                 Assert.StartsWith(f.Mess_str[f.Lng, 62], tip);
                 Assert.EndsWith("ms ", tip);
