@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -46,6 +47,11 @@ namespace Detail_Motion.Tests
         /// <summary>New Form1 in an empty working folder (Program.Main creates it the same way).</summary>
         public static Form1 NewForm1()
         {
+            // windows left open by an earlier test are closed first
+            foreach (Form old in new System.Collections.Generic.List<Form>(Application.OpenForms.Cast<Form>()))
+            {
+                old.Dispose();
+            }
             string dir = Path.Combine(Path.GetTempPath(), "dm_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.CurrentDirectory = dir;
