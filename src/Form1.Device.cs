@@ -27,7 +27,7 @@ namespace Detail_Motion
                 MaxDsAxis = Hard >> 4;
                 DeviceFine = DeviceType;
                 cb_DeviceSelect.SelectedIndex = DeviceType;     // Connect==1 なので機種変更の処理はしない
-                hPCL.PCL_initial();
+                RenvInitial();                                  // 検出した機種でポート属性・レジスタを作り直し LSI を初期化
             }
             else
             {
