@@ -1007,10 +1007,10 @@ namespace Detail_Motion
 
                             // 25-06-01
                             OrgOut = false;
-                            OrgFileName = fm1.OrgAnaForder + "\\OriginAnalysis.csv";
+                            OrgFileName = fm1.OrgAnaForder + System.IO.Path.DirectorySeparatorChar + "OriginAnalysis.csv";
                             if (fm1.DeepFileName != "")
                             {
-                                OrgFileName = fm1.OrgAnaForder + "\\" + 
+                                OrgFileName = fm1.OrgAnaForder + System.IO.Path.DirectorySeparatorChar + 
                                     System.IO.Path.GetFileNameWithoutExtension(fm1.DeepFileName) + ".csv";
                             }
 

@@ -55,7 +55,7 @@ namespace Detail_Motion
         public string Extension = ".rnv";
         /// <summary>
         /// Filled in Renv_management_Load from the main form's RenvDir or PartsDir. Every path
-        /// below is built as DataDir + "\\" + name.
+        /// below is built as DataDir + the directory separator + name.
         /// </summary>
         private string DataDir = "";
 

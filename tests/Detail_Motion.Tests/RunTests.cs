@@ -74,7 +74,7 @@ namespace Detail_Motion.Tests
                 Assert.True(SimBoard.Log.FindIndex(w => w.Axis == 1 && w.Kind == 'C') >
                             SimBoard.Log.FindIndex(w => w.Axis == 0 && w.Kind == 'C'));
                 Assert.Equal(-1, ep.DispP[0]);
-                string log = Directory.GetFiles(Environment.CurrentDirectory, "*OriginAnalysis.csv", SearchOption.AllDirectories).Single();
+                string log = Path.Combine(f.OrgAnaForder, "OriginAnalysis.csv");
                 Assert.Contains("        1500,         1500,", File.ReadAllText(log, System.Text.Encoding.GetEncoding("shift_jis")));
                 ep.Close();
                 f.Close();
