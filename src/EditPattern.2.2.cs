@@ -72,6 +72,7 @@ namespace Detail_Motion
         {
             if (fm1.DeepFileName != "") { fm1.Mneu_Overwrite_sub(); }
             else { fm1.Select_SaveFileName(); }
+            SetFormTitle();
         }
 
         private void ClearMoveItem()
@@ -113,7 +114,7 @@ namespace Detail_Motion
             }
             else
             {
-                DialogResult r1 = Form1.CustomMessageBox.Show(this, "Error", fm1.Mess_str[fm1.Lng, 2] + " " + result.ToString() + "）。", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                DialogResult r1 = Form1.CustomMessageBox.Show(this, fm1.Mess_str[fm1.Lng, 2] + " " + result.ToString() + "）。", "Error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 

@@ -55,7 +55,7 @@ namespace Detail_Motion
                 string ck1 = GetWordFromBuff(data, ref bufCnt);
                 string ck2 = GetWordFromBuff(data, ref bufCnt);
                 string code = GetWordFromBuff(data, ref bufCnt);
-                if (ck1 != "Pattern Builder GIII" || ck2 != "SYTEREN PULSE MOTOR" || code != "deadly machine proccess")
+                if (ck1 != "Pattern Builder GIII" || ck2 != "SAMPLE DEVICE WORKS" || code != "deadly machine proccess")
                 {
                     data = "";
                 }
@@ -309,6 +309,7 @@ namespace Detail_Motion
             if (fm1.ControlRunning == true) return;
 
             fm1.DragDropDileLoad(e);
+            SetFormTitle();
 
             // 2019-02-14 Add ******************************
             // 読み込んだら　Undo Reduを　全部　0に戻す

@@ -594,7 +594,7 @@ namespace Detail_Motion
                     {
                         //##表示される行を取り出す
                         int par_no = fm1.Order[AxisNum, j];
-                        uint no_dat = fm1.PAR[AxisNum, j].no_dat;
+                        uint no_dat = fm1.PAR[AxisNum, par_no].no_dat;
                         if ((no_dat & 0x10000) == 0x10000)
                         {
                             fm1.ParaErr[AxisNum, par_no] |= (1 << 8);
