@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Detail_Motion.Tests
+{
+    public class PatternFileTests
+    {
+        // 軸0に3命令 (並びと格納位置を変える)、軸5に2命令
+        static void MakePattern(Form1 f)
+        {
+            int[] slots = { 2, 0, 1 };
+            f.Par_Count[0] = 3;
+            f.Par_Count[5] = 2;
+            for (int j = 0; j < 3; j++)
+            {
+                f.Order[0, j] = slots[j];
+                f.FreeOrder[0, slots[j]] = true;
+                f.Clear_parameter(0, slots[j], 2, 0);
+                f.PAR[0, slots[j]].label = "ラベル" + j;
+                f.PAR[0, slots[j]].fh = 2000 + (uint)j;
+                f.PAR[0, slots[j]].cw = j != 1;
+            }
+            for (int j = 0; j < 2; j++)
+            {
+                f.Order[5, j] = j;
+                f.FreeOrder[5, j] = true;
+                f.Clear_parameter(5, j, 3, 1);
+                f.PAR[5, j].jump = true;
+                f.PAR[5, j].jumpTo = "ラベル0";
+                f.PAR[5, j].rmv = 500 + (uint)j;
+            }
+            f.TimeUp[5].sig = 321;
+            f.LLsel[5] = 7;
+            f.NowSelAxis = new[] { 0, 5, -1, -1 };
+        }
+
+        static Form1.PARAMs[] Cmds(Form1 f, int ax)
+        {
+            return Enumerable.Range(0, f.Par_Count[ax]).Select(j => f.PAR[ax, f.Order[ax, j]]).ToArray();
+        }
+
+        // 次に開くメッセージボックスを指定のボタンで閉じる
+        static void Answer(string button)
+        {
+            var t = new Timer { Interval = 200 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form m in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList())
+                {
+                    t.Stop();
+                    m.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+                }
+            };
+            t.Start();
+        }
+
+        [Fact]
+        public void SavedPatternComesBackWhenDroppedOnTheEditor()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                MakePattern(f);
+                var a = Cmds(f, 0);
+                var b = Cmds(f, 5);
+                var ep = Ui.OpenEditor(f);
+                string path = Path.Combine(f.CurDir, "pat1.ptn");
+                Assert.True((bool)Ui.Call(f, "SavePattern", path));
+
+                // 新規にしてから、ファイルを編集画面に落とす
+                f.NowSelAxis[1] = 3;
+                f.TimeUp[5].sig = 0;
+                f.InitialOrder();
+                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+                Ui.Call(ep, "EditPattern_DragDrop", ep, drop);
+
+                Assert.Equal(a, Cmds(f, 0));
+                Assert.Equal(b, Cmds(f, 5));
+                Assert.Equal(new[] { 0, 5, -1, -1 }, f.NowSelAxis);
+                Assert.Equal(2, f.UseAxis);
+                Assert.Equal(321, f.TimeUp[5].sig);
+                Assert.Equal(7, f.LLsel[5]);
+                Assert.Equal("pat1", f.tx_filename.Text);
+                Assert.Contains("pat1", ep.Text);
+                // 読み込んだ状態が変更なしの基準
+                Assert.Equal(Ui.Call(f, "PatternText"), Ui.Field<string>(f, "PatternSaved"));
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void BrokenFileLeavesTheCurrentPatternAsItWas()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                MakePattern(f);
+                string path = Path.Combine(f.CurDir, "pat1.ptn");
+                Ui.Call(f, "SavePattern", path);
+                var sjis = Encoding.GetEncoding("shift_jis");
+                var lines = File.ReadAllLines(path, sjis);
+                string cut = Path.Combine(f.CurDir, "cut.ptn");
+                File.WriteAllLines(cut, lines.Take(lines.Length - 30), sjis);
+
+                f.InitialOrder();
+                f.TimeUp[5].sig = 0;
+                f.PAR[0, 0].label = "今";
+                var now = Cmds(f, 0);
+                Assert.Equal(3, Ui.Call(f, "LoadPattern", cut));
+                // 環境ファイルは読まない
+                File.WriteAllLines(cut, lines.Select(s => s.Replace("Pattern Information", "Environmental Information")), sjis);
+                Assert.Equal(2, Ui.Call(f, "LoadPattern", cut));
+
+                Assert.Equal(now, Cmds(f, 0));
+                Assert.Equal(1, f.Par_Count[5]);
+                Assert.Equal(0, f.TimeUp[5].sig);
+                Assert.Equal(path, f.DeepFileName);
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void CopiedCommandIsPastedByTheEditor()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                MakePattern(f);
+                var ep = Ui.OpenEditor(f);
+                var a = Cmds(f, 0);
+                ep.SelAx_move = 0;
+                ep.DelOrder = 1;
+                ep.SelectNum = 2;
+                Ui.Call(ep, "SpritMenu_Copy_Click", null, EventArgs.Empty);
+                f.OrderPoint[0] = 0;
+                Ui.Call(ep, "SpritMenu_Past_Pre_Click", Ui.Field<ToolStripMenuItem>(ep, "SpritMenu_Past_Pre"), EventArgs.Empty);
+
+                // 選んだ2命令が先頭の前に入る
+                Assert.Equal(new[] { a[1], a[2], a[0], a[1], a[2] }, Cmds(f, 0));
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void ChangedPatternAsksBeforeItIsReplaced()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                Assert.True(f.CheckSourceChange());
+                f.PAR[0, 0].fh += 1;
+                Answer("Cancel");
+                Assert.False(f.CheckSourceChange());
+                Answer("No");
+                Assert.True(f.CheckSourceChange());
+
+                // はい: 上書き保存してから続ける
+                string path = Path.Combine(f.CurDir, "pat1.ptn");
+                f.DeepFileName = path;
+                Answer("Yes");
+                Assert.True(f.CheckSourceChange());
+                Assert.True(File.Exists(path));
+                Assert.True(f.CheckSourceChange());
+                f.Close();
+            });
+        }
+    }
+}
