@@ -241,6 +241,7 @@ namespace Detail_Motion
             SetInitial();
             InitialOrder();
             SetSelectedDevices();
+            pc_connect.Image = imageList1.Images[Connect];
             InitBle();
             timer1.Start();
         }
@@ -327,7 +328,6 @@ namespace Detail_Motion
                 s = list_str[0];
             }
             tx_SelAxis.Text = s;
-            pc_connect.Image = imageList1.Images[Connect];
         }
 
         /// <summary>
