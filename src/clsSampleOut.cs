@@ -17,16 +17,16 @@ namespace Detail_Motion
 
         // CollectData の REG_D で com の前に並ぶレジスタ名 (DeviceType 毎)
         private static readonly string[][] RegNames = {
-            null,
+            new[] { "RMV", "RFL", "RFH", "RUR", "RDR", "RDP", "RMD" },
             new[] { "RMV", "RFL", "RFH", "RUR", "RDR", "RMG", "RDP", "RMD", "RIP" },
             new[] { "RDR", "RUR", "RMG", "RDP", "RFL", "RFH", "RMV", "RMD" },
             new[] { "RMV", "RFL", "RFH", "RUR", "RMG", "RDP", "RMD" },
             new[] { "RMV", "RFL", "RFH", "RUR", "RDR", "RMG", "RDP", "RMD" } };
 
         // ステータス応答の停止判定 (各クラスの StopCheck): 位置, バイト数, ビッグエンディアン, マスク
-        private static readonly int[] StsOfs = { 0, 1, 2, 1, 1 };
-        private static readonly int[] StsLen = { 0, 2, 4, 1, 2 };
-        private static readonly uint[] StsMask = { 0, 0x3, 0x0F000000, 0x08, 0x373 };
+        private static readonly int[] StsOfs = { 1, 1, 2, 1, 1 };
+        private static readonly int[] StsLen = { 2, 2, 4, 1, 2 };
+        private static readonly uint[] StsMask = { 0x373, 0x3, 0x0F000000, 0x08, 0x373 };
 
         // 生成用データ
         private List<int> sAxis, sFirst, sCount, sJump, sTimes, sPollLen;
@@ -71,8 +71,7 @@ namespace Detail_Motion
         {
             // 動作中は COMMr 等を書き換えないため拒否
             if (fm1.ControlRunning || fm1.ControlStop != 0) return false;
-            // PSPC4 (0) はフレームとステータスの形式が未確定のため対象外
-            if (fm1.hEP == null || fm1.DeviceType < 1 || fm1.DeviceType > 4) return false;
+            if (fm1.hEP == null || fm1.DeviceType < 0 || fm1.DeviceType > 4) return false;
             try
             {
                 EditPattern ep = fm1.hEP;
@@ -152,6 +151,8 @@ namespace Detail_Motion
                     else
                     {
                         pcl.OneSet_REG_PileUp(ref dp, ds, jk, ax);
+                        // PSPC4 は RFL をスタート直前に書く
+                        pcl.Rfl_REG_PileUp(new bool[] { n == 0, n == 1, n == 2, n == 3 });
                     }
                     uint com = ep.REG_D[dp];
 
@@ -209,7 +210,8 @@ namespace Detail_Motion
 
                 // ステータス読み出し (各クラスの StopCheck が見るレジスタ)
                 uint len;
-                if (dt == 1) len = pcl.hPCL61x5E.Read_Status_PileUp(ds, jk, 1);
+                if (dt == 0) len = pcl.hPSPC4E.Read_Status_PileUp(ds, jk);
+                else if (dt == 1) len = pcl.hPCL61x5E.Read_Status_PileUp(ds, jk, 1);
                 else if (dt == 2) len = pcl.hPCD2112E.Read_REG_PileUp(ds, clsPCD2112.RSTS);
                 else if (dt == 3) len = pcl.hPCD46x1E.Read_Status_PileUp(ds, jk, 1);
                 else len = pcl.hPCL6240E.Read_Status_PileUp(ds, jk, 1);

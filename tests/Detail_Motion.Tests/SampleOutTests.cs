@@ -39,9 +39,10 @@ namespace Detail_Motion.Tests
             return s;
         }
 
-        static Form1 TwoAxisPattern(out EditPattern ep)
+        static Form1 TwoAxisPattern(out EditPattern ep, int model = 1)
         {
             var f = Ui.NewForm1();
+            f.cb_DeviceSelect.SelectedIndex = model;
             f.NowSelAxis = new[] { 0, 1, -1, -1 };
             f.SetSelectedDevices();
             // 両軸とも位置決め (mod 0)、パルス数だけ違う
@@ -53,8 +54,10 @@ namespace Detail_Motion.Tests
             return f;
         }
 
-        [Fact]
-        public void TwoAxisPatternExportsToDownloadsWithItsRegisterValues()
+        [Theory]
+        [InlineData(1)]
+        [InlineData(0)]
+        public void TwoAxisPatternExportsToDownloadsWithItsRegisterValues(int model)
         {
             Ui.Run(() =>
             {
@@ -65,7 +68,7 @@ namespace Detail_Motion.Tests
                 string inoDir = Path.Combine(down, "SamplePattern");
                 try
                 {
-                    var f = TwoAxisPattern(out var ep);
+                    var f = TwoAxisPattern(out var ep, model);
                     var cs = ClickMenu(ep, "Menu_cs_Click");
                     var ino = ClickMenu(ep, "Menu_cpp_Click");
 
