@@ -43,10 +43,8 @@ namespace Detail_Motion
             }
             if (Hard < 0)
             {
-                string s = Hard == -2
-                    ? (Lng == 0 ? "種類の異なる LSI が混在しています。" : "Different LSI types are mixed on the board.")
-                    : (Lng == 0 ? "ボードが見つかりません。" : "No board found.");
-                CustomMessageBox.Show(this, s, "Connect", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                // -1: ボードなし、-2: 種類の混在
+                CustomMessageBox.Show(this, Mess_str[Lng, Hard == -2 ? 117 : 116], "Connect", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

@@ -411,7 +411,7 @@ namespace Detail_Motion
             {
                 return true;
             }
-            DialogResult r = CustomMessageBox.Show(ActiveForm, Lng == 0 ? "パターンが変更されています。保存しますか？" : "The pattern has been changed. Save it?",
+            DialogResult r = CustomMessageBox.Show(ActiveForm, Mess_str[Lng, 115],
                 "Pattern Builder GIII", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             if (r != DialogResult.Yes)
             {

@@ -106,7 +106,10 @@ namespace Detail_Motion
             "累計パルス : ", "Cumulative pulses : ",
             "■■■■ タイマー2 ■■■■", "■■■■ TIMER 2 ■■■■",
             "ダウンロードフォルダを開きますか？", "Open the Downloads folder?",
-            "ジャンプ回数: ", "Jump count: ");
+            "ジャンプ回数: ", "Jump count: ",
+            "パターンが変更されています。保存しますか？", "The pattern has been changed. Save it?",   // 115
+            "ボードが見つかりません。", "No board found.",
+            "種類の異なる LSI が混在しています。", "Different LSI types are mixed on the board.");
 
         // 調整画面と LSI 状態の説明 (30-34 は表の列名なので同じ言語内で重複させない)
         public string[,] Tun_str = Tbl(
