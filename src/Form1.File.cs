@@ -350,7 +350,6 @@ namespace Detail_Motion
         public void After_FileLoad(int result)
         {
             RenvInitial();
-            SetSelectedDevices();
             tx_renvName.Text = DeepRenvName;
             PatternSaved = PatternText();
         }

@@ -240,7 +240,6 @@ namespace Detail_Motion
             cb_DeviceSelect.SelectedIndex = DeviceType;
             SetInitial();
             InitialOrder();
-            SetSelectedDevices();
             pc_connect.Image = imageList1.Images[Connect];
             InitBle();
             timer1.Start();
