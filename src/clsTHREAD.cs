@@ -266,7 +266,7 @@ namespace Detail_Motion
                     {
                         fm1.hPCL.Write_PORT_PileUp((ax >> 2) & 3, 1 << (ax & 3), new byte[] { (byte)ep.COMMr[Pc[n], 1] });
                     }
-                    if (((f >> 4) & 0x0f) == 1 || ((f >> 4) & 0x0f) == 2)
+                    if (IsOrigin(f))
                     {
                         fm1.hPCL.Write_CounterClear_PileUp((ax >> 2) & 3, 1 << (ax & 3));
                     }
@@ -302,7 +302,7 @@ namespace Detail_Motion
             uint f = ep.COMMr[k, 0];
 
             ExeNow[n] = false;
-            if (((f >> 4) & 0x0f) == 1 || ((f >> 4) & 0x0f) == 2)
+            if (IsOrigin(f))
             {
                 ep.OrgAna_num[ep.OrgAnaPt] = k;
                 ep.OrgAna_SelAx[ep.OrgAnaPt] = ax;
@@ -336,6 +336,13 @@ namespace Detail_Motion
                 Phase[n] = DONE;
                 ep.DispP[n] = -1;
             }
+        }
+
+        // 原点復帰 (mod 1, 2) の命令か
+        private static bool IsOrigin(uint f)
+        {
+            uint m = (f >> 4) & 0x0f;
+            return m == 1 || m == 2;
         }
 
         /// <summary>
@@ -384,8 +391,7 @@ namespace Detail_Motion
             }
             for (int n = 0; n < ep.ExeAxisCnt; n++)
             {
-                uint m = (ep.COMMr[Pc[n], 0] >> 4) & 0x0f;
-                if (Phase[n] == RUN && (m == 1 || m == 2))
+                if (Phase[n] == RUN && IsOrigin(ep.COMMr[Pc[n], 0]))
                 {
                     ep.OrgAna_num[ep.OrgAnaPt] = Pc[n];
                     ep.OrgAna_SelAx[ep.OrgAnaPt] = ep.ExeSelAxis[n];
