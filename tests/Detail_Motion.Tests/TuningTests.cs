@@ -32,8 +32,10 @@ namespace Detail_Motion.Tests
                 var f = Ui.NewForm1();
                 f.NowSelAxis = new[] { 0, -1, -1, -1 };
                 f.SetSelectedDevices();
+                var where = System.Drawing.Rectangle.Empty;
                 ChooseAxes(f, st =>
                 {
+                    where = st.Bounds;
                     Ui.Field<ListBox>(st, "listBox1").SelectedIndex = 2;   // axis 3 of unit 0
                     Ui.Call(st, "Bt_set_Click", st, EventArgs.Empty);
                     Ui.Field<ListBox>(st, "listBox2").SelectedIndex = 1;
@@ -42,6 +44,7 @@ namespace Detail_Motion.Tests
                 });
                 Assert.Equal(new[] { 3, 0, -1, -1 }, f.NowSelAxis);
                 Assert.Equal(2, f.UseAxis);
+                Assert.True(Screen.PrimaryScreen.Bounds.Contains(where), where.ToString());   // wholly on the screen
 
                 ChooseAxes(f, st =>
                 {
