@@ -750,6 +750,7 @@ namespace Detail_Motion
 						tn = 10 - j;
 
 						DataGridView1[tn, i].Style.BackColor = col;
+						DataGridView1.InvalidateCell(tn, i);
 
 						k <<= 1;
 					}
@@ -903,6 +904,7 @@ namespace Detail_Motion
 	private void Tx_pps_KeyDown(object sender, KeyEventArgs e)
 	{
 		TextBox tx = (TextBox)sender;
+		KeyCancel = false;
 
 		if (e.KeyCode == Keys.C && e.Control)
 		{
@@ -1041,9 +1043,11 @@ namespace Detail_Motion
 
 			e.Cancel = true;
 		}
-
-		// ポートの状態を元に戻す
-		fm1.UndoPort(AllChk);
+		else
+		{
+			// ポートの状態を元に戻す
+			fm1.UndoPort(AllChk);
+		}
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ namespace Detail_Motion.Tests
     public class EnvironmentTests
     {
         /// <summary>Runs act on the next modal dialog (a message box or a ShowDialog form) once it is open.</summary>
-        static void OnDialog(Action<Form> act)
+        internal static void OnDialog(Action<Form> act)
         {
             var t = new Timer { Interval = 50 };
             t.Tick += (s, e) =>

@@ -104,14 +104,26 @@ namespace Detail_Motion.Tests
                 f.SetPort[1] = 1;                    // weak
                 Tick(f);
                 Assert.Equal(0x08, port[1] & 0x0C);
+                Ui.Field<int[]>(tu, "ExState")[1] = 1;   // as the combo box leaves it
+                EnvironmentTests.OnDialog(d => d.Close());
+                tu.Close();                          // refused: excitation still on
+                Assert.True(tu.Visible);
+                Assert.Equal(0x08, port[1] & 0x0C);
+                Ui.Field<int[]>(tu, "ExState")[1] = 0;
                 f.SetPort[1] = 0;                    // off
                 Tick(f);
                 Assert.Equal(0, port[1] & 0x0C);
                 Assert.Equal(-1, f.SetPort[1]);
 
-                f.TogglePort = (1 << 16) | 5;
+                var grid = Ui.Field<DataGridView>(tu, "DataGridView1");
+                grid.Update();
+                var painted = new System.Collections.Generic.List<int>();
+                grid.CellPainting += (s, e) => painted.Add(e.ColumnIndex * 100 + e.RowIndex);
+                f.TogglePort = (1 << 16) | 1;
                 Tick(f);
-                Assert.Equal(0x20, port[1] & 0x20);
+                grid.Update();
+                Assert.Contains(9 * 100 + 1, painted);   // P1 of axis 1 repainted
+                Assert.Equal(0x02, port[1] & 0x02);
                 Assert.Equal(port[1], f.PORT[1]);    // read back by the monitor
                 Assert.Equal(-1, f.TogglePort);
 
@@ -125,7 +137,13 @@ namespace Detail_Motion.Tests
         {
             WithTuning((f, tu) =>
             {
-                Ui.Field<TextBox>(tu, "tx_pps").Text = "25";
+                var tx = Ui.Field<TextBox>(tu, "tx_pps");
+                var press = new KeyPressEventArgs('2');
+                Ui.Call(tu, "Tx_pps_KeyDown", tx, new KeyEventArgs(Keys.Delete));   // no KeyPress follows
+                Ui.Call(tu, "Tx_pps_KeyDown", tx, new KeyEventArgs(Keys.D2));
+                Ui.Call(tu, "Tx_pps_KeyPress", tx, press);
+                Assert.False(press.Handled);
+                tx.Text = "25";
                 var grid = Ui.Field<DataGridView>(tu, "DataGridView1");
                 grid.Rows[2].Cells["chk"].Value = "V";
                 SimBoard.Log.Clear();
