@@ -777,7 +777,8 @@ namespace Detail_Motion
             ToolStripMenuItem tsmi = (ToolStripMenuItem)sender;
             int tag = Convert.ToInt32(tsmi.Tag);
 
-
+            // 取消し時に前回の部品を挿入しないよう空にしておく
+            PartsBuff = "";
             if (fm1.hRM == null || fm1.hRM.IsDisposed)
             {
                 fm1.hRM = new Renv_management(fm1);

@@ -203,9 +203,8 @@ namespace Detail_Motion
 
                     try
                     {
-                        // Files are read with the system's default ANSI code page, while the save
-                        // methods write Shift-JIS.
-                        fin = new StreamReader(fl, Encoding.Default);
+                        // Files are read as Shift-JIS, the encoding the save methods write.
+                        fin = new StreamReader(fl, Encoding.GetEncoding("shift_jis"));
 
                         while((rc = fin.ReadLine()) != null)
                         {
@@ -565,7 +564,7 @@ namespace Detail_Motion
 
             try
             {
-                fin = new StreamReader(filename, Encoding.Default);
+                fin = new StreamReader(filename, Encoding.GetEncoding("shift_jis"));
 
                 while ((rc = fin.ReadLine()) != null)
                 {
@@ -866,9 +865,12 @@ namespace Detail_Motion
                 // The new name is added to the list without checking whether it is already there.
                 lb_renvList.Items.Add(Path.GetFileNameWithoutExtension(fname));
 
-                // The name is stored with its extension here, while bt_s_save_Click stores the
-                // list text without it.
-                fm1.DeepRenvName = fn;
+                // Only an environment file names the environment. The name is stored with its
+                // extension here, while bt_s_save_Click stores the list text without it.
+                if (Extension == ".rnv")
+                {
+                    fm1.DeepRenvName = fn;
+                }
             }
 
             return ret;
@@ -896,7 +898,10 @@ namespace Detail_Motion
 
                 SaveFile(fname);
 
-                fm1.DeepRenvName = st;
+                if (Extension == ".rnv")
+                {
+                    fm1.DeepRenvName = st;
+                }
 
                 // Marks the settings as saved in the main form after the environment name is
                 // recorded.
@@ -1064,7 +1069,7 @@ namespace Detail_Motion
 
                 try
                 {
-                    fin = new StreamReader(fname, Encoding.Default);
+                    fin = new StreamReader(fname, Encoding.GetEncoding("shift_jis"));
                     
                     bool mm = false;
                     string bb = "";
@@ -1142,17 +1147,17 @@ namespace Detail_Motion
 
         private void lb_renvList_DoubleClick(object sender, EventArgs e)
         {
-            // In select mode a double-click does the same as the Select button; in the other modes
-            // it calls SaveFile with the item text.
+            // In select mode a double-click does the same as the Select button, in save mode the
+            // same as the overwrite button; in delete mode it does nothing.
             if (P_selecty.Visible)
             {
                 Info_Select();
             }
-            else
+            else if (p_save.Visible)
             {
                 if (lb_renvList.SelectedIndex >= 0)
                 {
-                    SaveFile(lb_renvList.SelectedItem.ToString());
+                    bt_s_save_Click(sender, e);
                 }
             }
         }

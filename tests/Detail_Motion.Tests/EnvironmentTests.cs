@@ -54,9 +54,13 @@ namespace Detail_Motion.Tests
                 Assert.True(File.Exists(Path.Combine(f.RenvDir, "envA.rnv")));
 
                 f.LPsel[3] = 8000;
-                rm = Open(f, 1);
-                List(rm).SelectedItem = "envA";
-                Ui.Call(rm, "bt_s_save_Click", null, EventArgs.Empty);
+                foreach (int type in new[] { 2, 1 })       // 削除一覧では何もせず、保存一覧では上書き保存
+                {
+                    rm = Open(f, type);
+                    List(rm).SelectedItem = "envA";
+                    Ui.Call(rm, "lb_renvList_DoubleClick", null, EventArgs.Empty);
+                }
+                Assert.False(File.Exists("envA"));
 
                 f.LPsel[3] = 500;           // 既定の fh=1000 を下回る → エラー9
                 f.RenvInitial();
@@ -113,6 +117,8 @@ namespace Detail_Motion.Tests
                 }
                 f.Par_Count[0] = 3;
                 for (int j = 0; j < 3; j++) f.PAR[0, j].rmv = (uint)(111 * (j + 1));
+                f.PAR[0, 2].comm = "テスト";
+                f.DeepRenvName = "envX";
                 var ep = Ui.OpenEditor(f);
 
                 ep.SelAx_move = 0;
@@ -125,6 +131,13 @@ namespace Detail_Motion.Tests
                 });
                 Ui.Call(ep, "SpritMenu_RegisterParts_Click", Ui.Field<ToolStripMenuItem>(ep, "SpritMenu_RegisterParts"), EventArgs.Empty);
                 Assert.True(File.Exists(Path.Combine(f.PartsDir, "partA.pts")));
+                OnDialog(d =>
+                {
+                    Ui.Field<ListBox>(d, "lb_renvList").SelectedItem = "partA";
+                    Ui.Call(d, "bt_s_save_Click", null, EventArgs.Empty);
+                });
+                Ui.Call(ep, "SpritMenu_RegisterParts_Click", Ui.Field<ToolStripMenuItem>(ep, "SpritMenu_RegisterParts"), EventArgs.Empty);
+                Assert.Equal("envX", f.DeepRenvName);     // 部品の登録は環境名を変えない
 
                 f.NowSelAxis_num = 1;
                 OnDialog(d =>
@@ -135,6 +148,11 @@ namespace Detail_Motion.Tests
                 Ui.Call(ep, "SpritMenu_RegisterParts_Click", Ui.Field<ToolStripMenuItem>(ep, "SpritMenu_InsertPart_Behind"), EventArgs.Empty);
                 Assert.Equal(4, f.Par_Count[1]);
                 Assert.Equal(new uint[] { 111, 222, 333 }, Enumerable.Range(1, 3).Select(j => f.PAR[1, f.Order[1, j]].rmv).ToArray());
+                Assert.Equal("テスト", f.PAR[1, f.Order[1, 3]].comm);
+
+                OnDialog(d => Ui.Call(d, "bt_cancel_Click", null, EventArgs.Empty));
+                Ui.Call(ep, "SpritMenu_RegisterParts_Click", Ui.Field<ToolStripMenuItem>(ep, "SpritMenu_InsertPart_Behind"), EventArgs.Empty);
+                Assert.Equal(4, f.Par_Count[1]);
                 ep.Close();
                 f.Close();
             });
