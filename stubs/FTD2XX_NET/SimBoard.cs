@@ -1,9 +1,20 @@
 // Stand-in of the motion board behind the FTDI bridge (part of the FTD2XX_NET stand-in, not FTDI's).
 // A plain register-file model of the chips the program drives over SPI. It decodes the MPSSE stream
 // (80 vv dd chip select on ADBUS3, 1x/3x clock bytes out / out and in, 86 8A 97 8D 85 87 set-up),
-// stores what is written per unit and axis, answers reads from what was stored, reads status 0
-// ("stopped"), and carries the few fixed identifications clsPCL.CheckHardWare looks for.
-// No motion is simulated.
+// stores what is written per unit and axis, answers reads from what was stored, and carries the few
+// fixed identifications clsPCL.CheckHardWare looks for.
+// Motion, plainly: a start command runs the pulse count at the top speed (no ramps, no sensors, so an
+// origin return just runs its count, the push). While it runs the axis shows the status bits the
+// device classes read as moving; the counter moves with the pulses run so far and is brought up to the
+// wall clock whenever a frame begins; the stop command 0x49 ends the move at once. Per family:
+//   PCL61x5, PCL6240, PSPC4: start 0x51-0x53, counter clear 0x20; PRMV (negative, or PRMD bit 3: minus)
+//     at PRFH * 1200 (61x5) or 300 / (PRMG + 1), PRMG 0 (never written; the PSPC4 has none) as x1;
+//     moving MSTS 0x4001 (61x5) or 0x0250; counter RCUN1 0xE3 (61x5) or 0xDA.
+//   PCD46x1: start 0x11 / 0x15; RMV toward the last operation-mode command 0x40-0x7F (bit 3: CCW) at
+//     RFH * 600 / (RMG + 1); moving status 0x08; counter RCUN 0x88 (the program clears it by writing 0).
+//   PCD2112: start 0x41 / 0x43 / 0x51, counter clear 0x13; MV (MD bit 4: CCW) at FH1 * 1200 / (MG + 1);
+//     moving STS bits 24-27 = 9; counter CUN 0x2E.
+// Status set by hand stays as set; a move only adds its bits and takes them off when it ends.
 //
 // DM_BOARD (read at every open) lists the units at addresses 0, 1, ... comma separated, each
 // "<DeviceType>[:<axes>]" (0 PSPC4, 1 PCL61x5, 2 PCD2112, 3 PCD46x1, 4 PCL6240; axes 1, 2 or 4 for
@@ -12,6 +23,7 @@
 // Tests read or set the state through SimBoard.Units[unit] (Reg, Msts, Ssts, Port, Mem) and SimBoard.Log.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 
 namespace FTD2XX_NET.Sim
 {
@@ -142,6 +154,10 @@ namespace FTD2XX_NET.Sim
             if (on != cs)
             {
                 frame.Clear();
+                foreach (SimChip c in Units)
+                {
+                    c?.Tick();
+                }
             }
             cs = on;
         }
@@ -173,6 +189,14 @@ namespace FTD2XX_NET.Sim
         public uint[] Msts = new uint[4];       // main status, 0 = stopped
         public byte[] Ssts = new byte[4];
         public byte[] Port = new byte[4];
+        protected uint Busy;                    // MSTS bits of a moving axis
+        protected int Cun;                      // Reg index of the counter
+
+        private static readonly Stopwatch clock = Stopwatch.StartNew();
+        private readonly bool[] run = new bool[4];
+        private readonly int[] go = new int[4];             // pulses of the move, sign = direction
+        private readonly uint[] from = new uint[4];         // counter at its start
+        private readonly double[] t0 = new double[4], pps = new double[4];
 
         // MISO while the byte after f (the MOSI bytes so far in this frame) is clocked
         public virtual byte Answer(List<byte> f)
@@ -183,6 +207,65 @@ namespace FTD2XX_NET.Sim
         // The frame ended (chip select went high): apply what it writes
         public virtual void Commit(List<byte> f)
         {
+        }
+
+        // One command to axis ax (start, stop, counter clear of the chip family)
+        protected virtual void Command(int ax, int code)
+        {
+        }
+
+        protected virtual uint Counter(int ax)
+        {
+            return Reg[ax, Cun];
+        }
+
+        protected virtual void Count(int ax, uint v)
+        {
+            Reg[ax, Cun] = v;
+        }
+
+        protected virtual void Moving(int ax, bool on)
+        {
+            Msts[ax] = on ? Msts[ax] | Busy : Msts[ax] & ~Busy;
+        }
+
+        // Brings the moves up to the clock: counters by the pulses run so far, a move at its end stops
+        internal void Tick()
+        {
+            for (int ax = 0; ax < Axes; ax++)
+            {
+                if (run[ax])
+                {
+                    double n = Math.Min(Math.Abs((double)go[ax]), (clock.Elapsed.TotalSeconds - t0[ax]) * pps[ax]);
+                    Count(ax, from[ax] + (uint)(Math.Sign(go[ax]) * (int)n));
+                    if (n >= Math.Abs((double)go[ax]))
+                    {
+                        run[ax] = false;
+                        Moving(ax, false);
+                    }
+                }
+            }
+        }
+
+        protected void Start(int ax, int pulses, double speed)
+        {
+            Tick();
+            from[ax] = Counter(ax);
+            go[ax] = pulses;
+            pps[ax] = speed;
+            t0[ax] = clock.Elapsed.TotalSeconds;
+            run[ax] = true;
+            Moving(ax, true);
+        }
+
+        protected void Stop(int ax)
+        {
+            Tick();
+            if (run[ax])
+            {
+                run[ax] = false;
+                Moving(ax, false);
+            }
         }
 
         protected void Note(int ax, char kind, int code, uint value)
@@ -245,6 +328,7 @@ namespace FTD2XX_NET.Sim
                 if ((mask >> ax & 1) != 0)
                 {
                     Note(ax, 'C', code, 0);
+                    Command(ax, code);
                 }
             }
         }
@@ -264,6 +348,25 @@ namespace FTD2XX_NET.Sim
             this.portBytes = portBytes;
             this.id = id;
             Axes = axes;
+            Busy = w == 4 ? 0x4001u : 0x0250u;
+            Cun = w == 4 ? 0x23 : 0x1A;
+        }
+
+        protected override void Command(int ax, int code)
+        {
+            if (code >= 0x51 && code <= 0x53)
+            {
+                int n = (Reg[ax, 7] & 8) != 0 ? -(int)Reg[ax, 0] : (int)Reg[ax, 0];
+                Start(ax, n, Reg[ax, 2] * (Reg[ax, 5] == 0 ? 1 : (w == 4 ? 1200.0 : 300.0) / (Reg[ax, 5] + 1)));
+            }
+            else if (code == 0x49)
+            {
+                Stop(ax);
+            }
+            else if (code == 0x20)
+            {
+                Count(ax, 0);
+            }
         }
 
         public override byte Answer(List<byte> f)
@@ -326,10 +429,30 @@ namespace FTD2XX_NET.Sim
     public class SimPcd46x1 : SimChip
     {
         private static readonly int[] width = { 3, 2, 2, 2, 2, 3, 2, 3, 3, 2, 1, 1, 1 };
+        private readonly bool[] ccw = new bool[4];
 
         public SimPcd46x1(int axes)
         {
             Axes = axes;
+            Busy = 0x08;
+            Cun = 0x08;
+        }
+
+        protected override void Command(int ax, int code)
+        {
+            if (code == 0x11 || code == 0x15)
+            {
+                int n = ccw[ax] ? -(int)Reg[ax, 0] : (int)Reg[ax, 0];
+                Start(ax, n, Reg[ax, 2] * (Reg[ax, 4] == 0 ? 1 : 600.0 / (Reg[ax, 4] + 1)));
+            }
+            else if (code == 0x49)
+            {
+                Stop(ax);
+            }
+            else if ((code & 0xC0) == 0x40)
+            {
+                ccw[ax] = (code & 0x08) != 0;
+            }
         }
 
         private static int Width(int code)
@@ -395,6 +518,52 @@ namespace FTD2XX_NET.Sim
             Axes = 1;
         }
 
+        // Big-endian value of n bytes at address a
+        private uint Word(int a, int n)
+        {
+            uint v = 0;
+            for (int k = 0; k < n; k++)
+            {
+                v = v << 8 | Mem[a + k];
+            }
+            return v;
+        }
+
+        protected override void Command(int ax, int code)
+        {
+            if (code == 0x41 || code == 0x43 || code == 0x51)
+            {
+                int n = (Mem[0x24] & 0x10) != 0 ? -(int)Word(0x1F, 4) : (int)Word(0x1F, 4);
+                Start(0, n, Word(0x1B, 2) * (Word(0x14, 2) == 0 ? 1 : 1200.0 / (Word(0x14, 2) + 1)));
+            }
+            else if (code == 0x49)
+            {
+                Stop(0);
+            }
+            else if (code == 0x13)
+            {
+                Count(0, 0);
+            }
+        }
+
+        protected override uint Counter(int ax)
+        {
+            return Word(0x2E, 4);
+        }
+
+        protected override void Count(int ax, uint v)
+        {
+            for (int k = 0; k < 4; k++)
+            {
+                Mem[0x2E + k] = Byte(v, 3 - k);
+            }
+        }
+
+        protected override void Moving(int ax, bool on)
+        {
+            Mem[0x26] = (byte)(Mem[0x26] & 0xF0 | (on ? 9 : 0));
+        }
+
         public override byte Answer(List<byte> f)
         {
             int i = f.Count;
@@ -414,6 +583,7 @@ namespace FTD2XX_NET.Sim
             if (f[1] == 0x25)
             {
                 Note(0, 'C', f[2], 0);
+                Command(0, f[2]);
                 return;
             }
             uint v = 0;

@@ -29,7 +29,7 @@ namespace Detail_Motion.Tests
             f.PAR[ax, i].mod = mod;
             f.PAR[ax, i].rmv = rmv;
             f.PAR[ax, i].fl = 100;
-            f.PAR[ax, i].fh = 1000;
+            f.PAR[ax, i].fh = 10000;
             f.PAR[ax, i].AccT = f.PAR[ax, i].DecT = 0;
             more?.Invoke(f.PAR);
             f.FreeOrder[ax, i] = true;
@@ -60,11 +60,13 @@ namespace Detail_Motion.Tests
                 Cmd(f, 1, 0, 0, 2000, p => { p[1, 0].stim = 2; p[1, 0].stim_sub2 = 0x010001; });
                 Cmd(f, 1, 1, 0, 2100, p => { p[1, 1].label = "top"; p[1, 1].port = 0x10; });
                 Cmd(f, 1, 2, 0, 2200, p => { p[1, 2].jump = true; p[1, 2].jumpTo = "top"; p[1, 2].jump_tims = 2; });
-                SimBoard.Units[0].Reg[0, 0x1A] = 1800;     // 原点復帰後のカウンタ (押し当て300を含む)
                 SimBoard.Log.Clear();
 
-                Ui.Call(ep, "Bt_start_Click", null, EventArgs.Empty);
                 var sw = Stopwatch.StartNew();
+                Ui.Call(ep, "Bt_start_Click", null, EventArgs.Empty);
+                // 軸1 は軸0 の最初の 1000 パルスの後 14900 パルス (10000pps) 動いている
+                Assert.InRange(sw.ElapsedMilliseconds, 1590, 5000);
+                sw.Restart();
                 while (sw.ElapsedMilliseconds < 500) Application.DoEvents();
 
                 Assert.False(f.ControlRunning);
@@ -75,7 +77,8 @@ namespace Detail_Motion.Tests
                             SimBoard.Log.FindIndex(w => w.Axis == 0 && w.Kind == 'C'));
                 Assert.Equal(-1, ep.DispP[0]);
                 string log = Path.Combine(f.OrgAnaForder, "OriginAnalysis.csv");
-                Assert.Contains("        1500,         1500,", File.ReadAllText(log, System.Text.Encoding.GetEncoding("shift_jis")));
+                // 原点復帰はスタンドインでは押し当て300 だけ進み、カウンタ 300 - 押し当て = 0
+                Assert.Contains("        1500,            0,", File.ReadAllText(log, System.Text.Encoding.GetEncoding("shift_jis")));
                 ep.Close();
                 f.Close();
             });

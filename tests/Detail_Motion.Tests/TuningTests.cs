@@ -133,8 +133,10 @@ namespace Detail_Motion.Tests
                 Tick(f);
                 Ui.Call(tu, "Bt_ccw_Click", new Button { Tag = 1 }, EventArgs.Empty);
                 Tick(f);
+                Assert.False(f.hPCL.StopCheck(2));                        // 25 pulses at 100 pps run 0.25 s
                 Ui.Call(tu, "Button1_Click", tu, EventArgs.Empty);
                 Tick(f);
+                Assert.True(f.hPCL.StopCheck(2));                         // stopped at once
                 var log = SimBoard.Log.Where(w => w.Kind == 'C').Select(w => w.Axis + ":" + w.Code.ToString("X2")).ToArray();
                 Assert.Equal(new[] { "2:51", "2:51", "0:49", "1:49", "2:49", "3:49" }, log);
                 Assert.Equal(25u, SimBoard.Units[0].Reg[2, 0]);           // PRMV of the last inching
