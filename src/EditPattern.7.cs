@@ -560,7 +560,14 @@ namespace Detail_Motion
         // 通信にすぐに入る
         private void Pc_connect_Click(object sender, EventArgs e)
         {
-            fm1.ConectCheck();
+            if (fm1.ConectCheck())
+            {
+                // 検出した軸で表示し直す (ファイルを落とした時と同じ手順)
+                ClearMoveItem();
+                SettingFirst_All(true, true);
+                AdjustFormSize();
+                FocusSelectWaveDelete(true);
+            }
         }
 
         // チューニング　メニューから

@@ -7,13 +7,13 @@ namespace Detail_Motion
     public partial class Form1
     {
         /// <summary>
-        /// ボードへ接続し LSI を検出する
+        /// ボードへ接続し LSI を検出する (検出できたら true)
         /// </summary>
-        public void ConectCheck()
+        public bool ConectCheck()
         {
             if (ControlRunning)
             {
-                return;
+                return false;
             }
             int Hard = -1;
             hFTDI.LSI_Close();
@@ -28,6 +28,21 @@ namespace Detail_Motion
                 DeviceFine = DeviceType;
                 cb_DeviceSelect.SelectedIndex = DeviceType;     // Connect==1 なので機種変更の処理はしない
                 RenvInitial();                                  // 検出した機種でポート属性・レジスタを作り直し LSI を初期化
+                // ボードにない軸を選択から外し、残りを順に前へ詰める (空きは -1)
+                int n = 0;
+                for (int i = 0; i < 4; i++)
+                {
+                    int ax = NowSelAxis[i];
+                    if (ax >= 0 && ConnectedDS[ax >> 2] && (ax & 3) < MaxDsAxis)
+                    {
+                        NowSelAxis[n++] = ax;
+                    }
+                }
+                while (n < 4)
+                {
+                    NowSelAxis[n++] = -1;
+                }
+                SetSelectedDevices();
             }
             else
             {
@@ -46,6 +61,7 @@ namespace Detail_Motion
                 // -1: ボードなし、-2: 種類の混在
                 CustomMessageBox.Show(this, Mess_str[Lng, Hard == -2 ? 117 : 116], "Connect", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+            return Hard >= 0;
         }
 
         /// <summary>

@@ -84,6 +84,25 @@ namespace Detail_Motion.Tests
         }
 
         [Fact]
+        public void ConnectKeepsOnlyTheSelectedAxesTheBoardHasInTheirOrder()
+        {
+            WithBoard("3:2,3:2", (f, ep) =>
+            {
+                Assert.Equal(new[] { 0, 1, -1, -1 }, f.NowSelAxis);
+
+                // 編集画面のアイコンから: ユニット 1 の無いボード
+                Environment.SetEnvironmentVariable(SimBoard.Variable, "1:4");
+                f.NowSelAxis = new[] { 6, 3, 4, 0 };
+                Ui.Call(ep, "Pc_connect_Click", ep, EventArgs.Empty);
+                Assert.Equal(new[] { 3, 0, -1, -1 }, f.NowSelAxis);
+                Assert.Equal(f.list_str[3] + ", " + f.list_str[0], Ui.Field<TextBox>(f, "tx_SelAxis").Text);
+                var tate = Ui.Field<PictureBox[]>(ep, "P_Tate");
+                Assert.True(tate[1].Visible);
+                Assert.False(tate[2].Visible);
+            });
+        }
+
+        [Fact]
         public void TimerReadsStatusAndPortsOfTheConnectedAxes()
         {
             WithBoard(null, (f, ep) =>
