@@ -52,6 +52,9 @@ namespace Detail_Motion.Tests
             {
                 old.Dispose();
             }
+            // as does the earlier program's Bluetooth scan (a watcher left ticking would race the new one's)
+            var scan = typeof(clsBLE).GetField("watcher", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ((Windows.Devices.Bluetooth.Advertisement.BluetoothLEAdvertisementWatcher)scan)?.Stop();
             string dir = Path.Combine(Path.GetTempPath(), "dm_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.CurrentDirectory = dir;
