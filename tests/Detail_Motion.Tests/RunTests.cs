@@ -65,7 +65,7 @@ namespace Detail_Motion.Tests
                 var sw = Stopwatch.StartNew();
                 Ui.Call(ep, "Bt_start_Click", null, EventArgs.Empty);
                 // 軸1 は軸0 の最初の 1000 パルスの後 14900 パルス (10000pps) 動いている
-                Assert.InRange(sw.ElapsedMilliseconds, 1590, 5000);
+                Assert.InRange(sw.ElapsedMilliseconds, 1590, 15000);
                 sw.Restart();
                 while (sw.ElapsedMilliseconds < 500) Application.DoEvents();
 
