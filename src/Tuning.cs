@@ -92,7 +92,8 @@ namespace Detail_Motion
 		private int NowCol = -1;
 		public int ToolTipType = 0;
 		/// <summary>
-		/// Combo index saved when the list opens, restored if closing the list leaves no selection.
+		/// Index in the rebuilt list of the item chosen when the list opens, restored if closing the
+		/// list leaves no selection.
 		/// </summary>
 		private int NowSelect = -1;
 		/// <summary>
@@ -445,9 +446,9 @@ namespace Detail_Motion
 	{
 		DataGridViewComboBoxEditingControl cmbBoxCorp = (DataGridViewComboBoxEditingControl)sender;
 
-		// The item list is rebuilt on every open, which clears the selection; the saved index lets
-		// DropDownClosed put it back.
-		NowSelect = cmbBoxCorp.SelectedIndex;
+		// The item list is rebuilt on every open, which clears the selection; the item's index in
+		// the new list lets DropDownClosed put it back.
+		string sel = cmbBoxCorp.Text;
 		cmbBoxCorp.Items.Clear();
 		cmbBoxCorp.Items.Add(Ex_off);
 		// Weak is offered only when CdPort[row, 2] is 1 and strong only when ExPort[row, 2] is 1.
@@ -459,6 +460,7 @@ namespace Detail_Motion
 		{
 			cmbBoxCorp.Items.Add(Ex_strong);
 		}
+		NowSelect = cmbBoxCorp.Items.IndexOf(sel);
 
 		// Keeps PortSet from repainting the grid while the list is open.
 		Combobox_On = true;

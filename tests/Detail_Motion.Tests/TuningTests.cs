@@ -136,6 +136,37 @@ namespace Detail_Motion.Tests
         }
 
         [Fact]
+        public void ReopenedExcitationListClosedWithoutChoiceKeepsTheLevel()
+        {
+            WithTuning((f, tu) =>
+            {
+                f.ExPort[1, 0] = 2; f.ExPort[1, 1] = 0; f.ExPort[1, 2] = 1;   // strong offered
+                f.CdPort[1, 2] = 0;                                           // weak not
+                var grid = Ui.Field<DataGridView>(tu, "DataGridView1");
+                var at = grid.GetCellDisplayRectangle(2, 1, false);
+                Ui.Call(tu, "DataGridView1_MouseClick", grid, new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + 2, 0));
+                grid.CurrentCell = grid[2, 1];
+                grid.BeginEdit(true);
+                var box = (DataGridViewComboBoxEditingControl)grid.EditingControl;
+                Ui.Call(tu, "dataGridViewComboBox_DropDown", box, EventArgs.Empty);
+                box.SelectedIndex = 1;                                        // strong
+                Ui.Call(tu, "dataGridViewComboBox_DropDownClosed", box, EventArgs.Empty);
+                grid.EndEdit();
+                Assert.Equal("strong", grid[2, 1].Value);
+                Assert.Equal(2, f.SetPort[1]);
+
+                grid.BeginEdit(true);                                         // opened again, closed unchosen
+                box = (DataGridViewComboBoxEditingControl)grid.EditingControl;
+                Ui.Call(tu, "dataGridViewComboBox_DropDown", box, EventArgs.Empty);
+                Ui.Call(tu, "dataGridViewComboBox_DropDownClosed", box, EventArgs.Empty);
+                Assert.Equal("strong", box.SelectedItem);
+                Assert.Equal(2, f.SetPort[1]);
+                grid.EndEdit();
+                Assert.Equal("strong", grid[2, 1].Value);
+            });
+        }
+
+        [Fact]
         public void InchingBothWaysAndStopReachTheBoard()
         {
             WithTuning((f, tu) =>
