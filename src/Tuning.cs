@@ -620,11 +620,11 @@ namespace Detail_Motion
 
 		PreHeight = ClientSize.Height;
 
+		SetVisible();
+
 		// Jog buttons are enabled when any visible row is checked; DellCursor also requires a
 		// connection.
 		bt_ccw.Enabled = bt_cw.Enabled = SerachCheckSelAx();
-
-		SetVisible();
 	}
 
 
@@ -951,8 +951,8 @@ namespace Detail_Motion
 
 	private void Tx_pps_Leave(object sender, EventArgs e)
 	{
-		// Empty text or "0" becomes "1", keeping the jog count from being zero.
-		if (tx_pps.Text == "" || tx_pps.Text == "0")
+		// Empty text or only zeros ("0", "00" ...) becomes "1", keeping the jog count from being zero.
+		if (tx_pps.Text.Trim('0') == "")
 		{
 			tx_pps.Text = "1";
 		}
@@ -989,7 +989,7 @@ namespace Detail_Motion
 				SerBackColor4Column(e.RowIndex, Color.Lavender);
 
 				// 行切替で以前の行のバックカラーを戻す
-				if (this.pRow >= 0)
+				if (this.pRow >= 0 && this.pRow != e.RowIndex)
 				{
 					SerBackColor4Column(this.pRow, Color.White);
 				}
