@@ -92,7 +92,8 @@ namespace Detail_Motion
 		private int NowCol = -1;
 		public int ToolTipType = 0;
 		/// <summary>
-		/// Combo index saved when the list opens, restored if closing the list leaves no selection.
+		/// Index in the rebuilt list of the item chosen when the list opens, restored if closing the
+		/// list leaves no selection.
 		/// </summary>
 		private int NowSelect = -1;
 		/// <summary>
@@ -445,9 +446,9 @@ namespace Detail_Motion
 	{
 		DataGridViewComboBoxEditingControl cmbBoxCorp = (DataGridViewComboBoxEditingControl)sender;
 
-		// The item list is rebuilt on every open, which clears the selection; the saved index lets
-		// DropDownClosed put it back.
-		NowSelect = cmbBoxCorp.SelectedIndex;
+		// The item list is rebuilt on every open, which clears the selection; the item's index in
+		// the new list lets DropDownClosed put it back.
+		string sel = cmbBoxCorp.Text;
 		cmbBoxCorp.Items.Clear();
 		cmbBoxCorp.Items.Add(Ex_off);
 		// Weak is offered only when CdPort[row, 2] is 1 and strong only when ExPort[row, 2] is 1.
@@ -459,6 +460,7 @@ namespace Detail_Motion
 		{
 			cmbBoxCorp.Items.Add(Ex_strong);
 		}
+		NowSelect = cmbBoxCorp.Items.IndexOf(sel);
 
 		// Keeps PortSet from repainting the grid while the list is open.
 		Combobox_On = true;
@@ -618,11 +620,11 @@ namespace Detail_Motion
 
 		PreHeight = ClientSize.Height;
 
+		SetVisible();
+
 		// Jog buttons are enabled when any visible row is checked; DellCursor also requires a
 		// connection.
 		bt_ccw.Enabled = bt_cw.Enabled = SerachCheckSelAx();
-
-		SetVisible();
 	}
 
 
@@ -949,8 +951,8 @@ namespace Detail_Motion
 
 	private void Tx_pps_Leave(object sender, EventArgs e)
 	{
-		// Empty text or "0" becomes "1", keeping the jog count from being zero.
-		if (tx_pps.Text == "" || tx_pps.Text == "0")
+		// Empty text or only zeros ("0", "00" ...) becomes "1", keeping the jog count from being zero.
+		if (tx_pps.Text.Trim('0') == "")
 		{
 			tx_pps.Text = "1";
 		}
@@ -987,7 +989,7 @@ namespace Detail_Motion
 				SerBackColor4Column(e.RowIndex, Color.Lavender);
 
 				// 行切替で以前の行のバックカラーを戻す
-				if (this.pRow >= 0)
+				if (this.pRow >= 0 && this.pRow != e.RowIndex)
 				{
 					SerBackColor4Column(this.pRow, Color.White);
 				}
