@@ -546,8 +546,8 @@ namespace Detail_Motion
             // Parses one environment file into the staging arrays and returns 0 on success or an
             // error code: 1 bad device number, 2/3 Speed Limit bad value or extra value, 4/5 Renv,
             // 6/7 TimeUp, 8/9 Ex, 10/11 Cdw (bad value or too many), 20 when any of the 16 device
-            // blocks is missing. Select_EnvInfo_renv turns the code into the message Err2_str[Lng,
-            // code - 1].
+            // blocks is missing or the file cannot be opened. Select_EnvInfo_renv turns the code
+            // into the message Err2_str[Lng, code - 1].
             StreamReader fin = null;
 
             int ff = 0;
@@ -833,6 +833,11 @@ namespace Detail_Motion
             }
             catch
             {
+                // A file that cannot be opened gives error 20, as no device block was read; past
+                // the opening, the loop throws only for a device line that is cut short or holds a
+                // number outside 0 to 15, which gives error 1.
+                err = (fin == null) ? 20 : 1;
+
                 if (fin != null)
                 {
                     fin.Close();
@@ -886,8 +891,8 @@ namespace Detail_Motion
 
         private void bt_s_save_Click(object sender, EventArgs e)
         {
-            // Overwrites the selected file with the current settings; the SaveFile result is not
-            // checked.
+            // Overwrites the selected file with the current settings. When the file cannot be
+            // written, nothing is recorded and the dialog stays open, as with save-as.
             if (lb_renvList.SelectedIndex >= 0)
             {
                 string st = lb_renvList.SelectedItem.ToString();
@@ -896,7 +901,10 @@ namespace Detail_Motion
 
                 fname = DataDir + Path.DirectorySeparatorChar + fname;
 
-                SaveFile(fname);
+                if (!SaveFile(fname))
+                {
+                    return;
+                }
 
                 if (Extension == ".rnv")
                 {

@@ -89,15 +89,51 @@ namespace Detail_Motion.Tests
                 Ui.Field<TextBox>(rm, "tx_fname").Text = "bad";
                 Ui.Call(rm, "bt_s_saveas_Click", null, EventArgs.Empty);
                 string fn = Path.Combine(f.RenvDir, "bad.rnv");
-                File.WriteAllText(fn, File.ReadAllText(fn).Replace("# Speed Limit -------------------------------------------\n10000", "# Speed Limit\n9x"));
+                string good = File.ReadAllText(fn);
 
                 f.LPsel[2] = 4321;
                 f.tx_renvName.Text = "keep";
                 f.DeepRenvName = "keep";
-                OnDialog(d => d.DialogResult = DialogResult.OK);
-                Select(f, "bad");
-                Assert.Equal(4321, f.LPsel[2]);
-                Assert.Equal("keep", f.tx_renvName.Text);
+                // 値の誤り、範囲外のデバイス番号、途中で切れたデバイス行
+                foreach (var (from, to) in new[] { ("# Speed Limit -------------------------------------------\n10000", "# Speed Limit\n9x"),
+                                                   ("Device info = 15", "Device info = 16"), ("Device info = 15", "Device info =") })
+                {
+                    File.WriteAllText(fn, good.Replace(from, to));
+                    OnDialog(d => d.DialogResult = DialogResult.OK);
+                    Select(f, "bad");
+                    Assert.Equal(4321, f.LPsel[2]);
+                    Assert.Equal("keep", f.tx_renvName.Text);
+                }
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void LockedFileIsNeitherOverwrittenNorLoaded()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                var rm = Open(f, 1);
+                Ui.Field<TextBox>(rm, "tx_fname").Text = "envL";
+                Ui.Call(rm, "bt_s_saveas_Click", null, EventArgs.Empty);
+                f.LPsel[2] = 4321;
+                f.DeepRenvName = f.tx_renvName.Text = "keep";
+                f.SetRenvs_save = false;
+                var save = Open(f, 1);                          // 一覧を作った後で他のプログラムがファイルを開いている
+                var sel = Open(f, 0);
+                List(save).SelectedItem = List(sel).SelectedItem = "envL";
+                using (new FileStream(Path.Combine(f.RenvDir, "envL.rnv"), FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    Ui.Call(save, "bt_s_save_Click", null, EventArgs.Empty);
+                    Assert.Equal("keep", f.DeepRenvName);      // 書けなかった上書きは保存済みにしない
+                    Assert.False(f.SetRenvs_save);
+
+                    OnDialog(d => d.DialogResult = DialogResult.OK);
+                    Ui.Call(sel, "bt_select_Click", null, EventArgs.Empty);
+                    Assert.Equal("keep", f.tx_renvName.Text);  // 読めないファイルは選ばれない
+                }
+                Assert.DoesNotContain("4321", File.ReadAllText(Path.Combine(f.RenvDir, "envL.rnv")));
                 f.Close();
             });
         }
