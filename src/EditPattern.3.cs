@@ -774,6 +774,8 @@ namespace Detail_Motion
             else
             {
                 char key = (char)e.KeyCode;
+                // 押したキーごとに決め直す（文字にならないキーの判定を次の数字に残さない）
+                KeyCancel = e.Shift;
                 if ((key < '0' || key > '9') &&
                    (key < '`' || key > 'i') &&
                    (key != '\b')

@@ -458,7 +458,8 @@ namespace Detail_Motion
                 //-------------------------------------------------------------
             }
 
-            for (int selnum = 0; selnum < ExeAxisCnt; selnum++)
+            // 容量を超えたら (98, 99) 残りの軸も書かない
+            for (int selnum = 0; selnum < ExeAxisCnt && errorlockCnt < 98; selnum++)
             {
 
                 // 動作する回数 exec
@@ -557,8 +558,10 @@ namespace Detail_Motion
                             comm_st |= 0x4000;
                         }
 
-                        // 終了判定
-                        if ((num + 1) == fm1.Par_Count[SelAx])
+                        // 終了判定（後ろに除外でない命令が残っていない）
+                        int rest = num + 1;
+                        while (rest < fm1.Par_Count[SelAx] && fm1.PAR[SelAx, fm1.Order[SelAx, rest]].ignore) rest++;
+                        if (rest == fm1.Par_Count[SelAx])
                         {
                             comm_st |= 0x8000;
                         }
@@ -768,7 +771,8 @@ namespace Detail_Motion
                             break;
                         }
 
-                        if (!(regcnt < REG_SIZE))
+                        // 次の命令が書く分 (最大 12: レジスタ10 + ジャンプ + 開始条件) が残っていること
+                        if (!(regcnt + 12 <= REG_SIZE))
                         {
                             errorlockCnt = 99;
                             break;

@@ -616,8 +616,8 @@ namespace Detail_Motion
         {
             // Holds the notify numbers seen so far and the parameter number that first used each;
             // they are searched up to NotifyCnt entries.
-            byte[] w_stim = new byte[4];
-            int[] w_order = new int[4];
+            byte[] w_stim = new byte[256];
+            int[] w_order = new int[256];
             int NotifyCnt = 0;
 
             for (int s = 0; s < fm1.Par_Count[SelAx]; s++)
@@ -629,12 +629,12 @@ namespace Detail_Motion
                 // end of each pass, so every visited command loses that bit.
                 uint res = fm1.ParaErr[SelAx, p] & ~nMask;
 
-                // Only notify commands with no_dat bit 64 clear are checked; bits 16 to 23 of
-                // stim_sub2 hold the number.
+                // Only notify commands with no_dat bit 64 clear are checked; notifyNum holds the
+                // number.
                 if ((fm1.PAR[SelAx, p].notify) && ((fm1.PAR[SelAx, p].no_dat & 64) == 0))  // 反応が有り、かつ、単発
                 {
                     // 通知から通知番号を抜く
-                    byte Nt_View = (byte)((fm1.PAR[SelAx, p].stim_sub2 >> 16) & 0x000000ff);
+                    byte Nt_View = fm1.PAR[SelAx, p].notifyNum;
 
                     // 通知番号が重複していないかのチェック
                     int S_num = -1;
@@ -650,7 +650,7 @@ namespace Detail_Motion
                     if (S_num == -1) // 重複無し
                     {
                         w_stim[NotifyCnt] = Nt_View;
-                        w_order[NotifyCnt] = p;
+                        w_order[NotifyCnt++] = p;
                     }
                     else // 番号重複エラーを記録
                     {
@@ -853,21 +853,23 @@ namespace Detail_Motion
                         // Stim==2でNtStop/NtJumpしているもの
                         if (fm1.PAR[Sa, p_no].stim == 2 && (fm1.PAR[Sa, p_no].no_dat & 128) == 0 && !fm1.PAR[Sa, p_no].ignore)
                         {
-                            // For a stim 2 wait with no_dat bit 128 clear that is not ignored, the
-                            // low 16 bits of stim_sub2 are a mask of the axes expected to notify;
-                            // if the mask includes the wait's own axis, the result is 0x00080000.
-                            q = fm1.PAR[Sa, p_no].stim_sub2 & 0xffff;
-
-                            // 現在チェック中の軸が含まれるかどうか
-                            if ((q & SaM) == SaM) // 今その軸が含まれていたら
-                            {
-                                d = mask3;// Notifyが逆行しています
-                            }
                             // The comparison is strict, so on equal start times the earlier slot
                             // wins; the chosen wait's scan position moves past it, so the next
                             // pass continues from there.
                             if (wt_ntwn > wt_time)
                             {
+                                // For a stim 2 wait with no_dat bit 128 clear that is not ignored, the
+                                // low 16 bits of stim_sub2 are a mask of the axes expected to notify;
+                                // if the mask includes the wait's own axis, the result is 0x00080000.
+                                // Only the chosen wait sets them, so a later wait cannot overwrite them.
+                                q = fm1.PAR[Sa, p_no].stim_sub2 & 0xffff;
+
+                                // 現在チェック中の軸が含まれるかどうか
+                                d = 0;
+                                if ((q & SaM) == SaM) // 今その軸が含まれていたら
+                                {
+                                    d = mask3;// Notifyが逆行しています
+                                }
                                 wt_ntwn = wt_time;
                                 Exe_Sn = Sa;
                                 Np = p_no;
@@ -893,12 +895,12 @@ namespace Detail_Motion
                                 }
                             }
 
-                            // A stim 3 wait expects a notify from every assigned axis, its own
-                            // included, so q is the mask of all slots' axes.
-                            q = (uint)nt_Ax;
-
                             if (wt_ntwn > wt_time)
                             {
+                                // A stim 3 wait expects a notify from every assigned axis, its own
+                                // included, so q is the mask of all slots' axes.
+                                q = (uint)nt_Ax;
+                                d = 0;
                                 wt_ntwn = wt_time;
                                 Exe_Sn = Sa;
                                 Np = p_no;

@@ -348,7 +348,7 @@ namespace Detail_Motion
                         bool Invalid_view = true;
                         int order = SerchOrder(SelAx, e.X, ref st_time, ref Invalid_view);
 
-                        if ((PreSelAxisNumber == SelAx) && (PreOrder2 != order) && (MulSel))
+                        if ((PreSelAxisNumber == SelAx) && (PreOrder2 != order) && (MulSel) && (order >= 0))
                         {
                             MultSel = true;
                             long Work = st_time;
@@ -375,8 +375,12 @@ namespace Detail_Motion
                         else
                         {
                             MultSel = false;
-                            AddDelTime = fm1.CULCs[SelAx, fm1.Order[SelAx, order]].c_TortalT;
-                            AddDelTime += (uint)fm1.CULCs[SelAx, fm1.Order[SelAx, order]].c_NtExpectTime;
+                            // 命令の無い所 (order -1) では時間を取らない
+                            if (order >= 0)
+                            {
+                                AddDelTime = fm1.CULCs[SelAx, fm1.Order[SelAx, order]].c_TortalT;
+                                AddDelTime += (uint)fm1.CULCs[SelAx, fm1.Order[SelAx, order]].c_NtExpectTime;
+                            }
                             PreSelAxisNumber = SelAx;
                             PreOrder = order;
                             PreOrder2 = order;
@@ -517,6 +521,8 @@ namespace Detail_Motion
             PreStTime = st_time_move;
 
             fm1.OrderPoint[SelAx] = order_move;
+            // 命令の無い所 (order_move -1) では選ぶ命令がない
+            if (order_move < 0) return;
             if (MultSel == false)
             {
                 FocusSelectWave(fm1.NowSelAxis_num, order_move, SelAx, st_time_move, 1);

@@ -170,5 +170,45 @@ namespace Detail_Motion.Tests
                 f.Close();
             });
         }
+
+        [Fact]
+        public void DigitTypedAfterAKeyWithoutCharacterIsKept()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                var ep = Ui.OpenEditor(f);
+                var tb = Ui.Field<TextBox>(ep, "t_pulses");
+                // 矢印キー (文字にならない) の後の数字
+                Ui.Call(ep, "T_pulses_KeyDown", tb, new KeyEventArgs(Keys.Left));
+                Ui.Call(ep, "T_pulses_KeyDown", tb, new KeyEventArgs(Keys.D5));
+                var press = new KeyPressEventArgs('5');
+                Ui.Call(ep, "T_pulses_KeyPress", tb, press);
+                Assert.False(press.Handled);
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void ClicksOnAnAxisWithoutCommandsSelectNothing()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                f.NowSelAxis = new[] { 0, 1, -1, -1 };
+                f.SetSelectedDevices();
+                f.Par_Count[1] = 0;
+                var ep = Ui.OpenEditor(f);
+                var pb = Ui.Field<PictureBox[,]>(ep, "P_Pulse")[1, 6];
+                // 左クリック、右クリックでメニューを開く
+                Ui.Call(ep, "PB_Top_MouseUp", pb, new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+                Ui.Call(ep, "PB_Top_MouseDown", pb, new MouseEventArgs(MouseButtons.Right, 1, 10, 5, 0));
+                Ui.Call(ep, "contextMenuStrip1_Opened", null, EventArgs.Empty);
+                Assert.Equal(-1, f.OrderPoint[1]);
+                ep.Close();
+                f.Close();
+            });
+        }
     }
 }

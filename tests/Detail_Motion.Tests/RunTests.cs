@@ -126,5 +126,69 @@ namespace Detail_Motion.Tests
                 f.Close();
             });
         }
+
+        [Fact]
+        public void LastCommandThatRunsEndsItsAxis()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f);
+                // 軸0 の最後の命令は除外
+                Cmd(f, 0, 0, 0, 1000);
+                Cmd(f, 0, 1, 0, 9999, p => p[0, 1].ignore = true);
+                Cmd(f, 1, 0, 0, 2000);
+                Assert.Equal(0, ep.CollectData());
+                Assert.Equal(1, ep.COMMrCnts[0]);
+                Assert.NotEqual(0u, ep.COMMr[ep.ExeAxisPoint[0], 0] & 0x8000);
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void PatternPastTheSendBufferIsRefused()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f);
+                // 3軸で 1901 命令 (1命令 9 レジスタ、16384 を超える)
+                f.NowSelAxis = new[] { 0, 1, 2, -1 };
+                for (int i = 0; i < 1000; i++) Cmd(f, 0, i, 0, 1000);
+                for (int i = 0; i < 900; i++) Cmd(f, 1, i, 0, 1000);
+                Cmd(f, 2, 0, 0, 1000);
+                Assert.Equal(99, ep.CollectData());
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void NotifyChecksFlagTheCommandsAtFault()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                f.NowSelAxis = new[] { 0, 1, -1, -1 };
+                f.SetSelectedDevices();
+                // 軸0: 軸1 の通知5 を待つ, 通知3, 通知3 (重複), 通知4
+                Cmd(f, 0, 0, 0, 1000, p => { p[0, 0].stim = 2; p[0, 0].stim_sub2 = 0x050002; });
+                Cmd(f, 0, 1, 0, 1000, p => { p[0, 1].notify = true; p[0, 1].notifyNum = 3; });
+                Cmd(f, 0, 2, 0, 1000, p => { p[0, 2].notify = true; p[0, 2].notifyNum = 3; });
+                Cmd(f, 0, 3, 0, 1000, p => { p[0, 3].notify = true; p[0, 3].notifyNum = 4; });
+                // 軸1: 通知5, 後で自軸の通知を待つ (逆行)
+                Cmd(f, 1, 0, 0, 1000, p => { p[1, 0].notify = true; p[1, 0].notifyNum = 5; });
+                Cmd(f, 1, 1, 0, 1000, p => { p[1, 1].stim = 2; p[1, 1].stim_sub2 = 0x060002; });
+                var ep = Ui.OpenEditor(f);
+
+                Assert.Equal(0u, f.ParaErr[0, 0]);
+                Assert.Equal(0x80000u, f.ParaErr[1, 1] & 0x80000);
+                Assert.Equal(0x40000u, f.ParaErr[0, 1]);
+                Assert.NotEqual(0u, f.ParaErr[0, 2]);
+                Assert.Equal(0u, f.ParaErr[0, 3]);
+                Assert.Equal(0u, f.ParaErr[1, 0]);
+                ep.Close();
+                f.Close();
+            });
+        }
     }
 }
