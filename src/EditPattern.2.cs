@@ -91,9 +91,10 @@ namespace Detail_Motion
                 string dir = "";
                 PcDiff = false;
                 SizeFull = false;
+                System.IO.StreamReader sr = null;
                 try
                 {
-                    System.IO.StreamReader sr = new System.IO.StreamReader("mofp.ini", System.Text.Encoding.Default);
+                    sr = new System.IO.StreamReader("mofp.ini", System.Text.Encoding.Default);
                     for (int i = 0; i < 17; i++)
                     {
                         sr.ReadLine();
@@ -134,6 +135,7 @@ namespace Detail_Motion
                 }
                 catch
                 {
+                    sr?.Close();
                     fg = false;
                 }
             }
@@ -187,7 +189,7 @@ namespace Detail_Motion
             panel2.Top = hScrollBar1.Top + hScrollBar1.Height;
             panel2.Left = 1;
             panel2.Width = panel1.Width;
-            panel2.Height = panel1.Width;
+            panel2.Height = MessP_H;
 
             //------------
             //  波形描画

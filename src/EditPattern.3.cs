@@ -802,7 +802,7 @@ namespace Detail_Motion
         {
             uint bp_err = 0;
 
-            err &= ~0xF00u;
+            err &= ~0xE00u;   // bit 8 (0値) はここでは見ない
 
 
             //通知がらみ

@@ -143,13 +143,13 @@ namespace Detail_Motion
             }
             if ((no_dat & 0x00020000) != 0)
             {
-                ErrCol.t_pulses = errcol;
+                ErrCol.t_TopSpeed = errcol;
                 str1 = str1 + delim + fm1.Mess_str[fm1.Lng, 72];
                 delim = ", ";
             }
             if ((no_dat & 0x00040000) != 0)
             {
-                ErrCol.t_pulses = errcol;
+                ErrCol.t_LowSpeed = errcol;
                 str1 = str1 + delim + fm1.Mess_str[fm1.Lng, 73];
                 delim = ", ";
             }

@@ -94,6 +94,7 @@ namespace Detail_Motion
 
                     // Pale の挿入処理
                     InsertParaBlock(SelOrder);
+                    setok = true;
                 }
             }
 
@@ -710,13 +711,14 @@ namespace Detail_Motion
                             uint labelPoint;
 
                             // 同期制御を考慮する　（個々の軸のラベルではなくて、多軸の連続ラベルを見つける必要がある）
-                            labelPoint = SerchLabelPoint(SelAx, fm1.PAR[SelAx, pnt].jumpTo) + comcnt; // 全体のカウントを加える
-                                                                                                      // 判定。指定したラベルが見つからない場合は、エラー番号１を返す
+                            labelPoint = SerchLabelPoint(SelAx, fm1.PAR[SelAx, pnt].jumpTo);
+                            // 判定。指定したラベルが見つからない場合は、エラー番号１を返す
                             if (labelPoint == 0xffffffff)
                             {
                                 // ラベルジャンプのラベルが見つからない
                                 errorlockCnt = 1;
                             }
+                            labelPoint += comcnt; // 全体のカウントを加える
 
                             // ジャンプ制行数
                             uint jump_ct = (uint)(fm1.PAR[SelAx, pnt].jump_tims);

@@ -272,7 +272,7 @@ namespace Detail_Motion
                 rtDatSub = rtDatSub + fm1.Mess_str[fm1.Lng, 46] + rmv_th.ToString() + ")\n";
                 Tittle = fm1.Mess_str[fm1.Lng, 58];
                 err = tgt - val;
-                if (err < 0) err = 1 - err;  // ０－０で誤差ランプをつけるため、１にセット
+                if (err <= 0) err = (err == 0) ? 1 : -err;  // 誤差は大きさ、０－０で誤差ランプをつけるため、１にセット
                 Col_ = Color.SeaGreen;
             }
             // The heading and axis lines are black; only the outcome line uses the colour chosen

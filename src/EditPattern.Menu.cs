@@ -367,7 +367,7 @@ namespace Detail_Motion
                             else
                             {
                                 AddDelTime = (uint)PreStTime + fm1.CULCs[SelAx, fm1.Order[SelAx, PreOrder2]].c_TortalT - (uint)Work;
-                                AddDelTime += (uint)fm1.CULCs[SelAx, fm1.Order[SelAx, order]].c_NtExpectTime;
+                                AddDelTime += (uint)fm1.CULCs[SelAx, fm1.Order[SelAx, PreOrder2]].c_NtExpectTime;
                                 SelectNum = PreOrder2 - order + 1;
                                 DelOrder = order;
                             }
