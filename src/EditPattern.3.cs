@@ -774,6 +774,8 @@ namespace Detail_Motion
             else
             {
                 char key = (char)e.KeyCode;
+                // 押したキーごとに決め直す（文字にならないキーの判定を次の数字に残さない）
+                KeyCancel = e.Shift;
                 if ((key < '0' || key > '9') &&
                    (key < '`' || key > 'i') &&
                    (key != '\b')
@@ -800,7 +802,7 @@ namespace Detail_Motion
         {
             uint bp_err = 0;
 
-            err &= ~0xF00u;
+            err &= ~0xE00u;   // bit 8 (0値) はここでは見ない
 
 
             //通知がらみ
