@@ -374,6 +374,7 @@ namespace Detail_Motion
                 preTopY = tmp2;
             }
             gr.Dispose();
+            pb.Image?.Dispose();
             pb.Image = bm;
         }
 
@@ -442,10 +443,14 @@ namespace Detail_Motion
 
             }
             gr.Dispose();
+            pb.Image?.Dispose();
             if (Highlighted)
                 pb.Image = bm;
             else
+            {
                 pb.Image = null;
+                bm.Dispose();
+            }
             
 
         }

@@ -23,5 +23,25 @@ namespace Detail_Motion.Tests
                 f.Close();
             });
         }
+
+        [Fact]
+        public void RedrawnWaveformFreesTheBitmapItReplaces()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                var ep = Ui.OpenEditor(f);
+                var wave = Ui.Field<PictureBox[,]>(ep, "P_Pulse")[0, 1];
+                var old = wave.Image;
+                Assert.NotNull(old);
+                ep.Width += 40;
+                Application.DoEvents();
+                Assert.NotSame(old, wave.Image);
+                // a disposed image no longer answers its size
+                Assert.Throws<System.ArgumentException>(() => old.Width);
+                ep.Close();
+                f.Close();
+            });
+        }
     }
 }
