@@ -534,6 +534,7 @@ namespace Detail_Motion
             {
                 font = new System.Drawing.Font("MS UI Gothic", TxtFontSize, FontStyle.Bold);
                 g.DrawString(st, font, Brushes.Black, 6 , TxtUpperSide);
+                font.Dispose();
             }
             st = SetStringTextLower_EXC(Selax);
             if (st != "")
@@ -541,6 +542,7 @@ namespace Detail_Motion
                 font = new System.Drawing.Font("MS UI Gothic", TxtFontSizeExc + 1, FontStyle.Regular);
                 int tx = 19;
                 g.DrawString(st, font, Brushes.DarkBlue, tx, TxtLSp[Selax, 0]);
+                font.Dispose();
 
             }
             font = new System.Drawing.Font("MS UI Gothic", TxtFontSizeExc, FontStyle.Regular);
@@ -553,6 +555,7 @@ namespace Detail_Motion
                     g.DrawString(st, font, Brushes.RoyalBlue, tx, TxtLSp[Selax, i + 1]);
                 }
             }
+            font.Dispose();
 
             // 共通
             font = new System.Drawing.Font("MS UI Gothic", TxtFontSize, FontStyle.Regular);
@@ -565,6 +568,7 @@ namespace Detail_Motion
             Pen MsPen = new Pen(DefMsCol, 1);
             MsPen.DashStyle = DashStyle.Solid;
             g.DrawLine(MsPen, 0, pb.Height - 1, pb.Width, pb.Height - 1);
+            MsPen.Dispose();
 
             int wd = (int)((TxtCenter - OffSetT) / 2);
             if (wd > 5)
@@ -580,8 +584,9 @@ namespace Detail_Motion
                 g.DrawString("CCW", font, Brushes.IndianRed, 2, tx2);
             }
 
-
+            font.Dispose();
             g.Dispose();
+            pb.Image?.Dispose();
             pb.Image = bmp;
         }
 
@@ -812,7 +817,11 @@ namespace Detail_Motion
             Gpen.Color = DefMsCol;
             g.DrawLine(Gpen, 0, pb.Height - 1, pb.Width, pb.Height - 1);
 
+            Gpen.Dispose();
+            SlBrash.Dispose();
+            Lbrush.Dispose();
             g.Dispose();
+            pb.Image?.Dispose();
             pb.Image = bmp;
         }
 
@@ -850,6 +859,7 @@ namespace Detail_Motion
 
                 SetExcInfo(ref GridPen, ref hh, 0xFF);
                 g.DrawLine(GridPen, xs_nf, hh, xe_nt, hh);
+                GridPen.Dispose();
             }
         }
 
@@ -863,6 +873,7 @@ namespace Detail_Motion
                     int hh = TxtLSp[Selax, (i + 1)];
                     byte msk = (byte)(1 << i);
 
+                    GridPen.Dispose();
                     if ((port & msk) == 0)
                     {
                         GridPen = new Pen(Color.Blue, 1);
@@ -877,6 +888,7 @@ namespace Detail_Motion
                     g.DrawLine(GridPen, xst, hh, xed, hh);
                 }
             }
+            GridPen.Dispose();
         }
 
         //--------------------

@@ -58,9 +58,11 @@ namespace Detail_Motion
                     gr.DrawLine(ignorePen, markL, 2, markR, 2);
                     gr.DrawLine(ignorePen, markR, 2, preTopY, WavTop);
                     gr.DrawLine(ignorePen, preTopY, WavTop, markL, 2);
+                    ignorePen.Dispose();
                     continue;
                 }
                     
+                pn.Dispose();
                 pn = new Pen(modcolor[fm1.PAR[Selax, order].mod], penWidth[fm1.PAR[Selax, order].mod]);
                 double tx = 0, speed, tx2 = 0, tmp = 0, tlastY = 0, nowyy = WavCenter;
 
@@ -89,9 +91,11 @@ namespace Detail_Motion
                     Font font = new Font("MS UI Gothic", (TxtFontSize + 2), FontStyle.Regular);
                     Size sizeTxx = TextRenderer.MeasureText(gr, txx, font, new Size(1000, 1000), TextFormatFlags.NoPadding);
                     gr.DrawString(txx, font, Brushes.Blue, (int)((double)xxx - (sizeTxx.Width + 2)), (int)WavCenter - 12);
+                    font.Dispose();
                     DrawLine_exc(gr, pn, Selax, xx, xxx);
                     DrawLine_ports(gr, Selax, PrePort, xx, xxx);
 
+                    pn.Dispose();
                     pn = new Pen(modcolor[fm1.PAR[Selax, order].mod], 1f);
                 }
 
@@ -350,6 +354,7 @@ namespace Detail_Motion
                     Size sizeTxx = TextRenderer.MeasureText(gr, txx, wavefot, new Size(1000, 1000), TextFormatFlags.NoPadding);
                     gr.DrawString(txx, wavefot, Brushes.Blue, (int)(tx2 - (sizeTxx.Width + 2)), WavHeigh);
                 }
+                wavefot.Dispose();
 
                 //排他
 
@@ -359,6 +364,7 @@ namespace Detail_Motion
                     int exy = TxtLSp[Selax, 0];
                     byte exc = fm1.PAR[Selax, order].exc;
 
+                    pn.Dispose();
                     SetExcInfo(ref pn, ref exy, exc);
                     gr.DrawLine(pn, ActYY, exy, tmp2, exy);
                 }
@@ -373,6 +379,7 @@ namespace Detail_Motion
 
                 preTopY = tmp2;
             }
+            pn.Dispose();
             gr.Dispose();
             pb.Image?.Dispose();
             pb.Image = bm;
@@ -423,6 +430,7 @@ namespace Detail_Motion
                         Rectangle rect = new Rectangle(start, WavTop, end - start, y);
                         SolidBrush br = new SolidBrush(Color.FromArgb(180, 240, 240, 240));
                         gr.FillRectangle(br, rect);
+                        br.Dispose();
                     }
                 }
                 else if (err != 0)
@@ -435,6 +443,7 @@ namespace Detail_Motion
                     Rectangle rect = new Rectangle(start, WavTop, end - start, y);
                     SolidBrush br = new SolidBrush(Color.FromArgb(32, 255, 0, 0));
                     gr.FillRectangle(br, rect);
+                    br.Dispose();
                 }
                 else
                 {

@@ -499,7 +499,9 @@ namespace Detail_Motion
                             Pen p = new Pen(Color.MediumTurquoise, 1);
                             g.DrawLine(p, ST_x, 1, ST_x, PB.Height);
                             g.DrawLine(p, e.X, 1, e.X, PB.Height);
+                            p.Dispose();
                             g.Dispose();
+                            PB.Image?.Dispose();
                             PB.Image = img;
                             ED_x = e.X;
                         }
