@@ -113,7 +113,7 @@ namespace Detail_Motion
                                 break;
                             }
                         }
-                        if ((textLog == "get") && (BleNumberCnt < MaxArgs))
+                        if ((textLog == "get") && (BleNumberCnt < MaxArgs) && (bleDevice != null)) //null:調べる前に圏外へ出た
                         {
                             BleArgs[BleNumberCnt] = args;
                             BleMac[BleNumberCnt] = bleMac;
@@ -129,6 +129,7 @@ namespace Detail_Motion
                     {
                         watcher.Stop();
                         BluetoothLEDevice bleDevice = await BluetoothLEDevice.FromBluetoothAddressAsync(BleArgs[SelBleNumber].BluetoothAddress);
+                        if (bleDevice == null) break; //圏外へ出た(サービスが無いときと同じく接続しない)
 
                         //アドバタイズでみつけた情報を接続するデバイス
                         GattDeviceServicesResult serviceResult = await bleDevice.GetGattServicesForUuidAsync(new Guid(UuidIrtService));
@@ -201,12 +202,13 @@ namespace Detail_Motion
             int myLength = (int)eventArgs.CharacteristicValue.Length;
             byte[] zm = new byte[myLength];
             DataReader.FromBuffer(eventArgs.CharacteristicValue).ReadBytes(zm);
-            int copyLength = Math.Min(myLength, TXdata.Length);
+            // 分かれて届いた応答は後ろへ足す(送信時にTXcnt=0)
+            int copyLength = Math.Min(myLength, TXdata.Length - TXcnt);
             for (int j = 0; j < copyLength; j++)
             {
-                TXdata[j] = zm[j];
+                TXdata[TXcnt + j] = zm[j];
             }
-            TXcnt = copyLength;
+            TXcnt += copyLength;
         }
 
         // 接続ステータスが変わった時に実行される関数
@@ -269,7 +271,7 @@ namespace Detail_Motion
                 bool resend = false;
                 while (true)
                 {
-                    while (TXcnt == 0)
+                    while ((TXcnt == 0) || (TXdata[0] > (TXcnt - 1))) //応答([L]から L+1バイト)が揃うまで待つ
                     {
                         Application.DoEvents();
                         if (isBleFind == false)
@@ -298,7 +300,7 @@ namespace Detail_Motion
                                 resend = true;
                                 break;
                             }
-                            else { return 0; }
+                            else { fm1.index = 0; return -1; } //応答なし(再送も尽きた)
                         }
                     }
                     if (resend) break;
@@ -326,7 +328,7 @@ namespace Detail_Motion
                         fm1.WorkData[fm1.getCnt++] = TXdata[j];
                     }
                 }
-                if (fm1.hPCL.ReadBuffer[1] != 0xFC) //FC以外の応答で終了
+                if (TXdata[1] != 0xFC) //FC以外の応答で終了
                 {
                     break;
                 }
