@@ -72,6 +72,7 @@ namespace Detail_Motion
             }
             catch
             {
+                fm1.bt_ble.Enabled = false; //Bluetoothが使えない:走査できないのでBLEボタンを無効に
             }
         }
 
@@ -358,7 +359,7 @@ namespace Detail_Motion
         {
             if (isBleFind == true)
             {
-                CHARACTERISTIC_UUID_RX.Service.Dispose();
+                CHARACTERISTIC_UUID_RX?.Service.Dispose(); //選んだがまだ接続していなければnull
             }
         }
 
