@@ -337,7 +337,7 @@ namespace Detail_Motion
                                 fm1.CULCs[SelAxisNumber, ParametorNumber].c_DecP = DecP;
                                 mgR = (uint)ldl1;
                                 uint ConstP = pusR - AccP - DecP;
-                                if (r_Mode != 1 || r_Mode != 2)
+                                if (r_Mode != 1 && r_Mode != 2)
                                 {
                                     if ((int)ConstP < 0)
                                     {
@@ -451,9 +451,9 @@ namespace Detail_Motion
                 }
                 else
                 {
-                    double ld= (double)(1000.0 / (double)r_fh);
+                    double ld= (r_fh == 0) ? 0 : (double)(1000.0 / (double)r_fh);
 
-                    uint li = (uint)ld * pusR;
+                    uint li = (uint)(ld * pusR);
                     if (li < 100)
                         li = 100;
                     fm1.CULCs[SelAxisNumber, ParametorNumber].c_ConstT  = li;
@@ -600,7 +600,7 @@ namespace Detail_Motion
         {
             TBytes dt = new TBytes();	// 受信バッファに格納されたレジスタ情報を操作するのに用いる
             int loop = 1;				// サイズが２以上の要素を連続的に読み込むためのループ回数
-            int AxOfst = 0;				// ax値をアプリケーションInner用に変換したもの
+            int AxOfst = 0;				// ds,ax値をアプリケーションInner用に変換したもの
 
             dt.Byte2 = 0;
             dt.Byte3 = 0;
@@ -618,6 +618,7 @@ namespace Detail_Motion
             {	// for FTSW_CONT1
                 AxOfst = 3;
             }
+            AxOfst |= ds << 2;	// コントローラー番号分ずらす
 
             // ポートに関する情報を格納する
             uint ldl = ReadBuffer[ofset++];
@@ -722,7 +723,7 @@ namespace Detail_Motion
                 int i = 0;
                 int ofset = 2;
 
-                for (; i < RIOP; i++)
+                for (; i < RIOP && ftStatus == FTDI.FT_STATUS.FT_OK; i++)
                 {
                     if (fm1.UseDevNo[i] == true)
                     {	 

@@ -114,5 +114,26 @@ namespace Detail_Motion.Tests
                 Assert.Equal(0x0123u, f.MSTS[2]);
             });
         }
+
+        [Fact]
+        public void RunStatusReadKeepsEachPCD2112UnitOnItsOwnAxis()
+        {
+            WithBoard("2,2", (f, ep) =>
+            {
+                var unit1 = (SimPcd2112)SimBoard.Units[1];
+                unit1.Mem[0x2D] = 0x5A;                 // port of unit 1
+                unit1.Mem[0x26] = 0x09;                 // moving
+                // as CollectData sets them for a run of axes 0 and 4
+                f.ControlCnt = 2;
+                f.ControlDs = new[] { 0, 1, -1, -1 };
+                f.ControlAx = new[] { 1, 1, 0, 0 };
+                bool error = false;
+                Assert.Equal(FTD2XX_NET.FTDI.FT_STATUS.FT_OK, f.hPCL.Read_STATUS_PORT_ControllAll(ref f.hPCL.ReadBuffer, ref error));
+                Assert.Equal(0x5A, f.PORT[4]);
+                Assert.False(f.hPCL.StopCheck(4));
+                Assert.Equal(0, f.PORT[0]);
+                Assert.True(f.hPCL.StopCheck(0));
+            });
+        }
     }
 }

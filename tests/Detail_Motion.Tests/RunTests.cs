@@ -10,15 +10,15 @@ namespace Detail_Motion.Tests
 {
     public class RunTests
     {
-        // Form1 connected to a stand-in board with one PCL6240, editor open on axes 0 and 1
-        static EditPattern Connect(out Form1 f)
+        // Form1 connected to a stand-in board with one PCL6240 (or the chip `type` of `board`), editor open on axes 0 and 1
+        static EditPattern Connect(out Form1 f, string board = "4", int type = 4)
         {
-            Environment.SetEnvironmentVariable(SimBoard.Variable, "4");
+            Environment.SetEnvironmentVariable(SimBoard.Variable, board);
             f = Ui.NewForm1();
             f.NowSelAxis = new[] { 0, 1, -1, -1 };
             f.SetSelectedDevices();
             f.ConectCheck();
-            Assert.Equal(4, f.DeviceType);
+            Assert.Equal(type, f.DeviceType);
             return Ui.OpenEditor(f);
         }
 
@@ -122,6 +122,21 @@ namespace Detail_Motion.Tests
                 Assert.Equal(0, f.ControlStop);
                 Assert.Equal("49", Received(0).Split(' ').Last());
                 Assert.Equal("49", Received(1).Split(' ').Last());
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void UpMoveShorterThanItsRampIsComputedOnThePCD2112()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f, "2", 2);
+                // UP: 移動量 100 パルスより加速 (100ms) のパルスが多くても計算エラーにしない
+                Cmd(f, 0, 0, 1, 100, p => { p[0, 0].AccT = 100; p[0, 0].push = 300; });
+                Assert.True(f.CULCs[0, 0].c_AccP > 100);
+                Assert.Equal(300u, f.REGs[0, 0].r_rmv);
                 ep.Close();
                 f.Close();
             });
