@@ -278,8 +278,8 @@ namespace Detail_Motion
 				fm1.CULCs[SelAxisNumber,ParametorNumber].c_TortalT = KLC + krdc;
 			}
 			else{
-				double dwk = (double)(1000.0 / st);
-				uint uk = (uint)dwk*r_stp;
+				double dwk = (st == 0) ? 0 : (double)(1000.0 / st);
+				uint uk = (uint)(dwk*r_stp);
 				if(uk < 100)uk = 100;
 				fm1.CULCs[SelAxisNumber,ParametorNumber].c_ConstT = uk;
 				fm1.CULCs[SelAxisNumber,ParametorNumber].c_TortalT = uk;
@@ -573,7 +573,7 @@ namespace Detail_Motion
 				sts = fm1.hFTDI.LSI_Read_first(ref ReadBuffer,ref SendSize);
 				int r = 1;
 
-				for(int i = 0;i < 16;i++)
+				for(int i = 0;i < 16 && sts == FTDI.FT_STATUS.FT_OK;i++)
 				{
 					if(fm1.UseDevNo[i])
 					{
@@ -653,7 +653,7 @@ namespace Detail_Motion
 				Selax |= 1;
 			}
 			else if(jks == 4){
-				Selax |= 1;
+				Selax |= 2;
 			}
 			else if(jks == 8){
 				Selax |= 3;
@@ -814,7 +814,7 @@ namespace Detail_Motion
 
 			System.TimeSpan ts = clock.Elapsed;//カウント時間の取得
 			int zero = (int)ts.TotalMilliseconds;		//初期化時間に依存する差を補正;
-			if(zero != 0) clock.Reset();
+			if(zero != 0) clock.Restart();
 			while((int)ts.TotalMilliseconds < time)
 			{
 				ts = clock.Elapsed;

@@ -141,5 +141,23 @@ namespace Detail_Motion.Tests
                 f.Close();
             });
         }
+
+        [Fact]
+        public void TimeOfAnUncomputedMoveIsItsPulsesAtTopSpeedOnThePCD46x1()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f, "3:4", 3);
+                // 加減速なしの 10000 パルスで、初速を最高速に揃える: エラー 3
+                Cmd(f, 0, 0, 0, 10000, p => p[0, 0].fh = 5000);
+                f.PAR[0, 0].fl = 5000;
+                Assert.Equal(3u, f.hPCL.CulcRegs(f, 0, 0) & 0xFF);
+                // 10000 パルスを 5000pps で 2 秒
+                Assert.Equal(2000u, f.CULCs[0, 0].c_ConstT);
+                Assert.Equal(2000u, f.CULCs[0, 0].c_TortalT);
+                ep.Close();
+                f.Close();
+            });
+        }
     }
 }

@@ -64,10 +64,10 @@ namespace Detail_Motion.Tests
             });
         }
     
-        // Connects to a one-unit PCL6240 stand-in board and opens the tuning window from the main window.
-        static void WithTuning(Action<Form1, Tuning> body)
+        // Connects to a one-unit PCL6240 (or `board`) stand-in board and opens the tuning window from the main window.
+        static void WithTuning(Action<Form1, Tuning> body, string board = "4")
         {
-            Environment.SetEnvironmentVariable(SimBoard.Variable, "4");
+            Environment.SetEnvironmentVariable(SimBoard.Variable, board);
             try
             {
                 Ui.Run(() =>
@@ -165,6 +165,18 @@ namespace Detail_Motion.Tests
                 Assert.Equal(0, f.SetInch[2]);
                 Assert.Equal(0, f.SetComm);
             });
+        }
+
+        [Fact]
+        public void PortToggleOfTheThirdAxisOfAPCD46x1MergesThatAxisOwnBits()
+        {
+            WithTuning((f, tu) =>
+            {
+                f.RENV[1].renv5 = 0x80;              // bits of axis 1 only
+                f.TogglePort = (2 << 16) | 0;        // P0 of axis 2
+                Tick(f);
+                Assert.Equal(0x01, SimBoard.Units[0].Port[2]);
+            }, "3:4");
         }
     }
 }
