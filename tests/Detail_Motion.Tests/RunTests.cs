@@ -10,15 +10,15 @@ namespace Detail_Motion.Tests
 {
     public class RunTests
     {
-        // Form1 connected to a stand-in board with one PCL6240, editor open on axes 0 and 1
-        static EditPattern Connect(out Form1 f)
+        // Form1 connected to a stand-in board with one PCL6240 (or the chip `type` of `board`), editor open on axes 0 and 1
+        static EditPattern Connect(out Form1 f, string board = "4", int type = 4)
         {
-            Environment.SetEnvironmentVariable(SimBoard.Variable, "4");
+            Environment.SetEnvironmentVariable(SimBoard.Variable, board);
             f = Ui.NewForm1();
             f.NowSelAxis = new[] { 0, 1, -1, -1 };
             f.SetSelectedDevices();
             f.ConectCheck();
-            Assert.Equal(4, f.DeviceType);
+            Assert.Equal(type, f.DeviceType);
             return Ui.OpenEditor(f);
         }
 
@@ -186,6 +186,39 @@ namespace Detail_Motion.Tests
                 Assert.NotEqual(0u, f.ParaErr[0, 2]);
                 Assert.Equal(0u, f.ParaErr[0, 3]);
                 Assert.Equal(0u, f.ParaErr[1, 0]);
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void UpMoveShorterThanItsRampIsComputedOnThePCD2112()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f, "2", 2);
+                // UP: 移動量 100 パルスより加速 (100ms) のパルスが多くても計算エラーにしない
+                Cmd(f, 0, 0, 1, 100, p => { p[0, 0].AccT = 100; p[0, 0].push = 300; });
+                Assert.True(f.CULCs[0, 0].c_AccP > 100);
+                Assert.Equal(300u, f.REGs[0, 0].r_rmv);
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void TimeOfAnUncomputedMoveIsItsPulsesAtTopSpeedOnThePCD46x1()
+        {
+            Ui.Run(() =>
+            {
+                var ep = Connect(out Form1 f, "3:4", 3);
+                // 加減速なしの 10000 パルスで、初速を最高速に揃える: エラー 3
+                Cmd(f, 0, 0, 0, 10000, p => p[0, 0].fh = 5000);
+                f.PAR[0, 0].fl = 5000;
+                Assert.Equal(3u, f.hPCL.CulcRegs(f, 0, 0) & 0xFF);
+                // 10000 パルスを 5000pps で 2 秒
+                Assert.Equal(2000u, f.CULCs[0, 0].c_ConstT);
+                Assert.Equal(2000u, f.CULCs[0, 0].c_TortalT);
                 ep.Close();
                 f.Close();
             });
