@@ -906,7 +906,8 @@ namespace Detail_Motion
 	private void Tx_pps_KeyDown(object sender, KeyEventArgs e)
 	{
 		TextBox tx = (TextBox)sender;
-		KeyCancel = false;
+		// Decided again on every key; with Shift held a digit key types a symbol, so it is swallowed.
+		KeyCancel = e.Shift;
 
 		if (e.KeyCode == Keys.C && e.Control)
 		{

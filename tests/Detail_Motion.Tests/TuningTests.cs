@@ -177,6 +177,10 @@ namespace Detail_Motion.Tests
                 Ui.Call(tu, "Tx_pps_KeyDown", tx, new KeyEventArgs(Keys.D2));
                 Ui.Call(tu, "Tx_pps_KeyPress", tx, press);
                 Assert.False(press.Handled);
+                var bang = new KeyPressEventArgs('!');                        // Shift+1 types a symbol
+                Ui.Call(tu, "Tx_pps_KeyDown", tx, new KeyEventArgs(Keys.D1 | Keys.Shift));
+                Ui.Call(tu, "Tx_pps_KeyPress", tx, bang);
+                Assert.True(bang.Handled);
                 tx.Text = "25";
                 var grid = Ui.Field<DataGridView>(tu, "DataGridView1");
                 grid.Rows[2].Cells["chk"].Value = "V";
