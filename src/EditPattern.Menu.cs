@@ -256,7 +256,8 @@ namespace Detail_Motion
             PictureBox pb = (PictureBox)sender;
             SelAx_move = PictureNum = SelPicture = Convert.ToInt32(pb.Tag);
             VerticalCursorAxis = fm1.NowSelAxis[SelAx_move];
-            SpritMenu_Dell.Enabled = fm1.Par_Count[VerticalCursorAxis] <= 1 ? false : true;
+            // 軸に1命令は残す (複数選択ならその数より多いときだけ削除できる)
+            SpritMenu_Dell.Enabled = fm1.Par_Count[VerticalCursorAxis] <= (MultSel ? SelectNum : 1) ? false : true;
             int paranum = 0;
             SpritMenu_Past.Enabled = GetParamatorFromClipboar(ref paranum) == "" ? false : true;
 
@@ -523,8 +524,8 @@ namespace Detail_Motion
             PreStTime = st_time_move;
 
             fm1.OrderPoint[SelAx] = order_move;
-            // 命令の無い所 (order_move -1) では選ぶ命令がない
-            if (order_move < 0) return;
+            // 命令の無い所 (order_move -1) では選ぶ命令がない (左クリックと同じく入力欄も閉じる)
+            if (order_move < 0) { FocusSelectWaveDelete(true); return; }
             if (MultSel == false)
             {
                 FocusSelectWave(fm1.NowSelAxis_num, order_move, SelAx, st_time_move, 1);

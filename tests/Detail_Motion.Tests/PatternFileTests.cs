@@ -201,11 +201,40 @@ namespace Detail_Motion.Tests
                 f.Par_Count[1] = 0;
                 var ep = Ui.OpenEditor(f);
                 var pb = Ui.Field<PictureBox[,]>(ep, "P_Pulse")[1, 6];
-                // 左クリック、右クリックでメニューを開く
-                Ui.Call(ep, "PB_Top_MouseUp", pb, new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+                var left = new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0);
+                // 軸0の命令を選んで入力欄を開いてから、右クリックでメニューを開き、左クリック
+                Ui.Call(ep, "PB_Top_MouseUp", Ui.Field<PictureBox[,]>(ep, "P_Pulse")[0, 6], left);
                 Ui.Call(ep, "PB_Top_MouseDown", pb, new MouseEventArgs(MouseButtons.Right, 1, 10, 5, 0));
                 Ui.Call(ep, "contextMenuStrip1_Opened", null, EventArgs.Empty);
+                // 入力欄が開いたままだと、打った値が命令 -1 を引く
+                Assert.False(Ui.Field<TextBox>(ep, "t_pulses").Parent.Enabled);
+                Ui.Call(ep, "PB_Top_MouseUp", pb, left);
                 Assert.Equal(-1, f.OrderPoint[1]);
+                ep.Close();
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void ShiftSelectingEveryCommandOfAnAxisCannotDeleteThemAll()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                MakePattern(f);
+                var ep = Ui.OpenEditor(f);
+                var pb = Ui.Field<PictureBox[,]>(ep, "P_Pulse")[1, 6];
+                var dell = Ui.Field<ToolStripMenuItem>(ep, "SpritMenu_Dell");
+                var right = new MouseEventArgs(MouseButtons.Right, 1, 10, 5, 0);
+                Ui.Call(ep, "PB_Top_MouseUp", pb, new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+                Ui.Call(ep, "PB_Top_MouseDown", pb, right);
+                Assert.True(dell.Enabled);
+                // Shift+クリックで軸5の2命令とも選んだところ
+                typeof(EditPattern).GetField("MultSel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ep, true);
+                ep.SelectNum = 2;
+                Ui.Call(ep, "PB_Top_MouseDown", pb, right);
+                // 空の軸では前に追加などが命令 -1 を引く
+                Assert.False(dell.Enabled);
                 ep.Close();
                 f.Close();
             });
