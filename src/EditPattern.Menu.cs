@@ -256,6 +256,8 @@ namespace Detail_Motion
             PictureBox pb = (PictureBox)sender;
             SelAx_move = PictureNum = SelPicture = Convert.ToInt32(pb.Tag);
             VerticalCursorAxis = fm1.NowSelAxis[SelAx_move];
+            // 複数選択は選んだ軸のもの。別の軸では左クリックと同じく引き継がない
+            if (VerticalCursorAxis != PreSelAxisNumber) MultSel = false;
             // 軸に1命令は残す (複数選択ならその数より多いときだけ削除できる)
             SpritMenu_Dell.Enabled = fm1.Par_Count[VerticalCursorAxis] <= (MultSel ? SelectNum : 1) ? false : true;
             int paranum = 0;

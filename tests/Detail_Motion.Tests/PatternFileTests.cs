@@ -239,5 +239,30 @@ namespace Detail_Motion.Tests
                 f.Close();
             });
         }
+
+        [Fact]
+        public void RightClickOnAnotherAxisActsOnItsOwnCommandNotTheShiftSelection()
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                MakePattern(f);
+                var ep = Ui.OpenEditor(f);
+                var pbs = Ui.Field<PictureBox[,]>(ep, "P_Pulse");
+                Ui.Call(ep, "PB_Top_MouseUp", pbs[0, 6], new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+                // Shift+クリックで軸0の2命令を選んだところ
+                typeof(EditPattern).GetField("MultSel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ep, true);
+                ep.SelectNum = 2;
+                // 軸5で右クリックして削除: 軸5の1命令だけが消える
+                Ui.Call(ep, "PB_Top_MouseDown", pbs[1, 6], new MouseEventArgs(MouseButtons.Right, 1, 10, 5, 0));
+                Ui.Call(ep, "contextMenuStrip1_Opened", null, EventArgs.Empty);
+                Assert.True(Ui.Field<ToolStripMenuItem>(ep, "SpritMenu_Dell").Enabled);
+                Ui.Call(ep, "SpritMenu_Dell_Click", null, EventArgs.Empty);
+                Assert.Equal(3, f.Par_Count[0]);
+                Assert.Equal(1, f.Par_Count[5]);
+                ep.Close();
+                f.Close();
+            });
+        }
     }
 }
