@@ -329,7 +329,7 @@ namespace Detail_Motion
                                 r_rdp = YY;
                                 YY = r_rmd - ZZ - YY;   // calculate distance of const speed area
 
-                                if ((mod != 1) || (mod != 2))
+                                if ((mod != 1) && (mod != 2))
                                 {
                                     if ((int)YY < 0)   // distance of const speed area
                                     {

@@ -258,7 +258,7 @@ namespace Detail_Motion
                 P_DCP = (UInt32)ax;
 
                 ans = P_CtSP - rx - ry;
-                if (nm != 1 || nm != 2)
+                if (nm != 1 && nm != 2)
                     if ((int)ans < 0)
                     {
                         pps = 7;

@@ -46,6 +46,22 @@ namespace Detail_Motion.Tests
                     : w.Code >= 0x51 && w.Code <= 0x53 ? "S" : w.Code.ToString("X2")));
         }
 
+        // 原点復帰 (mod 1, 2) は移動量が加速分に足りなくてもエラー7 にせず、押し当て量をレジスタに入れる
+        [Theory]
+        [InlineData(1, 1)]
+        [InlineData(4, 2)]
+        public void OriginReturnShorterThanItsRampIsNoError(int type, byte mod)
+        {
+            Ui.Run(() =>
+            {
+                var f = Ui.NewForm1();
+                f.cb_DeviceSelect.SelectedIndex = type;
+                Cmd(f, 0, 0, mod, 10, p => { p[0, 0].AccT = 100; p[0, 0].push = 300; });
+                Assert.Equal(300u, f.REGs[0, 0].r_rmv);
+                f.Close();
+            });
+        }
+
         [Fact]
         public void PatternRunsToItsEndThroughTheEditorsStart()
         {
