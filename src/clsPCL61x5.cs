@@ -795,9 +795,9 @@ namespace Detail_Motion
                 {
                     int r = 0;
                     int ofset = 1;
-                    for (; r < fm1.ControlCnt; r++)
+                    for (; r < fm1.ControlCnt; r++, ofset++)   // 次のブロックの先頭バイトを飛ばす
                     {
-                        error = PickUpStatus_port_rsts_all(fm1.ControlDs[r], fm1.ControlAx[r], ref ofset, ref ReadBuffer);
+                        error |= PickUpStatus_port_rsts_all(fm1.ControlDs[r], fm1.ControlAx[r], ref ofset, ref ReadBuffer);
                     }
                 }
             }

@@ -114,5 +114,25 @@ namespace Detail_Motion.Tests
                 Assert.Equal(0x0123u, f.MSTS[2]);
             });
         }
+
+        [Fact]
+        public void ControlReadOfTwoUnitsReadsEachUnitAndKeepsAnEarlierUnitsError()
+        {
+            WithBoard("1:4,1:4", (f, ep) =>
+            {
+                // 実行中の読み出し (clsTHREAD と同じ): ユニット0 の軸1、ユニット1 の軸0 と軸2
+                f.ControlCnt = 2;
+                f.ControlDs[0] = 0; f.ControlAx[0] = 2; f.ControlAc[0] = 1;
+                f.ControlDs[1] = 1; f.ControlAx[1] = 5; f.ControlAc[1] = 2;
+                SimBoard.Units[0].Reg[1, 0x32] = 0x10;      // REST: ユニット0 の軸1 にエラー
+                SimBoard.Units[1].Msts[2] = 0x0123;
+                SimBoard.Units[1].Port[2] = 0x5A;
+                bool error = false;
+                Assert.Equal(FTD2XX_NET.FTDI.FT_STATUS.FT_OK, f.hPCL.Read_STATUS_PORT_ControllAll(ref f.hPCL.ReadBuffer, ref error));
+                Assert.Equal(0x0123u, f.MSTS[6]);
+                Assert.Equal(0x5A, f.PORT[6]);
+                Assert.True(error);
+            });
+        }
     }
 }
