@@ -419,8 +419,8 @@ namespace Detail_Motion
                 }
                 else
                 {
-                    double g = 1000.00 / fh;
-                    uint h = (uint)g * r_rmd;
+                    double g = (fh == 0) ? 0 : 1000.00 / fh;
+                    uint h = (uint)(g * r_rmd);
 
                     if (h < 100)
                     {
@@ -835,19 +835,22 @@ namespace Detail_Motion
             if (s == FT_STATUS.FT_OK)
             {
                 s = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref c);
-                int i = 0;
-                int ofset = 1;
-                for (; i < RIP; i++)
+                if (s == FT_STATUS.FT_OK)
                 {
-                    if (fm1.UseDevNo[i])
+                    int i = 0;
+                    int ofset = 1;
+                    for (; i < RIP; i++)
                     {
-                        ix = i;
-                        PickUpStatus_port(ix, ofset, ref ReadBuffer);
-                        ofset += 7;
-                        PickUpRegdat(ix, RSTS, ref ofset, ref ReadBuffer);
-                        ofset += 2;
-                        PickUpRegdat(ix, REST, ref ofset, ref ReadBuffer);
-                        ofset += 1;
+                        if (fm1.UseDevNo[i])
+                        {
+                            ix = i;
+                            PickUpStatus_port(ix, ofset, ref ReadBuffer);
+                            ofset += 7;
+                            PickUpRegdat(ix, RSTS, ref ofset, ref ReadBuffer);
+                            ofset += 2;
+                            PickUpRegdat(ix, REST, ref ofset, ref ReadBuffer);
+                            ofset += 1;
+                        }
                     }
                 }
             }

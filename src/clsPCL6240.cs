@@ -334,8 +334,8 @@ namespace Detail_Motion
             }
             else
             {
-                double btt = (double)(1000.0 / fh);
-                UInt32 ctt = (UInt32)btt * P_CtSP;
+                double btt = (fh == 0) ? 0 : (double)(1000.0 / fh);
+                UInt32 ctt = (UInt32)(btt * P_CtSP);
                 if (ctt < 100)
                     ctt = 100;
 
@@ -753,6 +753,7 @@ namespace Detail_Motion
             if (ftRet3 == (FTD2XX_NET.FTDI.FT_STATUS)0x00)
             {
                 ftRet3 = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref bytes);
+                if (ftRet3 == (FTD2XX_NET.FTDI.FT_STATUS)0x00)
                 {
                     for (int ofx = 0, jy = 1; ofx < RENV1; ofx++)
                     {
