@@ -329,7 +329,7 @@ namespace Detail_Motion
                                 r_rdp = YY;
                                 YY = r_rmd - ZZ - YY;   // calculate distance of const speed area
 
-                                if ((mod != 1) || (mod != 2))
+                                if ((mod != 1) && (mod != 2))
                                 {
                                     if ((int)YY < 0)   // distance of const speed area
                                     {
@@ -419,8 +419,8 @@ namespace Detail_Motion
                 }
                 else
                 {
-                    double g = 1000.00 / fh;
-                    uint h = (uint)g * r_rmd;
+                    double g = (fh == 0) ? 0 : 1000.00 / fh;
+                    uint h = (uint)(g * r_rmd);
 
                     if (h < 100)
                     {
@@ -795,9 +795,9 @@ namespace Detail_Motion
                 {
                     int r = 0;
                     int ofset = 1;
-                    for (; r < fm1.ControlCnt; r++)
+                    for (; r < fm1.ControlCnt; r++, ofset++)   // 次のブロックの先頭バイトを飛ばす
                     {
-                        error = PickUpStatus_port_rsts_all(fm1.ControlDs[r], fm1.ControlAx[r], ref ofset, ref ReadBuffer);
+                        error |= PickUpStatus_port_rsts_all(fm1.ControlDs[r], fm1.ControlAx[r], ref ofset, ref ReadBuffer);
                     }
                 }
             }
@@ -835,19 +835,22 @@ namespace Detail_Motion
             if (s == FT_STATUS.FT_OK)
             {
                 s = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref c);
-                int i = 0;
-                int ofset = 1;
-                for (; i < RIP; i++)
+                if (s == FT_STATUS.FT_OK)
                 {
-                    if (fm1.UseDevNo[i])
+                    int i = 0;
+                    int ofset = 1;
+                    for (; i < RIP; i++)
                     {
-                        ix = i;
-                        PickUpStatus_port(ix, ofset, ref ReadBuffer);
-                        ofset += 7;
-                        PickUpRegdat(ix, RSTS, ref ofset, ref ReadBuffer);
-                        ofset += 2;
-                        PickUpRegdat(ix, REST, ref ofset, ref ReadBuffer);
-                        ofset += 1;
+                        if (fm1.UseDevNo[i])
+                        {
+                            ix = i;
+                            PickUpStatus_port(ix, ofset, ref ReadBuffer);
+                            ofset += 7;
+                            PickUpRegdat(ix, RSTS, ref ofset, ref ReadBuffer);
+                            ofset += 2;
+                            PickUpRegdat(ix, REST, ref ofset, ref ReadBuffer);
+                            ofset += 1;
+                        }
                     }
                 }
             }
