@@ -125,7 +125,7 @@ namespace Detail_Motion.Tests
             Ui.Run(() =>
             {
                 var f = NewForm1FindingFreqDisplay();
-                ((BluetoothLEAdvertisementWatcher)typeof(clsBLE).GetField("watcher", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Stop();
+                Ui.StopBleScan();
                 clsBLE.textLog = null;
                 clsBLE.BleNumberCnt = 0;
                 // an advertisement with the service UUID from a device that is out of range at its lookup

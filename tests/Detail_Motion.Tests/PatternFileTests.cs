@@ -10,6 +10,13 @@ namespace Detail_Motion.Tests
     public class PatternFileTests
     {
         // 軸0に3命令 (並びと格納位置を変える)、軸5に2命令
+        // as a Shift+click leaves `count` commands selected (Mono's ModifierKeys can't be faked)
+        static void ShiftSelect(EditPattern ep, int count)
+        {
+            typeof(EditPattern).GetField("MultSel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ep, true);
+            ep.SelectNum = count;
+        }
+
         static void MakePattern(Form1 f)
         {
             int[] slots = { 2, 0, 1 };
@@ -230,8 +237,7 @@ namespace Detail_Motion.Tests
                 Ui.Call(ep, "PB_Top_MouseDown", pb, right);
                 Assert.True(dell.Enabled);
                 // Shift+クリックで軸5の2命令とも選んだところ
-                typeof(EditPattern).GetField("MultSel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ep, true);
-                ep.SelectNum = 2;
+                ShiftSelect(ep, 2);
                 Ui.Call(ep, "PB_Top_MouseDown", pb, right);
                 // 空の軸では前に追加などが命令 -1 を引く
                 Assert.False(dell.Enabled);
@@ -251,8 +257,7 @@ namespace Detail_Motion.Tests
                 var pbs = Ui.Field<PictureBox[,]>(ep, "P_Pulse");
                 Ui.Call(ep, "PB_Top_MouseUp", pbs[0, 6], new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
                 // Shift+クリックで軸0の2命令を選んだところ
-                typeof(EditPattern).GetField("MultSel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(ep, true);
-                ep.SelectNum = 2;
+                ShiftSelect(ep, 2);
                 // 軸5で右クリックして削除: 軸5の1命令だけが消える
                 Ui.Call(ep, "PB_Top_MouseDown", pbs[1, 6], new MouseEventArgs(MouseButtons.Right, 1, 10, 5, 0));
                 Ui.Call(ep, "contextMenuStrip1_Opened", null, EventArgs.Empty);

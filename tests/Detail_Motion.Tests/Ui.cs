@@ -53,8 +53,7 @@ namespace Detail_Motion.Tests
                 old.Dispose();
             }
             // as does the earlier program's Bluetooth scan (a watcher left ticking would race the new one's)
-            var scan = typeof(clsBLE).GetField("watcher", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            ((Windows.Devices.Bluetooth.Advertisement.BluetoothLEAdvertisementWatcher)scan)?.Stop();
+            StopBleScan();
             string dir = Path.Combine(Path.GetTempPath(), "dm_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.CurrentDirectory = dir;
@@ -70,6 +69,13 @@ namespace Detail_Motion.Tests
             f.bt_editWave.PerformClick();
             Application.DoEvents();
             return f.hEP;
+        }
+
+        /// <summary>Stops the Bluetooth scan that clsBLE keeps in a static watcher.</summary>
+        public static void StopBleScan()
+        {
+            var scan = typeof(clsBLE).GetField("watcher", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ((Windows.Devices.Bluetooth.Advertisement.BluetoothLEAdvertisementWatcher)scan)?.Stop();
         }
 
         public static T Field<T>(object o, string name)
