@@ -835,22 +835,19 @@ namespace Detail_Motion
             if (s == FT_STATUS.FT_OK)
             {
                 s = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref c);
-                if (s == FT_STATUS.FT_OK)
+                int i = 0;
+                int ofset = 1;
+                for (; i < RIP && s == FT_STATUS.FT_OK; i++)
                 {
-                    int i = 0;
-                    int ofset = 1;
-                    for (; i < RIP; i++)
+                    if (fm1.UseDevNo[i])
                     {
-                        if (fm1.UseDevNo[i])
-                        {
-                            ix = i;
-                            PickUpStatus_port(ix, ofset, ref ReadBuffer);
-                            ofset += 7;
-                            PickUpRegdat(ix, RSTS, ref ofset, ref ReadBuffer);
-                            ofset += 2;
-                            PickUpRegdat(ix, REST, ref ofset, ref ReadBuffer);
-                            ofset += 1;
-                        }
+                        ix = i;
+                        PickUpStatus_port(ix, ofset, ref ReadBuffer);
+                        ofset += 7;
+                        PickUpRegdat(ix, RSTS, ref ofset, ref ReadBuffer);
+                        ofset += 2;
+                        PickUpRegdat(ix, REST, ref ofset, ref ReadBuffer);
+                        ofset += 1;
                     }
                 }
             }
