@@ -9,7 +9,6 @@ namespace Detail_Motion.Tests
 {
     public class PatternFileTests
     {
-        // 軸0に3命令 (並びと格納位置を変える)、軸5に2命令
         // as a Shift+click leaves `count` commands selected (Mono's ModifierKeys can't be faked)
         static void ShiftSelect(EditPattern ep, int count)
         {
@@ -17,6 +16,7 @@ namespace Detail_Motion.Tests
             ep.SelectNum = count;
         }
 
+        // 軸0に3命令 (並びと格納位置を変える)、軸5に2命令
         static void MakePattern(Form1 f)
         {
             int[] slots = { 2, 0, 1 };
