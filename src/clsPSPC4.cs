@@ -56,7 +56,7 @@ namespace Detail_Motion
         public string[] RegName = new string[] { "RMV", "PRMV", "RFL", "PRFL", "RFH", "PRFH", "RUD", "PRUD", "RDR", "PRDR", "RMG", "PRMG", "RDP", "PRDP", "RMD", "PRMD", "RCUN", "RENV1", "RENV2" };
         public byte[] RegR = { 0xD0, 0xC0, 0xD1, 0x00, 0xD2, 0xC2, 0xD3, 0xC3, 0xD4, 0xC4, 0xD5, 0x00, 0xD6, 0xC6, 0xD7, 0xC7, 0xDA, 0xD8, 0xD9 };
         public byte[] RegW = { 0x90, 0x80, 0x91, 0x00, 0x92, 0x82, 0x93, 0x83, 0x94, 0x84, 0x95, 0x00, 0x96, 0x86, 0x97, 0x87, 0x00, 0x98, 0x99 };
-        /* REG_D の並び (EditPattern.6.cs): rmv, rfl, rfh, rur, rdr, rdp, rmd */
+        /* REG_D の並び (EditPattern.Start.cs): rmv, rfl, rfh, rur, rdr, rdp, rmd */
         public int[] WriteOrder = { PRMV, RFL, PRFH, PRUD, PRDR, PRDP, PRMD };
         public uint[] PreRFL = new uint[16];  /* RFL 保管 (スタート時に書く) */
 
