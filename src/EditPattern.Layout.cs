@@ -41,7 +41,7 @@ namespace Detail_Motion
             OutFlame = false;
             int ord = -1;
             int SkipCnt = 0;
-            long SrchTime = (long)(Math.Ceiling((double)px * ValW)) + VC_Time_start;
+            long SrchTime = (long)(Math.Ceiling(px * ValW)) + VC_Time_start;
             long tm = 0;
 
             for (int i = 0; i < fm1.Par_Count[SelAx]; i++)
@@ -706,9 +706,9 @@ namespace Detail_Motion
 
                 double val2 = 1 - Space * 2;
                 DotH = (double)(WavHeigh * val2) / (fm1.LPsel[GetSelAx()] << 1);
-                DotW = (double)PbWidthRef.Width / (double)CrntWidthTime;
-                ValH = (double)(CrntMaxPps * 2) / (WavHeigh * val2);
-                ValW = (double)(CrntWidthTime) / (double)PbWidthRef.Width;
+                DotW = (double)PbWidthRef.Width / CrntWidthTime;
+                ValH = CrntMaxPps * 2 / (WavHeigh * val2);
+                ValW = CrntWidthTime / (double)PbWidthRef.Width;
                 DrawWaveEn = true;
             }
             else
@@ -797,7 +797,7 @@ namespace Detail_Motion
 
             if (fm1.LLsel[Selax] > 0)
             {
-                double ratio = (double)fm1.LLsel[Selax] / (double)fm1.LPsel[Selax];
+                double ratio = (double)fm1.LLsel[Selax] / fm1.LPsel[Selax];
                 double dis = (WavCenter - OffSetT) * ratio;
 
                 OffSetLT = (WavCenter - dis);

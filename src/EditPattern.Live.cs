@@ -798,7 +798,7 @@ namespace Detail_Motion
          
             // mask6 gathers the five bits this method owns, so only they are replaced on each
             // result and bits from other checks survive.
-            uint mask6 = (uint)(mask | mask2 | mask3 | mask4 | mask5);
+            uint mask6 = mask | mask2 | mask3 | mask4 | mask5;
 
             bool AllChk = false;
 
@@ -848,7 +848,7 @@ namespace Detail_Motion
                     }
                     for (int i = Selcnt[q_Ax]; i < fm1.Par_Count[Sa]; i++)
                     {
-                        int p_no = (int)fm1.Order[Sa, i];
+                        int p_no = fm1.Order[Sa, i];
 
                         // Stim==2でNtStop/NtJumpしているもの
                         if (fm1.PAR[Sa, p_no].stim == 2 && (fm1.PAR[Sa, p_no].no_dat & 128) == 0 && !fm1.PAR[Sa, p_no].ignore)
@@ -941,7 +941,7 @@ namespace Detail_Motion
                     }
 
                     // 重複チェック用
-                    uint qori = (uint)q;
+                    uint qori = q;
                     // qori keeps the sender mask before matching clears bits from q, so an empty
                     // mask can still be detected afterwards.
                     if (q != 0) // 不具合防止
@@ -988,7 +988,7 @@ namespace Detail_Motion
                                         // such notify on the axis is examined.
                                         if ((fm1.PAR[SelAx, Nt_n].notify) && ((q & tgt_r) == tgt_r) && (fm1.PAR[SelAx, Nt_n].no_dat & 64) == 0) // 今参照している番号がtgt_rなら
                                         {
-                                            byte Nt_num = (byte)fm1.PAR[SelAx, Nt_n].notifyNum;
+                                            byte Nt_num = fm1.PAR[SelAx, Nt_n].notifyNum;
                                             if (Nt_num == Evn)
                                             {
                                                 // 当ってきた番号が見つかった
@@ -1173,7 +1173,7 @@ namespace Detail_Motion
                         int gs = (SelAx >> 2 & 0x3) * 4;  // 指定軸群
                         int w_S = SelAx & 0x3;        // 何軸目か
                         uint fg = (uint)(1 << w_S);
-                        fg = (uint)(fg << gs);
+                        fg = fg << gs;
                         fm1.InterP[NotifyNum].gtoup |= fg;  //    それが8bitに何ビット目か
                     }
                 }

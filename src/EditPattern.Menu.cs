@@ -573,7 +573,7 @@ namespace Detail_Motion
             PreCulc_AddWaveTime(ref width_w, ref TimeUnit, ref MaxAxisTime, AnimeCnt, ref AddDelTimex);
             long angle_time = PreStTime + TimeUnit;
 
-            for (int j = 0; j < (long)AnimeCnt; j++)
+            for (int j = 0; j < AnimeCnt; j++)
             {
                 CrntWidthTime = Culc_AddWaveTime(ref width_w, TimeUnit, MaxAxisTime, 0);
                 VC_Time_end = VC_Time_start + CrntWidthTime;

@@ -22,7 +22,7 @@ namespace Detail_Motion
             if (tb.Text != "")
             {
                 UInt32 Notify_Err = 0x00000200;
-                UInt32 NW_Err = (UInt32)UInt32.Parse(tb.Text);
+                UInt32 NW_Err = UInt32.Parse(tb.Text);
                 if (tags == "rmv")  //累計値（RMVコマンド）パルス数
                 {
                     sts = BadSetZeroCheck(SelAx, OrderNo, NW_Err, ref rej);

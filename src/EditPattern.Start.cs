@@ -491,7 +491,7 @@ namespace Detail_Motion
 
                         ushort comm_st;
 
-                        comm_st = (ushort)(fm1.PAR[SelAx, pnt].stim);
+                        comm_st = fm1.PAR[SelAx, pnt].stim;
                         if (comm_st == 1)
                         {
                             is_stimu4 = true;
@@ -573,9 +573,9 @@ namespace Detail_Motion
                         comm_st = (ushort)port;
 
                         // Notify 商号
-                        ushort comm_nof = (ushort)(fm1.PAR[SelAx, pnt].notifyNum);
+                        ushort comm_nof = fm1.PAR[SelAx, pnt].notifyNum;
 
-                        comm_nof = (ushort)((int)(comm_nof << 8) & 0xff00);
+                        comm_nof = (ushort)((comm_nof << 8) & 0xff00);
 
                         comm_st |= comm_nof;
 

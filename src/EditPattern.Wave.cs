@@ -326,7 +326,7 @@ namespace Detail_Motion
                     new Point(ActYY, WavTop),
                     new Point(ActYY + 4, 0)};
                     gr.FillPolygon(Brushes.Magenta, p, System.Drawing.Drawing2D.FillMode.Alternate);
-                    gr.DrawString(fm1.PAR[Selax, order].label, wavefot, Brushes.Blue, (int)(ActYY + 2), 0);
+                    gr.DrawString(fm1.PAR[Selax, order].label, wavefot, Brushes.Blue, ActYY + 2, 0);
                 }
 
                 //ジャンプ
