@@ -128,10 +128,10 @@ namespace Detail_Motion
                             GetSomeValue("c_AccT", Selax, order, ref cor_t);
                             tx2 = (cor_t - VC_Time_start) * DotW - line;
                             speed = fm1.CULCs[Selax, order].c_LowSpeed * DotH;
-                            tmp = Y_cw_heck(nowyy, speed, fm1.PAR[Selax, order].cw);
+                            tmp = Y_cw_check(nowyy, speed, fm1.PAR[Selax, order].cw);
 
                             speed = GetTopSpeed(Selax, order) * DotH;
-                            tlastY = Y_cw_heck(nowyy, speed, fm1.PAR[Selax, order].cw);
+                            tlastY = Y_cw_check(nowyy, speed, fm1.PAR[Selax, order].cw);
 
                             gr.DrawLine(pn, (int)tx, (int)tmp, (int)tx2, (int)tlastY);
                             
@@ -151,10 +151,10 @@ namespace Detail_Motion
                             double actHalfPower = actRSpeed / 2.0;
                             double actAP = actHalfPower / (actHalfT * actHalfT);
 
-                            double first_tlastY = Y_cw_heck(nowyy, lowspeed, fm1.PAR[Selax, order].cw);
+                            double first_tlastY = Y_cw_check(nowyy, lowspeed, fm1.PAR[Selax, order].cw);
 
                             speed = fm1.CULCs[Selax, order].c_LowSpeed * DotH;
-                            tmp = Y_cw_heck(nowyy, speed, fm1.PAR[Selax, order].cw);
+                            tmp = Y_cw_check(nowyy, speed, fm1.PAR[Selax, order].cw);
 
                             int Up_CntNum = (int)actHalfT;
                             double[] upcnt = new double[Up_CntNum];
@@ -163,7 +163,7 @@ namespace Detail_Motion
                             {
                                 double y = actAP * (i * i);
                                 tx2 = first_tx + i;
-                                tlastY = Y_cw_heck(nowyy, lowspeed + y, fm1.PAR[Selax, order].cw);
+                                tlastY = Y_cw_check(nowyy, lowspeed + y, fm1.PAR[Selax, order].cw);
                                 gr.DrawLine(pn, (int)first_tx2, (int)first_tlastY, (int)tx2, (int)tlastY);
                                 first_tx2 = tx2;
                                 first_tlastY = tlastY;
@@ -177,7 +177,7 @@ namespace Detail_Motion
                             {
 
                                 tx2 = first_tx + wait_cnt++;
-                                tlastY = Y_cw_heck(nowyy, upcnt[i], fm1.PAR[Selax, order].cw);
+                                tlastY = Y_cw_check(nowyy, upcnt[i], fm1.PAR[Selax, order].cw);
                                 gr.DrawLine(pn, (int)first_tx2, (int)first_tlastY, (int)tx2, (int)tlastY);
                                 first_tx2 = tx2;
                                 first_tlastY = tlastY;
@@ -200,7 +200,7 @@ namespace Detail_Motion
                             LineDrawed = true;
                             tx = (cor_t - VC_Time_start) * DotW;
                             speed = GetTopSpeed(Selax, order) * DotH;
-                            tlastY = Y_cw_heck(nowyy, speed, fm1.PAR[Selax, order].cw);
+                            tlastY = Y_cw_check(nowyy, speed, fm1.PAR[Selax, order].cw);
                         }
 
                         GetSomeValue("c_ConstT", Selax, order, ref cor_t);
@@ -227,7 +227,7 @@ namespace Detail_Motion
                         {
                             tx = (cor_t - VC_Time_start) * DotW;
                             speed = GetTopSpeed(Selax, order) * DotH;
-                            tmp = Y_cw_heck(nowyy, speed, fm1.PAR[Selax, order].cw);
+                            tmp = Y_cw_check(nowyy, speed, fm1.PAR[Selax, order].cw);
                         }
 
                         if (fm1.PAR[Selax, order].line == 0)
@@ -236,7 +236,7 @@ namespace Detail_Motion
                             GetSomeValue("c_DecT", Selax, order, ref cor_t);
                             tx2 = (cor_t - VC_Time_start) * DotW - line;
                             speed = fm1.CULCs[Selax, order].c_LowSpeed * DotH;
-                            tlastY = Y_cw_heck(nowyy, speed, fm1.PAR[Selax, order].cw);
+                            tlastY = Y_cw_check(nowyy, speed, fm1.PAR[Selax, order].cw);
                             gr.DrawLine(pn, (int)tx, (int)tmp, (int)tx2, (int)tlastY);
 
                         }
@@ -264,7 +264,7 @@ namespace Detail_Motion
                             {
                                 double y = actAP * (i * i);
                                 tx2 = base_tx + i;
-                                tlastY = Y_cw_heck(nowyy, actRSpeed - y + lowspeed, fm1.PAR[Selax, order].cw);
+                                tlastY = Y_cw_check(nowyy, actRSpeed - y + lowspeed, fm1.PAR[Selax, order].cw);
                                 gr.DrawLine(pn, (int)first_tx, (int)first_tlastY, (int)tx2, (int)tlastY);
                                 first_tx = tx2;
                                 first_tlastY = tlastY;
@@ -277,7 +277,7 @@ namespace Detail_Motion
                             for (int i = Dw_CntNum - 1; i >= 0; i--)
                             {
                                 tx2 = base_tx + wait_cnt++;
-                                tlastY = Y_cw_heck(nowyy, dwcnt[i], fm1.PAR[Selax, order].cw);
+                                tlastY = Y_cw_check(nowyy, dwcnt[i], fm1.PAR[Selax, order].cw);
                                 gr.DrawLine(pn, (int)first_tx, (int)first_tlastY, (int)tx2, (int)tlastY);
                                 first_tx = tx2;
                                 first_tlastY = tlastY;
@@ -650,7 +650,7 @@ namespace Detail_Motion
                 P_Pulse[cnt, 3].Image = null;
             }
         }
-        double Y_cw_heck(double YC, double YY, bool cw)
+        double Y_cw_check(double YC, double YY, bool cw)
         {
             if (cw) YY = YC - YY;
             else YY = YC + YY;
