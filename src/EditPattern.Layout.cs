@@ -103,9 +103,9 @@ namespace Detail_Motion
                     this.Height = int.Parse(sr.ReadLine());
                     this.Width = int.Parse(sr.ReadLine());
                     dir = sr.ReadLine();
-                    string wormode;
-                    wormode = sr.ReadLine();
-                    if (wormode == "full")
+                    string winmode;
+                    winmode = sr.ReadLine();
+                    if (winmode == "full")
                     {
                         SizeFull = true;
                     }
@@ -652,10 +652,10 @@ namespace Detail_Motion
 
             int SelAx = GetSelAx();
             int geta = 0;
-            LowTwxtCnt = SerchMaxPortAx(ref SelAx, ref geta);
+            LowTextCnt = SerchMaxPortAx(ref SelAx, ref geta);
 
             // テキスト情報の設定
-            TxtHight = (messL - 1) * LowTwxtCnt + 1;                          // 下部テキストの高さ
+            TxtHight = (messL - 1) * LowTextCnt + 1;                          // 下部テキストの高さ
             // パルスバー情報の再計算
             WavTop = messH;
             WavHeigh = pb_Heigh - (messH + TxtHight);                 // パルス幅
@@ -668,7 +668,7 @@ namespace Detail_Motion
             WavCenter = (WavHeigh >> 1) + WavTop;                           // 高さ半分
             TxtCenter = (int)WavCenter - (TxtFontSize >> 1);                // テキストサイズ半分で描画のため
 
-            LowTwxtCnt += geta;
+            LowTextCnt += geta;
 
             for (int i = 0; i < 4; i++)
             {
@@ -678,7 +678,7 @@ namespace Detail_Motion
                     int pt = 0;
                     int tticnt = 2;
 
-                    for (int j = 0; j < LowTwxtCnt; j++)
+                    for (int j = 0; j < LowTextCnt; j++)
                     {
                         if (j > 0)
                         {

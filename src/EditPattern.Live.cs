@@ -234,7 +234,7 @@ namespace Detail_Motion
             // tgt is the command's target movement and rmv_th is the axis tolerance from
             // TimeUp.tle.
             int tgt = (int)fm1.PAR[Dp, p].rmv;
-            int val = OrgAna_cunter[OrgAnaPt_back];
+            int val = OrgAna_counter[OrgAnaPt_back];
             // The raw counter is negated for commands whose cw is false, then push is subtracted,
             // giving the measured value val2 that is compared with the target.
             if (!fm1.PAR[Dp, p].cw) val = 0 - val;

@@ -261,7 +261,7 @@ namespace Detail_Motion
             // 軸に1命令は残す (複数選択ならその数より多いときだけ削除できる)
             SpritMenu_Dell.Enabled = fm1.Par_Count[VerticalCursorAxis] <= (MultSel ? SelectNum : 1) ? false : true;
             int paranum = 0;
-            SpritMenu_Past.Enabled = GetParamatorFromClipboar(ref paranum) == "" ? false : true;
+            SpritMenu_Past.Enabled = GetParamatorFromClipboard(ref paranum) == "" ? false : true;
 
             bool Invalid_view = true;
             order_move = SerchOrder(VerticalCursorAxis, e.X, ref st_time_move, ref Invalid_view);
@@ -283,12 +283,12 @@ namespace Detail_Motion
         {
             if (AnimationFlag == true)
                 return;
-            bool SlectSearchFlag = true;
+            bool SelectSearchFlag = true;
             if (ST_x != -1)
             {
                 if ((ST_Order != ED_Order) && (ST_Order != -1) && (ED_Order != -1))
                 {
-                    SlectSearchFlag = false;
+                    SelectSearchFlag = false;
                     long width_ext_time_start;
                     long width_ext_time_end;
 
@@ -329,7 +329,7 @@ namespace Detail_Motion
                 ST_x = -1;
             }
 
-            if (SlectSearchFlag)
+            if (SelectSearchFlag)
             {
                 if (CursolCancel == false)
                 {

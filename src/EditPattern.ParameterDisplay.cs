@@ -70,7 +70,7 @@ namespace Detail_Motion
             }
 
             // エラー表示部
-            if (Highlight) { Ser_Compornent_BackColor(); }
+            if (Highlight) { Set_Compornent_BackColor(); }
             return mess1;
         }
 
@@ -230,9 +230,9 @@ namespace Detail_Motion
             bool FormCtrl2 = true;
             bool FormCtrl3 = true;
             Color col_back1 = Color.White;
-            Color col_gore1 = Color.Black;
+            Color col_fore1 = Color.Black;
             Color col_back2 = Color.White;
-            Color col_gore2 = Color.Black;
+            Color col_fore2 = Color.Black;
             int SelAxis = GetSelAx();
             bool cans = CheckInter(SelAxis, order_move);
             if (OpeMake) { OpeMode = fm1.PAR[SelAxis, fm1.Par_point[SelAxis]].mod; }
@@ -240,9 +240,9 @@ namespace Detail_Motion
             {
                 FormCtrl2 = false; FormCtrl3 = false;
                 col_back1 = Color.Gainsboro;
-                col_gore1 = Color.Gray;
+                col_fore1 = Color.Gray;
                 col_back2 = Color.Gainsboro;
-                col_gore2 = Color.Gray;
+                col_fore2 = Color.Gray;
             }
             else if (OpeMode == 1 || OpeMode == 2)
             {
@@ -250,7 +250,7 @@ namespace Detail_Motion
                 FormCtrl1 = false;
                 FormCtrl3 = false;
                 col_back2 = Color.Gainsboro;
-                col_gore2 = Color.Gray;
+                col_fore2 = Color.Gray;
             }
             else if (OpeMode == 3 || OpeMode == 5)
             {
@@ -259,9 +259,9 @@ namespace Detail_Motion
                 FormCtrl2 = false;
                 FormCtrl3 = false;
                 col_back1 = Color.Gainsboro;
-                col_gore1 = Color.Gray;
+                col_fore1 = Color.Gray;
                 col_back2 = Color.Gainsboro;
-                col_gore2 = Color.Gray;
+                col_fore2 = Color.Gray;
             }
 
 
@@ -276,10 +276,10 @@ namespace Detail_Motion
             l_LowSpeed.BackColor = col_back1;
             l_AccTime.BackColor = col_back1;
             l_DecTime.BackColor = col_back2;
-            l_TopSpeed.ForeColor = col_gore1;
-            l_LowSpeed.ForeColor = col_gore1;
-            l_AccTime.ForeColor = col_gore1;
-            l_DecTime.ForeColor = col_gore2;
+            l_TopSpeed.ForeColor = col_fore1;
+            l_LowSpeed.ForeColor = col_fore1;
+            l_AccTime.ForeColor = col_fore1;
+            l_DecTime.ForeColor = col_fore2;
         }
 
         private void SetNtfColor(UInt32 ntf)

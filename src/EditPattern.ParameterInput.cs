@@ -1012,7 +1012,7 @@ namespace Detail_Motion
             ErrCol.cm_ope_port = System.Drawing.Color.White;      //センサー入力
             ErrCol.cm_st_port = System.Drawing.Color.White;        //センサー入力（開始）
         }
-        private void Ser_Compornent_BackColor()
+        private void Set_Compornent_BackColor()
         {
             t_Label.BackColor = ErrCol.t_Label;   //Label
             p_Ope_message.BackColor = ErrCol.t_Label;   //動作メッセージ

@@ -46,7 +46,7 @@ namespace Detail_Motion
         }
         // クリップボードから、　コピー情報を取り出す
         // 
-        private string GetParamatorFromClipboar(ref int bufCnt)
+        private string GetParamatorFromClipboard(ref int bufCnt)
         {
             string data = "";
             if (Clipboard.ContainsText())
@@ -110,7 +110,7 @@ namespace Detail_Motion
 
             int bufNum = 0;
 
-            string buffer = GetParamatorFromClipboar(ref bufNum);
+            string buffer = GetParamatorFromClipboard(ref bufNum);
             // クリップボードから情報を挿入する
             if (buffer != "")
             {

@@ -316,7 +316,7 @@ namespace Detail_Motion
                     }
                 }
 
-                Font wavefot = new Font("MS UI Gothic", (TxtFontSize + 2), FontStyle.Regular);
+                Font wavefont = new Font("MS UI Gothic", (TxtFontSize + 2), FontStyle.Regular);
 
                 //ラベル
                 if (fm1.PAR[Selax, order].label != "")
@@ -326,14 +326,14 @@ namespace Detail_Motion
                     new Point(ActYY, WavTop),
                     new Point(ActYY + 4, 0)};
                     gr.FillPolygon(Brushes.Magenta, p, System.Drawing.Drawing2D.FillMode.Alternate);
-                    gr.DrawString(fm1.PAR[Selax, order].label, wavefot, Brushes.Blue, ActYY + 2, 0);
+                    gr.DrawString(fm1.PAR[Selax, order].label, wavefont, Brushes.Blue, ActYY + 2, 0);
                 }
 
                 //ジャンプ
                 if ((fm1.PAR[Selax, order].jump) && (fm1.PAR[Selax, order].jumpTo != ""))
                 {
                     string txx = fm1.PAR[Selax, order].jumpTo;
-                    Size sizeTxx = TextRenderer.MeasureText(gr, txx, wavefot, new Size(1000, 1000), TextFormatFlags.NoPadding);
+                    Size sizeTxx = TextRenderer.MeasureText(gr, txx, wavefont, new Size(1000, 1000), TextFormatFlags.NoPadding);
 
                     int xxx = (int)(tx2 - sizeTxx.Width);
                     int yyy = (int)tx2;
@@ -343,7 +343,7 @@ namespace Detail_Motion
                     new Point(yyy,WavTop),
                     new Point(yyy - 4,0)};
                     gr.FillPolygon(Brushes.Blue, p, System.Drawing.Drawing2D.FillMode.Alternate);
-                    gr.DrawString(txx, wavefot, Brushes.Magenta, xxx, 0);
+                    gr.DrawString(txx, wavefont, Brushes.Magenta, xxx, 0);
                 }
 
 
@@ -351,10 +351,10 @@ namespace Detail_Motion
                 if (fm1.PAR[Selax, order].notify)
                 {
                     string txx = ((fm1.PAR[Selax, order].no_dat & 64) == 0) ? ">> " + fm1.PAR[Selax, order].notifyNum : ">> ?";
-                    Size sizeTxx = TextRenderer.MeasureText(gr, txx, wavefot, new Size(1000, 1000), TextFormatFlags.NoPadding);
-                    gr.DrawString(txx, wavefot, Brushes.Blue, (int)(tx2 - (sizeTxx.Width + 2)), WavHeigh);
+                    Size sizeTxx = TextRenderer.MeasureText(gr, txx, wavefont, new Size(1000, 1000), TextFormatFlags.NoPadding);
+                    gr.DrawString(txx, wavefont, Brushes.Blue, (int)(tx2 - (sizeTxx.Width + 2)), WavHeigh);
                 }
-                wavefot.Dispose();
+                wavefont.Dispose();
 
                 //排他
 

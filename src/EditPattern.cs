@@ -248,7 +248,7 @@ namespace Detail_Motion
         /// <summary>
         /// 下データ表示いくつか
         /// </summary>
-        private int LowTwxtCnt = 3; // some lower data display
+        private int LowTextCnt = 3; // some lower data display
 
         /// <summary>
         /// 矢印ボタン位置
@@ -458,7 +458,7 @@ namespace Detail_Motion
         private int OrgAnaPtSub = 0;
         public int[] OrgAna_num = new int[256];
         public int[] OrgAna_SelAx = new int[256];
-        public int[] OrgAna_cunter = new int[256];
+        public int[] OrgAna_counter = new int[256];
         private bool OrgOut = false;
 
         //Orgまとめ変数

@@ -306,7 +306,7 @@ namespace Detail_Motion
             {
                 ep.OrgAna_num[ep.OrgAnaPt] = k;
                 ep.OrgAna_SelAx[ep.OrgAnaPt] = ax;
-                ep.OrgAna_cunter[ep.OrgAnaPt] = ReadCounter(ax);
+                ep.OrgAna_counter[ep.OrgAnaPt] = ReadCounter(ax);
                 ep.OrgAnaPt++;
             }
             if ((f & 0x2000) != 0)
