@@ -763,12 +763,12 @@ namespace Detail_Motion
 
             if ((fm1.PAR[SelAxisNumber, mp].mod == 3) || (fm1.PAR[SelAxisNumber, mp].mod == 5))
             {
-                int i98 = 99;
+                int messNum = 99;
                 if (fm1.PAR[SelAxisNumber, mp].mod == 5)
                 {
-                    i98 = 112;
+                    messNum = 112;
                 }                
-                sRet += fm1.Mess_str[fm1.Lng, i98] + "\n";//■■■■ ■■■■ LIMIT ■■■■
+                sRet += fm1.Mess_str[fm1.Lng, messNum] + "\n";//■■■■ ■■■■ LIMIT ■■■■
                 sRet += "---------------------\n";
                 sRet += fm1.Mess_str[fm1.Lng, 100] + sum.ToString() + "ms";//合計時間減速    
             }

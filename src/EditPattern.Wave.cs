@@ -336,12 +336,12 @@ namespace Detail_Motion
                     Size sizeTxx = TextRenderer.MeasureText(gr, txx, wavefont, new Size(1000, 1000), TextFormatFlags.NoPadding);
 
                     int xxx = (int)(tx2 - sizeTxx.Width);
-                    int yyy = (int)tx2;
+                    int jumpX = (int)tx2;
 
                     Point[] p ={
-                    new Point(yyy,0),
-                    new Point(yyy,WavTop),
-                    new Point(yyy - 4,0)};
+                    new Point(jumpX,0),
+                    new Point(jumpX,WavTop),
+                    new Point(jumpX - 4,0)};
                     gr.FillPolygon(Brushes.Blue, p, System.Drawing.Drawing2D.FillMode.Alternate);
                     gr.DrawString(txx, wavefont, Brushes.Magenta, xxx, 0);
                 }
@@ -781,9 +781,9 @@ namespace Detail_Motion
             if (e.KeyCode == Keys.V && e.Control == true)
             {
                 int tmp = 0;
-                string ssse = Clipboard.GetText();
-                if (int.TryParse(ssse, out tmp))
-                    wk.Text = ssse;
+                string clipText = Clipboard.GetText();
+                if (int.TryParse(clipText, out tmp))
+                    wk.Text = clipText;
             }
             else
             {
@@ -860,15 +860,15 @@ namespace Detail_Motion
                     while (tcnt < fm1.Par_Count[scnt])
                     {
 
-                        int tentcnt = fm1.Order[scnt, tcnt];
+                        int order = fm1.Order[scnt, tcnt];
 
 
-                        uint wk = fm1.PAR[scnt, tentcnt].no_dat;
-                        uint Er = fm1.ParaErr[scnt, tentcnt];
+                        uint wk = fm1.PAR[scnt, order].no_dat;
+                        uint Er = fm1.ParaErr[scnt, order];
 
-                        CheckPara_space(ref Er, wk, scnt, tentcnt);
+                        CheckPara_space(ref Er, wk, scnt, order);
 
-                        fm1.ParaErr[scnt, tentcnt] = Er;
+                        fm1.ParaErr[scnt, order] = Er;
 
 
                         tcnt++;
