@@ -66,8 +66,7 @@ namespace Detail_Motion
             // 最大周波数を超えている場合
             if (ord == -1)
             {
-                int maxord = fm1.Par_Count[SelAx] - 1;
-                ord = maxord;
+                ord = fm1.Par_Count[SelAx] - 1;
                 OutFlame = true;
             }
             JumpOder = ord - SkipCnt;

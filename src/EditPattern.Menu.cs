@@ -99,8 +99,7 @@ namespace Detail_Motion
         private int GetSelParanum(int SelAx)
         {
             int SelOrder = fm1.OrderPoint[SelAx];
-            int SelParanum = fm1.Order[SelAx, SelOrder];
-            return SelParanum;
+            return fm1.Order[SelAx, SelOrder];
         }
 
         //SmartRack Port Configチェック

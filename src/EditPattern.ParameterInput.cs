@@ -991,8 +991,7 @@ namespace Detail_Motion
         {
             int SelAx = GetSelAx();
             int iPo = fm1.Par_point[SelAx];
-            string regout = GetRegInformation(SelAx, iPo);
-            return regout;
+            return GetRegInformation(SelAx, iPo);
         }
         private void ErrColor_SetDef()
         {

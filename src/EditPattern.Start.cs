@@ -751,8 +751,7 @@ namespace Detail_Motion
                             uint data_st;
 
                             // 2018-07-02 Pulses per rotation を作れるように
-                            uint subStim = fm1.PAR[SelAx, pnt].stim_sub2 & 0xff0000;
-                            data_st = subStim;
+                            data_st = fm1.PAR[SelAx, pnt].stim_sub2 & 0xff0000;
                             data_st |= usSelAxis;
                             // 軸情報 書き込み
 
