@@ -122,23 +122,23 @@ namespace Detail_Motion
                 {
                     case 0:	// "CONT1" 連続動動
 	
-                        comR = (uint)(r_motionData | 0x0005);
+                        comR = r_motionData | 0x0005;
                         break;
                     case 1:	// "UP"
                     case 2:	// "DOWN"
 	
-                        comR = (uint)(r_motionData | 0x0001);
+                        comR = r_motionData | 0x0001;
                         r_DT = 0;
                         break;
                     case 3:	// "INIT"	Constance
 	
-                        comR = (uint)0x0006;
+                        comR = 0x0006;
                         r_fh = 1000;
                         r_AT = 0;
                         r_DT = 0;
                         break;
                     default:
-                        comR = (uint)(r_motionData | 0x0005);
+                        comR = r_motionData | 0x0005;
                         break;
 
                 }
@@ -152,11 +152,11 @@ namespace Detail_Motion
                 // （RDの計算に先立ち、不正なデータがないことを確認する）
                 if (r_fh == 0 || r_fl == 0)
                 {// FH,FL が0ならエラー
-                    if ((fm1.PAR[SelAxisNumber, ParametorNumber].no_dat & (uint)2) == 0 && r_fh == 0)
+                    if ((fm1.PAR[SelAxisNumber, ParametorNumber].no_dat & 2) == 0 && r_fh == 0)
                     {// no_datは近接原点復帰の場合の設定。fhは移動対象の指定が無いのでエラー
                         errValue = 1;
                     }
-                    if ((fm1.PAR[SelAxisNumber, ParametorNumber].no_dat & (uint)4) == 0 && r_fl == 0)
+                    if ((fm1.PAR[SelAxisNumber, ParametorNumber].no_dat & 4) == 0 && r_fl == 0)
                     {
                         errValue = 1;
                     }
@@ -259,11 +259,11 @@ namespace Detail_Motion
                             {
                                 if (fm1.PAR[SelAxisNumber, ParametorNumber].line == 0)
                                 {
-                                    ldl = ((double)r_AT) * 4915.2 / ((double)flvR - (double)fhdR) - 1;
+                                    ldl = r_AT * 4915.2 / ((double)flvR - fhdR) - 1;
                                 }
                                 else
                                 {
-                                    ldl = ((double)r_AT) * 2457.6 / ((double)flvR - (double)fhdR) - 1;
+                                    ldl = r_AT * 2457.6 / ((double)flvR - fhdR) - 1;
                                 }
                             }
                             else
@@ -274,11 +274,11 @@ namespace Detail_Motion
                             {
                                 if (fm1.PAR[SelAxisNumber, ParametorNumber].line == 0)
                                 {
-                                    ldl1 = ((double)r_DT) * 4915.2 / ((double)flvR - (double)fhdR) - 1;
+                                    ldl1 = r_DT * 4915.2 / ((double)flvR - fhdR) - 1;
                                 }
                                 else
                                 {
-                                    ldl1 = ((double)r_DT) * 2457.6 / ((double)flvR - (double)fhdR) - 1;
+                                    ldl1 = r_DT * 2457.6 / ((double)flvR - fhdR) - 1;
                                 }
                             }
                             else
@@ -451,7 +451,7 @@ namespace Detail_Motion
                 }
                 else
                 {
-                    double ld= (r_fh == 0) ? 0 : (double)(1000.0 / (double)r_fh);
+                    double ld= (r_fh == 0) ? 0 : (double)(1000.0 / r_fh);
 
                     uint li = (uint)(ld * pusR);
                     if (li < 100)
@@ -761,17 +761,17 @@ namespace Detail_Motion
 
             if (RegByte[RegNum] == 4)
             {
-                fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte3;
+                fm1.PileUpBuffer[fm1.index++] = dt.Byte3;
             }
             if (RegByte[RegNum] >= 3)
             {
-                fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte2;
+                fm1.PileUpBuffer[fm1.index++] = dt.Byte2;
             }
             if (RegByte[RegNum] >= 2)
             {
-                fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
+                fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
             }
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
 
             fm1.PileUpBuffer[fm1.index++] = 0x80;
             fm1.PileUpBuffer[fm1.index++] = 0x18;
@@ -792,7 +792,7 @@ namespace Detail_Motion
             fm1.PileUpBuffer[fm1.index++] = 0x00;
             fm1.PileUpBuffer[fm1.index++] = (byte)((ds << 4) | 2);
             fm1.PileUpBuffer[fm1.index++] = 0x25;
-            fm1.PileUpBuffer[fm1.index++] = (byte)comm;
+            fm1.PileUpBuffer[fm1.index++] = comm;
 
             fm1.PileUpBuffer[fm1.index++] = 0x80;
             fm1.PileUpBuffer[fm1.index++] = 0x18;
@@ -896,35 +896,35 @@ namespace Detail_Motion
             fm1.PileUpBuffer[fm1.index++] = (byte)((ds << 4) | 2);	// Write bit
             fm1.PileUpBuffer[fm1.index++] = RIOP; // 0x10;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte2;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte2;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = axh;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte3;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte2;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte3;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte2;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
             dt.Word = fm1.hEP.REG_D[dp++];
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte1;
-            fm1.PileUpBuffer[fm1.index++] = (byte)dt.Byte0;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte1;
+            fm1.PileUpBuffer[fm1.index++] = dt.Byte0;
 
             fm1.PileUpBuffer[fm1.index++] = 0x80;
             fm1.PileUpBuffer[fm1.index++] = 0x18;
