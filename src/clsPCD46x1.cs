@@ -165,19 +165,19 @@ namespace Detail_Motion
 								}
 								if(KLC != 0){
 									if(fm1.PAR[SelAxisNumber,ParametorNumber].line == 0){
-										jg = (KLC * 4915.2 / ((double)r_skps - (double)r_sped));
+										jg = (KLC * 4915.2 / ((double)r_skps - r_sped));
 									}
 									else{
-										jg = (KLC * 2457.6 / ((double)r_skps - (double)r_sped));
+										jg = (KLC * 2457.6 / ((double)r_skps - r_sped));
 									}
 								}
 								else jg = 1;
 								if(KLC == 0 && krdc != 0){
 									if(fm1.PAR[SelAxisNumber,ParametorNumber].line == 0){
-										jg = (krdc * 4915.2 / ((double)r_skps - (double)r_sped));
+										jg = (krdc * 4915.2 / ((double)r_skps - r_sped));
 									}
 									else{
-										jg = (krdc * 2457.6 / ((double)r_skps - (double)r_sped));
+										jg = (krdc * 2457.6 / ((double)r_skps - r_sped));
 									}
 								}
 								r_pcnt = (uint)jg;
@@ -238,19 +238,19 @@ namespace Detail_Motion
 									mn = r_skps - r_sped;	//跳ね数の差出し
 									if(KLC > 0 && fm1.CULCs[SelAxisNumber,ParametorNumber].c_AccP != 0){
 										if(fm1.PAR[SelAxisNumber,ParametorNumber].line == 0){
-											jg = ((double)mn * ((double)r_pcnt + 1.0) / 4915.2);
+											jg = (mn * (r_pcnt + 1.0) / 4915.2);
 										}
 										else{
-											jg = ((double)mn * ((double)r_pcnt + 1.0) / 2457.6);
+											jg = (mn * (r_pcnt + 1.0) / 2457.6);
 										}
 									}
 									else jg = 0;
 									if(krdc > 0 && fm1.CULCs[SelAxisNumber,ParametorNumber].c_DecP != 0){
 										if(fm1.PAR[SelAxisNumber,ParametorNumber].line == 0){
-											jg2 = ((double)mn * ((double)r_pcnt + 1.0) / 4915.2);
+											jg2 = (mn * (r_pcnt + 1.0) / 4915.2);
 										}
 										else{
-											jg2 = ((double)mn * ((double)r_pcnt + 1.0) / 2457.6);
+											jg2 = (mn * (r_pcnt + 1.0) / 2457.6);
 										}
 									}
 									else jg2 = 0;
@@ -300,7 +300,7 @@ namespace Detail_Motion
 			for(int i = 0;i < fm1.hPCL.DevicePorts[fm1.DeviceType];i++)
 			{
 				bool ok = false;
-				if((fm1.RENV[SelAx].renv1 & (uint)0x0800) != 0)
+				if((fm1.RENV[SelAx].renv1 & 0x0800) != 0)
 				{
 					if((Regdata & msk) == 0)ok = true;
 				}
@@ -691,7 +691,7 @@ namespace Detail_Motion
 		public bool StopCheck(int SelAx)
 		{
 			bool ret = false;
-			if((fm1.MSTS[SelAx] & (uint)0x08) == 0){
+			if((fm1.MSTS[SelAx] & 0x08) == 0){
 				ret = true;
 			}
 			return ret;
@@ -708,10 +708,10 @@ namespace Detail_Motion
 				Write_REG_PileUp(fm1.hEP.REG_D[dp++],ds,jk,(byte)WriteOrder[i]);
 			}
 			wk = fm1.hEP.REG_D[dp++];
-			comreg = (byte)((wk >> 24) & (byte)0xFF);
+			comreg = (byte)((wk >> 24) & 0xFF);
 			comreg |= 0xC0;
 			Write_COM(SelAx,comreg);
-			comreg = (byte)((wk >> 8) & (byte)0xFF);
+			comreg = (byte)((wk >> 8) & 0xFF);
 			comreg |= 0x40;
 			Write_COM(SelAx,comreg);
 		}
@@ -783,10 +783,10 @@ namespace Detail_Motion
 			uint wk0 = fm1.MSTS[SelAx];
 			uint wk1 = fm1.PORT[SelAx];
 			fm1.hTU.ToolTipType = 0;
-			if((wk0 & (byte)0x08) == 0) wk += fm1.Tun_str[fm1.Lng,1];
+			if((wk0 & 0x08) == 0) wk += fm1.Tun_str[fm1.Lng,1];
 			else wk += fm1.Tun_str[fm1.Lng,50];
-			if((wk0 & (byte)0x40) != 0) wk += fm1.Tun_str[fm1.Lng,5];	//X的
-			if((wk0 & (byte)0x80) != 0) wk += fm1.Tun_str[fm1.Lng,7];	//ZERO
+			if((wk0 & 0x40) != 0) wk += fm1.Tun_str[fm1.Lng,5];	//X的
+			if((wk0 & 0x80) != 0) wk += fm1.Tun_str[fm1.Lng,7];	//ZERO
 			
 			if((wkreg & 0x01) != 0) wk = wk + "\n"+fm1.Tun_str[fm1.Lng,37];	//脱周38
 			if((wkreg & 0x02) != 0) wk = wk + "\n"+fm1.Tun_str[fm1.Lng,36];	//寒磁37
@@ -796,11 +796,11 @@ namespace Detail_Motion
 			if((wkreg & 0x20) != 0) wk = wk + "\n"+fm1.Tun_str[fm1.Lng,49];	//STP02
 			if((wkreg & 0x40) != 0) wk = wk + "\n"+fm1.Tun_str[fm1.Lng,48];	//STP03
 
-			if((wk1 & (uint)0x0080) == 0){
+			if((wk1 & 0x0080) == 0){
 				wk = wk + "\n\n"+fm1.Tun_str[fm1.Lng,55];
-				if((wk1 & (uint)0x0010) == 0)wk = wk + "\n"+fm1.Tun_str[fm1.Lng,51];
+				if((wk1 & 0x0010) == 0)wk = wk + "\n"+fm1.Tun_str[fm1.Lng,51];
 				else wk = wk + "\n"+fm1.Tun_str[fm1.Lng,52];
-				if((wk1 & (uint)0x0020) == 0)wk = wk + "\n"+fm1.Tun_str[fm1.Lng,53];
+				if((wk1 & 0x0020) == 0)wk = wk + "\n"+fm1.Tun_str[fm1.Lng,53];
 				else wk = wk + "\n"+fm1.Tun_str[fm1.Lng,54];
 			}
 			return wk;
