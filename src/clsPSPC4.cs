@@ -152,12 +152,12 @@ namespace Detail_Motion
                     goto Exit1;
                 }
 
-                if ((uint)fh > fm1.LPsel[SelAxisNumber] && nm != 3)
+                if (fh > fm1.LPsel[SelAxisNumber] && nm != 3)
                 {
                     pps = 9;
                     goto Exit1;
                 }
-                if ((uint)fl > fm1.LPsel[SelAxisNumber] && nm != 3)
+                if (fl > fm1.LPsel[SelAxisNumber] && nm != 3)
                 {
                     pps = 10;
                     goto Exit1;
@@ -204,16 +204,16 @@ namespace Detail_Motion
                     goto Exit1;
                 }
 
-                L_DP1 = (UInt32)(fl / rmg);
-                L_DP3 = (UInt32)(fh / rmg);
+                L_DP1 = fl / rmg;
+                L_DP3 = fh / rmg;
 
                 /* 加減速レート */
                 if (AccT != 0)
-                    sx = (double)AccT * 9830.4 / ((double)L_DP3 - (double)L_DP1) - 1;
+                    sx = AccT * 9830.4 / ((double)L_DP3 - L_DP1) - 1;
                 else
                     sx = 1;
                 if (DecT != 0)
-                    ax = (double)DecT * 9830.4 / ((double)L_DP3 - (double)L_DP1) - 1;
+                    ax = DecT * 9830.4 / ((double)L_DP3 - L_DP1) - 1;
                 else
                     ax = 0;
 
@@ -234,11 +234,11 @@ namespace Detail_Motion
                 rx = L_DP3 * L_DP3 - L_DP1 * L_DP1;	// (RFH*RFH) -  (RFL*RFL)
 
                 if (AccT != 0)
-                    sx = (double)rx * ((double)L_PPS1 + 1) / (((double)L_LowH + 1) * 65536.0);
+                    sx = rx * ((double)L_PPS1 + 1) / (((double)L_LowH + 1) * 65536.0);
                 else
                     sx = 0;
                 if (DecT != 0)
-                    ax = (double)rx * ((double)P_ACP + 1) / (((double)L_LowH + 1) * 65536.0);
+                    ax = rx * ((double)P_ACP + 1) / (((double)L_LowH + 1) * 65536.0);
                 else
                     ax = 0;
                 rx = (UInt32)sx;
@@ -271,25 +271,25 @@ namespace Detail_Motion
                     fm1.REGs[SelAxisNumber, ParametorNumber].r_com = 0x51;
                 }
 
-                sx = (double)L_DP3 * 300.0 / ((double)L_LowH + 1);
+                sx = L_DP3 * 300.0 / ((double)L_LowH + 1);
                 fm1.CULCs[SelAxisNumber, ParametorNumber].c_TopSpeed = (UInt32)sx;
 
-                rd = (long)((double)ans * 1.0 / sx * 1000.0);
+                rd = (long)(ans * 1.0 / sx * 1000.0);
                 fm1.CULCs[SelAxisNumber, ParametorNumber].c_ConstT = (UInt32)rd;
 
-                sx = (double)L_DP1 * 300.0 / ((double)L_LowH + 1);
+                sx = L_DP1 * 300.0 / ((double)L_LowH + 1);
                 fm1.CULCs[SelAxisNumber, ParametorNumber].c_LowSpeed = (UInt32)sx;
 
-                rx = (UInt32)(L_DP3 - L_DP1);		// 加減速変化分取得
+                rx = L_DP3 - L_DP1;		// 加減速変化分取得
 
                 if ((AccT > 0) && (fm1.CULCs[SelAxisNumber, ParametorNumber].c_AccP != 0))
-                    sx = (double)rx * ((double)L_PPS1 + 1) / 9830.4;
+                    sx = rx * ((double)L_PPS1 + 1) / 9830.4;
                 else
                     sx = 0;
                 if ((DecT > 0) && (fm1.CULCs[SelAxisNumber, ParametorNumber].c_DecP != 0))
                 {
                     if (P_ACP != 0)
-                        ax = (double)rx * ((double)P_ACP + 1) / 9830.4;
+                        ax = rx * ((double)P_ACP + 1) / 9830.4;
                     else
                         ax = sx;
                 }
@@ -742,7 +742,7 @@ namespace Detail_Motion
                 fm1.PileUpBuffer[fm1.index++] = (byte)(0x20 | jks | (ds << 6));
                 for (k = 0; k < kuc; k++)
                 {
-                    fm1.PileUpBuffer[fm1.index++] = (byte)port[k];
+                    fm1.PileUpBuffer[fm1.index++] = port[k];
                 }
 
                 Frame_End();
