@@ -95,7 +95,7 @@ namespace Detail_Motion
 
                 foreach (var uuids_ in uuids)
                 {
-                    Guid uuid_ = (Guid)uuids_;
+                    Guid uuid_ = uuids_;
 
                     textLog = uuid_.ToString();
                     TextInfo info = CultureInfo.CurrentCulture.TextInfo;

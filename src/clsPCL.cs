@@ -342,9 +342,9 @@ namespace Detail_Motion
                     numBytesRead = 5;
                     ftStatus = ReadUsb(ref ReadBuffer, ref numBytesRead);
                 }
-                if (!(ReadBuffer[2] == (byte)0XFF))
+                if (!(ReadBuffer[2] == 0XFF))
                 {
-                    if (!(ReadBuffer[1] == (byte)0XFF))
+                    if (!(ReadBuffer[1] == 0XFF))
                     {
                         //ＣＭＤ２をメモリリセット＝ドライバに対して何も送っていない状態
                         fm1.index = 0; //書き込んでいるパケット長として使用
@@ -360,12 +360,12 @@ namespace Detail_Motion
                         fm1.PileUpBuffer[fm1.index++] = 0X12;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
-                        fm1.PileUpBuffer[fm1.index++] = (byte)(0X78);
+                        fm1.PileUpBuffer[fm1.index++] = 0X78;
                         fm1.PileUpBuffer[fm1.index++] = 0X56;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
-                        fm1.PileUpBuffer[fm1.index++] = (byte)(0XBC);
-                        fm1.PileUpBuffer[fm1.index++] = (byte)(0X9A);
+                        fm1.PileUpBuffer[fm1.index++] = 0XBC;
+                        fm1.PileUpBuffer[fm1.index++] = 0X9A;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X80;
