@@ -222,7 +222,7 @@ namespace Detail_Motion
         //--------------------------------------------------------------------
         public FTDI.FT_STATUS UART_SendUsb()
         {
-            FTDI.FT_STATUS ftStatus = (FTDI.FT_STATUS)0;
+            FTDI.FT_STATUS ftStatus = FTDI.FT_STATUS.FT_OK;
 
             return ftStatus;
         }

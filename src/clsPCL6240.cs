@@ -687,7 +687,7 @@ namespace Detail_Motion
         public FTD2XX_NET.FTDI.FT_STATUS Read_STATUS_PORT_ControllAll(ref byte[] ReadBuffer)
         {
             UInt32 bytes;
-            FTD2XX_NET.FTDI.FT_STATUS ftRet3 = (FTD2XX_NET.FTDI.FT_STATUS)0;
+            FTD2XX_NET.FTDI.FT_STATUS ftRet3 = FTD2XX_NET.FTDI.FT_STATUS.FT_OK;
 
             bytes = 0;
             for (int cnt = 0; cnt < fm1.ControlCnt; cnt++)
@@ -701,10 +701,10 @@ namespace Detail_Motion
             }
             SendImmediate_PileUp();
             ftRet3 = SendUsb();
-            if (ftRet3 == (FTD2XX_NET.FTDI.FT_STATUS)0x00)
+            if (ftRet3 == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
             {
                 ftRet3 = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref bytes);
-                if (ftRet3 == (FTD2XX_NET.FTDI.FT_STATUS)0x00)
+                if (ftRet3 == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
                 {
                     int ofx = 0;
                     int jy = 1;
@@ -725,7 +725,7 @@ namespace Detail_Motion
         public FTD2XX_NET.FTDI.FT_STATUS Read_STATUS_PORT_TimerAll(ref byte[] ReadBuffer)
         {
             UInt32 bytes;
-            FTD2XX_NET.FTDI.FT_STATUS ftRet3 = (FTD2XX_NET.FTDI.FT_STATUS)0x00;
+            FTD2XX_NET.FTDI.FT_STATUS ftRet3 = FTD2XX_NET.FTDI.FT_STATUS.FT_OK;
 
             bytes = 0;
             fm1.index = 0;
@@ -750,10 +750,10 @@ namespace Detail_Motion
             }
             SendImmediate_PileUp();
             ftRet3 = SendUsb();
-            if (ftRet3 == (FTD2XX_NET.FTDI.FT_STATUS)0x00)
+            if (ftRet3 == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
             {
                 ftRet3 = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref bytes);
-                if (ftRet3 == (FTD2XX_NET.FTDI.FT_STATUS)0x00)
+                if (ftRet3 == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
                 {
                     for (int ofx = 0, jy = 1; ofx < RENV1; ofx++)
                     {
@@ -867,7 +867,7 @@ namespace Detail_Motion
         {
             int ds;
             int jk;
-            FTD2XX_NET.FTDI.FT_STATUS wRet = (FTD2XX_NET.FTDI.FT_STATUS)0x00;
+            FTD2XX_NET.FTDI.FT_STATUS wRet = FTD2XX_NET.FTDI.FT_STATUS.FT_OK;
 
             fm1.index = 0;
             ds = (SelAx >> 2) & 3;
