@@ -970,7 +970,7 @@ namespace Detail_Motion
             }
             else
             {
-                x = (FT_STATUS)PRIP;
+                x = FT_STATUS.FT_OTHER_ERROR;
             }
             return x;
         }

@@ -948,7 +948,7 @@ namespace Detail_Motion
             }
             else
             {
-                wRet = (FTD2XX_NET.FTDI.FT_STATUS)RENV2; /* no run */
+                wRet = FTD2XX_NET.FTDI.FT_STATUS.FT_OTHER_ERROR; /* no run */
             }
             return (wRet);
         }
