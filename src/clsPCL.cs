@@ -1410,23 +1410,23 @@ namespace Detail_Motion
             int rgn = 0;
             if (fm1.DeviceType == 0) 
             {
-                rgn = MaxDevices;
+                rgn = clsPSPC4.RCUN;
             }
             else if (fm1.DeviceType == 1) 
             {
-                rgn = 0X1a;
+                rgn = clsPCL61x5.RCUN1;
             }
             else if (fm1.DeviceType == 2)
             {
-                rgn = 0x11;
+                rgn = clsPCD2112.RCUN;
             }
             else if (fm1.DeviceType == 3)
             {
-                rgn =0x08;
+                rgn =clsPCD46x1.RCUN;
             }
             else if (fm1.DeviceType == 4)
             {
-                rgn = 0x12;
+                rgn = clsPCL6240.SRCUNL;
             }
             else 
             {
@@ -1441,11 +1441,11 @@ namespace Detail_Motion
         public int GetCounter(int SelAx)
         {
             int rgn = 0;
-            if (fm1.DeviceType == 0) { rgn = (int)fm1.REGD[SelAx, MaxDevices]; }
-            else if (fm1.DeviceType == 1) { rgn = (int)fm1.REGD[SelAx, 0x1a]; }
-            else if (fm1.DeviceType == 2) { rgn = (int)fm1.REGD[SelAx, 0x11]; }
-            else if (fm1.DeviceType == 3) { rgn = (int)fm1.REGD[SelAx, 0x08]; }
-            else if (fm1.DeviceType == 4) { rgn=(int)fm1.REGD[SelAx, 0x12]; }
+            if (fm1.DeviceType == 0) { rgn = (int)fm1.REGD[SelAx, clsPSPC4.RCUN]; }
+            else if (fm1.DeviceType == 1) { rgn = (int)fm1.REGD[SelAx, clsPCL61x5.RCUN1]; }
+            else if (fm1.DeviceType == 2) { rgn = (int)fm1.REGD[SelAx, clsPCD2112.RCUN]; }
+            else if (fm1.DeviceType == 3) { rgn = (int)fm1.REGD[SelAx, clsPCD46x1.RCUN]; }
+            else if (fm1.DeviceType == 4) { rgn=(int)fm1.REGD[SelAx, clsPCL6240.SRCUNL]; }
             else { }
             return (rgn);
         }
