@@ -1098,7 +1098,7 @@ namespace Detail_Motion
 
         public void PCL_initial()
         {
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < Form1.MaxAxis; i++)
             {
                 if (fm1.UseDevNo[i] == true)
                 {

@@ -552,7 +552,7 @@ namespace Detail_Motion
 			FTDI.FT_STATUS sts = FTDI.FT_STATUS.FT_OK;
 			uint SendSize = 0;
 			fm1.index = 0;
-			for(int i = 0;i < 16;i++)
+			for(int i = 0;i < Form1.MaxAxis;i++)
 			{
 				if(fm1.UseDevNo[i])
 				{
@@ -573,7 +573,7 @@ namespace Detail_Motion
 				sts = fm1.hFTDI.LSI_Read_first(ref ReadBuffer,ref SendSize);
 				int r = 1;
 
-				for(int i = 0;i < 16 && sts == FTDI.FT_STATUS.FT_OK;i++)
+				for(int i = 0;i < Form1.MaxAxis && sts == FTDI.FT_STATUS.FT_OK;i++)
 				{
 					if(fm1.UseDevNo[i])
 					{
@@ -825,7 +825,7 @@ namespace Detail_Motion
 		public void PCL_initial()
 		{
 			bool ok = false;
-			for(int i = 0;i < 16;i++)
+			for(int i = 0;i < Form1.MaxAxis;i++)
 			{
 				if(fm1.UseDevNo[i])
 				{
@@ -848,7 +848,7 @@ namespace Detail_Motion
 			{
 				SendUsb();
 				Wait_HighPrecise(100);
-				for(int i = 0;i < 16;i++)
+				for(int i = 0;i < Form1.MaxAxis;i++)
 				{
 					if(fm1.UseDevNo[i])
 					{

@@ -812,7 +812,7 @@ namespace Detail_Motion
 
             //----------------
             fm1.index = 0;
-            for (int i = 0; i < RIP; i++)
+            for (int i = 0; i < Form1.MaxAxis; i++)
             {
                 if (fm1.UseDevNo[i])
                 {
@@ -837,7 +837,7 @@ namespace Detail_Motion
                 s = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref c);
                 int i = 0;
                 int ofset = 1;
-                for (; i < RIP && s == FT_STATUS.FT_OK; i++)
+                for (; i < Form1.MaxAxis && s == FT_STATUS.FT_OK; i++)
                 {
                     if (fm1.UseDevNo[i])
                     {
@@ -1313,7 +1313,7 @@ namespace Detail_Motion
             int ds, ax;
 
             //DeviceAll:
-            for (int i = 0; i < RIP; i++)
+            for (int i = 0; i < Form1.MaxAxis; i++)
             {
                 if (fm1.UseDevNo[i])
                 {

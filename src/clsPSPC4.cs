@@ -58,7 +58,7 @@ namespace Detail_Motion
         public byte[] RegW = { 0x90, 0x80, 0x91, 0x00, 0x92, 0x82, 0x93, 0x83, 0x94, 0x84, 0x95, 0x00, 0x96, 0x86, 0x97, 0x87, 0x00, 0x98, 0x99 };
         /* REG_D の並び (EditPattern.6.cs): rmv, rfl, rfh, rur, rdr, rdp, rmd */
         public int[] WriteOrder = { PRMV, RFL, PRFH, PRUD, PRDR, PRDP, PRMD };
-        public uint[] PreRFL = new uint[16];  /* RFL 保管 (スタート時に書く) */
+        public uint[] PreRFL = new uint[Form1.MaxAxis];  /* RFL 保管 (スタート時に書く) */
 
         public clsPSPC4() {
             ;
@@ -656,7 +656,7 @@ namespace Detail_Motion
 
             bytes = 0;
             fm1.index = 0;
-            for (int cnt = 0; cnt < 16; cnt++)
+            for (int cnt = 0; cnt < Form1.MaxAxis; cnt++)
             {
                 if (fm1.UseDevNo[cnt])
                 {
@@ -675,7 +675,7 @@ namespace Detail_Motion
                 ftRet3 = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref bytes);
                 if (ftRet3 == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
                 {
-                    for (int ofx = 0, jy = 1; ofx < 16; ofx++)
+                    for (int ofx = 0, jy = 1; ofx < Form1.MaxAxis; ofx++)
                     {
                         if (fm1.UseDevNo[ofx])
                         {
@@ -985,7 +985,7 @@ namespace Detail_Motion
         {
             int ds, ap;
 
-            for (int cnt = 0; cnt < 16; cnt++)
+            for (int cnt = 0; cnt < Form1.MaxAxis; cnt++)
             {
                 if (fm1.UseDevNo[cnt])
                 {

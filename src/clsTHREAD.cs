@@ -29,7 +29,7 @@ namespace Detail_Motion
         private uint[] StimW = new uint[4];     // 開始条件の情報
         private bool[] Ok = new bool[4];        // 開始条件が成立した
         private int[] LabelBase = new int[4];   // ラベル位置から COMMr 番号への補正
-        private int[,] NtCnt = new int[16, 256];    // 軸・通知番号ごとの未消費の通知数
+        private int[,] NtCnt = new int[Form1.MaxAxis, Form1.MaxNotify];    // 軸・通知番号ごとの未消費の通知数
         private byte[] RdBuf = new byte[4096];
 
         public clsTHREAD(Form1 f)
@@ -197,7 +197,7 @@ namespace Detail_Motion
             if (st == 2 || st == 3)
             {
                 int num = (int)((s >> 16) & 0xff);
-                for (int a = 0; a < 16; a++)
+                for (int a = 0; a < Form1.MaxAxis; a++)
                 {
                     if ((s & (1 << a)) != 0 && NtCnt[a, num] == 0)
                     {
@@ -205,7 +205,7 @@ namespace Detail_Motion
                     }
                 }
                 // 受け取った通知を消費する
-                for (int a = 0; a < 16; a++)
+                for (int a = 0; a < Form1.MaxAxis; a++)
                 {
                     if ((s & (1 << a)) != 0)
                     {
