@@ -48,7 +48,7 @@ namespace Detail_Motion
         /// </summary>
         public static GattCharacteristic CHARACTERISTIC_UUID_RX;
         public static GattCharacteristic CHARACTERISTIC_UUID_TX;
-        public static byte[] TXdata = new byte[512];
+        public static byte[] TXdata = new byte[MAX_BUFF];
         public static int TXcnt = 0;
 
         private Form1 fm1;
