@@ -1113,8 +1113,7 @@ namespace Detail_Motion
 
         public uint CounterReadPuleUp(int num, int[] CrDs, int[] CrAx)
         {
-            uint size = Read_REG_PileUp(CrDs[num], RCUN);
-            return size;
+            return Read_REG_PileUp(CrDs[num], RCUN);
         }
     }
 }

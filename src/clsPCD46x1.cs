@@ -866,8 +866,7 @@ namespace Detail_Motion
 		//-------------------------
 		public uint CounterReadPuleUp(int num,int[] CrDs,int[] CrAx)
 		{
-			uint SendSize = Read_REG_PileUp(CrDs[num],CrAx[num],RCUN);
-			return SendSize;
+			return Read_REG_PileUp(CrDs[num],CrAx[num],RCUN);
 		}
 		//-------------------------
 		[StructLayout(LayoutKind.Explicit)]

@@ -1336,8 +1336,7 @@ namespace Detail_Motion
         //--------------------
         public uint CounterReadPuleUp(int num, int[] CrDs, int[] CrAx)
         {
-            uint x = Read_REG_PileUp(CrDs[num], CrAx[num], RegR[RCUN1]);
-            return x;
+            return Read_REG_PileUp(CrDs[num], CrAx[num], RegR[RCUN1]);
         }
 
         // byte convert

@@ -1003,8 +1003,7 @@ namespace Detail_Motion
         public UInt32 CounterReadPuleUp(int num, int[] CrDs, int[] CrAx)
         {
             Write_COM_PileUp(CrDs[num], CrAx[num], 0x24);
-            UInt32 wx = Read_REG_PileUp(CrDs[num], CrAx[num], RegR[RCUN]);
-            return (wx);
+            return Read_REG_PileUp(CrDs[num], CrAx[num], RegR[RCUN]);
         }
     }
 }
