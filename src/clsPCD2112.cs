@@ -1111,7 +1111,7 @@ namespace Detail_Motion
             }
         }
 
-        public uint CounterReadPuleUp(int num, int[] CrDs, int[] CrAx)
+        public uint CounterReadPileUp(int num, int[] CrDs, int[] CrAx)
         {
             return Read_REG_PileUp(CrDs[num], RCUN);
         }

@@ -864,7 +864,7 @@ namespace Detail_Motion
 			}
 		}
 		//-------------------------
-		public uint CounterReadPuleUp(int num,int[] CrDs,int[] CrAx)
+		public uint CounterReadPileUp(int num,int[] CrDs,int[] CrAx)
 		{
 			return Read_REG_PileUp(CrDs[num],CrAx[num],RCUN);
 		}

@@ -1372,28 +1372,28 @@ namespace Detail_Motion
             }
             return (rv);
         }
-        public UInt32 CounterReadPuleUp(int num,int[] CrDs,int[] CrAx)
+        public UInt32 CounterReadPileUp(int num,int[] CrDs,int[] CrAx)
         {
             UInt32 rv = 0;
             if (fm1.DeviceType == 0)
             {
-               rv= hPSPC4E.CounterReadPuleUp(num,CrDs,CrAx);
+               rv= hPSPC4E.CounterReadPileUp(num,CrDs,CrAx);
             }
             else if (fm1.DeviceType == 1)
             {
-                rv=hPCL61x5E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv=hPCL61x5E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else if (fm1.DeviceType == 2)
             {
-                rv=hPCD2112E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv=hPCD2112E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else if (fm1.DeviceType == 3)
             {
-                rv=hPCD46x1E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv=hPCD46x1E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else if (fm1.DeviceType == 4)
             {
-                rv = hPCL6240E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv = hPCL6240E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else
             {

@@ -1334,7 +1334,7 @@ namespace Detail_Motion
         //カウンタの読み取りメッセージ
         // (Reads the counter values)
         //--------------------
-        public uint CounterReadPuleUp(int num, int[] CrDs, int[] CrAx)
+        public uint CounterReadPileUp(int num, int[] CrDs, int[] CrAx)
         {
             return Read_REG_PileUp(CrDs[num], CrAx[num], RegR[RCUN1]);
         }

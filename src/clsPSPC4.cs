@@ -1000,7 +1000,7 @@ namespace Detail_Motion
         /* -------------------------------------------------*/
         /* 	カウンター読み込み         	*/
         /* -------------------------------------------------*/
-        public UInt32 CounterReadPuleUp(int num, int[] CrDs, int[] CrAx)
+        public UInt32 CounterReadPileUp(int num, int[] CrDs, int[] CrAx)
         {
             Write_COM_PileUp(CrDs[num], CrAx[num], 0x24);
             return Read_REG_PileUp(CrDs[num], CrAx[num], RegR[RCUN]);

@@ -350,7 +350,7 @@ namespace Detail_Motion
         /// </summary>
         private int ReadCounter(int ax)
         {
-            uint sz = fm1.hPCL.CounterReadPuleUp(0, new int[] { (ax >> 2) & 3 }, new int[] { 1 << (ax & 3) });
+            uint sz = fm1.hPCL.CounterReadPileUp(0, new int[] { (ax >> 2) & 3 }, new int[] { 1 << (ax & 3) });
             fm1.PileUpBuffer[fm1.index++] = 0x87;
             fm1.hPCL.SendUsb();
             fm1.hPCL.ReadUsb(ref fm1.hPCL.ReadBuffer, ref sz);
