@@ -269,7 +269,7 @@ namespace Detail_Motion
     
         private void SetDeviceValid(int top, int axs, ref int type, int set)
         {
-            SetHarwareType(ref type, set);
+            SetHardWareType(ref type, set);
             fm1.Connect = 1;
             for (int i = 0; i < axs; i++)
             {
@@ -277,7 +277,7 @@ namespace Detail_Motion
             }
             fm1.ConnectedDS[top >> 2] = true;
         }
-        private void SetHarwareType(ref int type, int set)
+        private void SetHardWareType(ref int type, int set)
         {
             if (type == -1)
             {
