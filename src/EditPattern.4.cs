@@ -271,7 +271,7 @@ namespace Detail_Motion
         {
             if (en)
             {
-                if (fm1.hPCL.CahgeSensor[fm1.DeviceType])
+                if (fm1.hPCL.ChangeSensor[fm1.DeviceType])
                 {
                     pa_Ope_Port.Visible = en;
                     p_st_push.Visible = en;

@@ -131,7 +131,7 @@ namespace Detail_Motion
             uint ParaErr = (fm1.ParaErr[SelAx, Order] & ~ParaErrMask);
 
             //port11の結線チェック
-            if (fm1.hPCL.CahgeSensor[fm1.DeviceType])
+            if (fm1.hPCL.ChangeSensor[fm1.DeviceType])
             {
                 if ((fm1.PAR[SelAx, Order].mod == 1) || (fm1.PAR[SelAx, Order].mod == 2))
                 {

@@ -27,7 +27,7 @@ namespace Detail_Motion
         //モデルにあるポート数
         public int[] DevicePorts = { 4, 8,4,4,4,0,0,0,0,0,8,8,8};
         //センサー赤点灯時に指令値地が+増加するモデル
-        public bool[] CahgeSensor = { true,false,false, false, true, false, false, false, false, false, false, false,false };   
+        public bool[] ChangeSensor = { true,false,false, false, true, false, false, false, false, false, false, false,false };   
         //CW/CCW指令出力信号逆転
         public bool[] PulseReverse = { true, false,false, false, true, false, false, false, false, false, false, false,false };   
         //PULSER 原点復帰+方向/-方向
