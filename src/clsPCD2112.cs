@@ -702,7 +702,7 @@ namespace Detail_Motion
             fm1.index = 0;
 
             // IOPとSTSを読む。
-            for (int i = 0; i < RIOP; i++)
+            for (int i = 0; i < Form1.MaxAxis; i++)
             {
                 if (fm1.UseDevNo[i] == true)
                 {
@@ -723,7 +723,7 @@ namespace Detail_Motion
                 int i = 0;
                 int ofset = 2;
 
-                for (; i < RIOP && ftStatus == FTDI.FT_STATUS.FT_OK; i++)
+                for (; i < Form1.MaxAxis && ftStatus == FTDI.FT_STATUS.FT_OK; i++)
                 {
                     if (fm1.UseDevNo[i] == true)
                     {	 

@@ -729,7 +729,7 @@ namespace Detail_Motion
 
             bytes = 0;
             fm1.index = 0;
-            for (int cnt = 0; cnt < RENV1; cnt++)
+            for (int cnt = 0; cnt < Form1.MaxAxis; cnt++)
             {
                 if (fm1.UseDevNo[cnt])
                 {
@@ -755,7 +755,7 @@ namespace Detail_Motion
                 ftRet3 = fm1.hFTDI.LSI_Read_first(ref ReadBuffer, ref bytes);
                 if (ftRet3 == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
                 {
-                    for (int ofx = 0, jy = 1; ofx < RENV1; ofx++)
+                    for (int ofx = 0, jy = 1; ofx < Form1.MaxAxis; ofx++)
                     {
                         if (fm1.UseDevNo[ofx])
                         {
@@ -1196,7 +1196,7 @@ namespace Detail_Motion
         {
             int ds, ap;
 
-            for (int cnt = 0; cnt < RENV1; cnt++)
+            for (int cnt = 0; cnt < Form1.MaxAxis; cnt++)
             {
                 if (fm1.UseDevNo[cnt])
                 {
