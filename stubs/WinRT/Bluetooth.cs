@@ -27,8 +27,7 @@ namespace Windows.Devices.Bluetooth
         /// <summary>アドレスの機器 (圏内に無ければ null)</summary>
         public static IAsyncOperation<BluetoothLEDevice> FromBluetoothAddressAsync(ulong bluetoothAddress)
         {
-            FreqDisplay p = FreqDisplay.One;
-            return new DoneOperation<BluetoothLEDevice>(bluetoothAddress == FreqDisplay.Address ? p.Device : null);
+            return new DoneOperation<BluetoothLEDevice>(bluetoothAddress == FreqDisplay.Address ? FreqDisplay.One.Device : null);
         }
 
         public string Name
