@@ -23,7 +23,7 @@ namespace Detail_Motion
 
         public byte[] ReadBuffer = new byte[MAX_BUFF];          //受信用バッファー
 
-        public uint[,] REGD = new uint[16, NumberOfRegTypes];     //レジスタ読み込みデータ
+        public uint[,] REGD = new uint[Form1.MaxAxis, NumberOfRegTypes];     //レジスタ読み込みデータ
         //モデルにあるポート数
         public int[] DevicePorts = { 4, 8,4,4,4,0,0,0,0,0,8,8,8};
         //センサー赤点灯時に指令値地が+増加するモデル
