@@ -48,7 +48,7 @@ namespace Detail_Motion
         /// </summary>
         public static GattCharacteristic CHARACTERISTIC_UUID_RX;
         public static GattCharacteristic CHARACTERISTIC_UUID_TX;
-        public static byte[] TXdata = new byte[512];
+        public static byte[] TXdata = new byte[MAX_BUFF];
         public static int TXcnt = 0;
 
         private Form1 fm1;
@@ -95,7 +95,7 @@ namespace Detail_Motion
 
                 foreach (var uuids_ in uuids)
                 {
-                    Guid uuid_ = (Guid)uuids_;
+                    Guid uuid_ = uuids_;
 
                     textLog = uuid_.ToString();
                     TextInfo info = CultureInfo.CurrentCulture.TextInfo;

@@ -23,11 +23,11 @@ namespace Detail_Motion
 
         public byte[] ReadBuffer = new byte[MAX_BUFF];          //受信用バッファー
 
-        public uint[,] REGD = new uint[16, NumberOfRegTypes];     //レジスタ読み込みデータ
+        public uint[,] REGD = new uint[Form1.MaxAxis, NumberOfRegTypes];     //レジスタ読み込みデータ
         //モデルにあるポート数
         public int[] DevicePorts = { 4, 8,4,4,4,0,0,0,0,0,8,8,8};
         //センサー赤点灯時に指令値地が+増加するモデル
-        public bool[] CahgeSensor = { true,false,false, false, true, false, false, false, false, false, false, false,false };   
+        public bool[] ChangeSensor = { true,false,false, false, true, false, false, false, false, false, false, false,false };   
         //CW/CCW指令出力信号逆転
         public bool[] PulseReverse = { true, false,false, false, true, false, false, false, false, false, false, false,false };   
         //PULSER 原点復帰+方向/-方向
@@ -222,7 +222,7 @@ namespace Detail_Motion
         //--------------------------------------------------------------------
         public FTDI.FT_STATUS UART_SendUsb()
         {
-            FTDI.FT_STATUS ftStatus = (FTDI.FT_STATUS)0;
+            FTDI.FT_STATUS ftStatus = FTDI.FT_STATUS.FT_OK;
 
             return ftStatus;
         }
@@ -269,7 +269,7 @@ namespace Detail_Motion
     
         private void SetDeviceValid(int top, int axs, ref int type, int set)
         {
-            SetHarwareType(ref type, set);
+            SetHardWareType(ref type, set);
             fm1.Connect = 1;
             for (int i = 0; i < axs; i++)
             {
@@ -277,7 +277,7 @@ namespace Detail_Motion
             }
             fm1.ConnectedDS[top >> 2] = true;
         }
-        private void SetHarwareType(ref int type, int set)
+        private void SetHardWareType(ref int type, int set)
         {
             if (type == -1)
             {
@@ -342,9 +342,9 @@ namespace Detail_Motion
                     numBytesRead = 5;
                     ftStatus = ReadUsb(ref ReadBuffer, ref numBytesRead);
                 }
-                if (!(ReadBuffer[2] == (byte)0XFF))
+                if (!(ReadBuffer[2] == 0XFF))
                 {
-                    if (!(ReadBuffer[1] == (byte)0XFF))
+                    if (!(ReadBuffer[1] == 0XFF))
                     {
                         //ＣＭＤ２をメモリリセット＝ドライバに対して何も送っていない状態
                         fm1.index = 0; //書き込んでいるパケット長として使用
@@ -360,12 +360,12 @@ namespace Detail_Motion
                         fm1.PileUpBuffer[fm1.index++] = 0X12;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
-                        fm1.PileUpBuffer[fm1.index++] = (byte)(0X78);
+                        fm1.PileUpBuffer[fm1.index++] = 0X78;
                         fm1.PileUpBuffer[fm1.index++] = 0X56;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
-                        fm1.PileUpBuffer[fm1.index++] = (byte)(0XBC);
-                        fm1.PileUpBuffer[fm1.index++] = (byte)(0X9A);
+                        fm1.PileUpBuffer[fm1.index++] = 0XBC;
+                        fm1.PileUpBuffer[fm1.index++] = 0X9A;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X00;
                         fm1.PileUpBuffer[fm1.index++] = 0X80;
@@ -1372,28 +1372,28 @@ namespace Detail_Motion
             }
             return (rv);
         }
-        public UInt32 CounterReadPuleUp(int num,int[] CrDs,int[] CrAx)
+        public UInt32 CounterReadPileUp(int num,int[] CrDs,int[] CrAx)
         {
             UInt32 rv = 0;
             if (fm1.DeviceType == 0)
             {
-               rv= hPSPC4E.CounterReadPuleUp(num,CrDs,CrAx);
+               rv= hPSPC4E.CounterReadPileUp(num,CrDs,CrAx);
             }
             else if (fm1.DeviceType == 1)
             {
-                rv=hPCL61x5E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv=hPCL61x5E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else if (fm1.DeviceType == 2)
             {
-                rv=hPCD2112E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv=hPCD2112E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else if (fm1.DeviceType == 3)
             {
-                rv=hPCD46x1E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv=hPCD46x1E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else if (fm1.DeviceType == 4)
             {
-                rv = hPCL6240E.CounterReadPuleUp(num, CrDs, CrAx);
+                rv = hPCL6240E.CounterReadPileUp(num, CrDs, CrAx);
             }
             else
             {
@@ -1410,23 +1410,23 @@ namespace Detail_Motion
             int rgn = 0;
             if (fm1.DeviceType == 0) 
             {
-                rgn = MaxDevices;
+                rgn = clsPSPC4.RCUN;
             }
             else if (fm1.DeviceType == 1) 
             {
-                rgn = 0X1a;
+                rgn = clsPCL61x5.RCUN1;
             }
             else if (fm1.DeviceType == 2)
             {
-                rgn = 0x11;
+                rgn = clsPCD2112.RCUN;
             }
             else if (fm1.DeviceType == 3)
             {
-                rgn =0x08;
+                rgn =clsPCD46x1.RCUN;
             }
             else if (fm1.DeviceType == 4)
             {
-                rgn = 0x12;
+                rgn = clsPCL6240.SRCUNL;
             }
             else 
             {
@@ -1441,11 +1441,11 @@ namespace Detail_Motion
         public int GetCounter(int SelAx)
         {
             int rgn = 0;
-            if (fm1.DeviceType == 0) { rgn = (int)fm1.REGD[SelAx, MaxDevices]; }
-            else if (fm1.DeviceType == 1) { rgn = (int)fm1.REGD[SelAx, 0x1a]; }
-            else if (fm1.DeviceType == 2) { rgn = (int)fm1.REGD[SelAx, 0x11]; }
-            else if (fm1.DeviceType == 3) { rgn = (int)fm1.REGD[SelAx, 0x08]; }
-            else if (fm1.DeviceType == 4) { rgn=(int)fm1.REGD[SelAx, 0x12]; }
+            if (fm1.DeviceType == 0) { rgn = (int)fm1.REGD[SelAx, clsPSPC4.RCUN]; }
+            else if (fm1.DeviceType == 1) { rgn = (int)fm1.REGD[SelAx, clsPCL61x5.RCUN1]; }
+            else if (fm1.DeviceType == 2) { rgn = (int)fm1.REGD[SelAx, clsPCD2112.RCUN]; }
+            else if (fm1.DeviceType == 3) { rgn = (int)fm1.REGD[SelAx, clsPCD46x1.RCUN]; }
+            else if (fm1.DeviceType == 4) { rgn=(int)fm1.REGD[SelAx, clsPCL6240.SRCUNL]; }
             else { }
             return (rgn);
         }
