@@ -70,7 +70,7 @@ namespace Detail_Motion
 
         private void saveOverOToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (fm1.DeepFileName != "") { fm1.Mneu_Overwrite_sub(); }
+            if (fm1.DeepFileName != "") { fm1.Menu_Overwrite_sub(); }
             else { fm1.Select_SaveFileName(); }
             SetFormTitle();
         }

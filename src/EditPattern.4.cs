@@ -330,7 +330,7 @@ namespace Detail_Motion
         }
         private void Cm_ope_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            int Item = fm1.GetSelectedItemr(cm_ope);
+            int Item = fm1.GetSelectedItem(cm_ope);
             //入力オーダNo
             int SelAx = GetSelAx();
             int OrderNo = fm1.Par_point[SelAx];
@@ -469,7 +469,7 @@ namespace Detail_Motion
         }
         private void Cm_st_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            int Item = fm1.GetSelectedItemr(cm_st);
+            int Item = fm1.GetSelectedItem(cm_st);
 
             Change_CmSt_action(Item);
 
@@ -489,7 +489,7 @@ namespace Detail_Motion
         private void Cm_st_port_TextChanged(object sender, EventArgs e)
         {
             if (fm1.InterruptCansel) { return; }
-            int Item = fm1.GetSelectedItemr(cm_st_port);
+            int Item = fm1.GetSelectedItem(cm_st_port);
             int Bit = FindPoditionSignal(cm_st_port, cm_st_port.Text);
             //入力オーダNo
             int SelAx = GetSelAx();
@@ -603,7 +603,7 @@ namespace Detail_Motion
         private void cm_exc_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (fm1.InterruptCansel) { return; }
-            int Item = fm1.GetSelectedItemr(cm_exc);
+            int Item = fm1.GetSelectedItem(cm_exc);
             if (Item >= 0)
             {
                 //入力オーダNo
@@ -620,7 +620,7 @@ namespace Detail_Motion
         {
             if (fm1.InterruptCansel) { return; }
 
-            int Item = fm1.GetSelectedItemr(cm_line);
+            int Item = fm1.GetSelectedItem(cm_line);
             if (Item >= 0)
             {
                 //入力オーダNo

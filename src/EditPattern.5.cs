@@ -316,7 +316,7 @@ namespace Detail_Motion
             int Nmode = fm1.PAR[SelAxis, num].mod;
             cm_ope.SelectedIndex = fm1.SerchItemObject(cm_ope, Nmode);
             Change_CmOpe_action(Nmode);
-            int OpeMode = fm1.GetSelectedItemr(cm_ope);
+            int OpeMode = fm1.GetSelectedItem(cm_ope);
             SetString_RMV(OpeMode, false);
 
             if (fm1.PAR[SelAxis, num].cw) { cm_cw.SelectedIndex = 0; }

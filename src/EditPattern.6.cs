@@ -309,7 +309,7 @@ namespace Detail_Motion
             // 無限ループのためcontrolRunningに変更
             if (fm1.ControlRunning == true) return;
 
-            fm1.DragDropDileLoad(e);
+            fm1.DragDropFileLoad(e);
             SetFormTitle();
 
             // 2019-02-14 Add ******************************

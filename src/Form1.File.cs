@@ -374,7 +374,7 @@ namespace Detail_Motion
         /// <summary>
         /// 上書き保存
         /// </summary>
-        public void Mneu_Overwrite_sub()
+        public void Menu_Overwrite_sub()
         {
             SavePattern(DeepFileName);
         }
@@ -382,7 +382,7 @@ namespace Detail_Motion
         /// <summary>
         /// 波形編集画面に落とされたファイルを読み込む
         /// </summary>
-        public void DragDropDileLoad(DragEventArgs e)
+        public void DragDropFileLoad(DragEventArgs e)
         {
             string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
             if (files == null || files.Length == 0 || !CheckSourceChange())
@@ -416,7 +416,7 @@ namespace Detail_Motion
             {
                 return r == DialogResult.No;
             }
-            if (DeepFileName != "") { Mneu_Overwrite_sub(); }
+            if (DeepFileName != "") { Menu_Overwrite_sub(); }
             else { Select_SaveFileName(); }
             // 保存できたときだけ続ける
             return Modfy == 0 && PatternText() == PatternSaved;

@@ -359,7 +359,7 @@ namespace Detail_Motion
             hRM.ShowDialog();
         }
 
-        public int GetSelectedItemr(ComboBox cb)
+        public int GetSelectedItem(ComboBox cb)
         {
             CmbObject o = cb.SelectedItem as CmbObject;
             return o == null ? -1 : o.value;
