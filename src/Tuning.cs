@@ -86,10 +86,10 @@ namespace Detail_Motion
 		private int pCol = -1;
 		private string PreStr = "";
 		/// <summary>
-		/// Holds the grid row (axis) of the last click, not a column; the combo box handlers index
+		/// Holds the grid row (axis) of the last click; the combo box handlers index
 		/// ExState, SetPort, CdPort and ExPort with it.
 		/// </summary>
-		private int NowCol = -1;
+		private int NowRow = -1;
 		public int ToolTipType = 0;
 		/// <summary>
 		/// Index in the rebuilt list of the item chosen when the list opens, restored if closing the
@@ -200,7 +200,7 @@ namespace Detail_Motion
 		// for each row and an unset check cell reads as empty text.
 		dtTbl.Columns.Add(DEVICE, typeof(string));
 
-		int nCol = 0;
+		int nRow = 0;
 
 		// Rows exist only when DeviceFine is not negative; the nested loop walks n = 4*j + k,
 		// covering list_str indices 0 to 15 in order.
@@ -212,7 +212,7 @@ namespace Detail_Motion
 				for (int k = 0; k < 4; k++)
 				{
 					int n = jj + k;
-					nCol++;
+					nRow++;
 					dtTbl.Rows.Add(new object[] { fm1.list_str[n] });
 				}
 			}
@@ -255,7 +255,7 @@ namespace Detail_Motion
 
 		DataGridView1.DataSource = dtTbl;
 
-		for (int i = 0; i < nCol; i++)
+		for (int i = 0; i < nRow; i++)
 		{
 			DataGridView1.Columns[CHK].HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 			DataGridView1.Columns[CHK].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -318,7 +318,7 @@ namespace Detail_Motion
 			DataGridView1.Columns[s].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 			DataGridView1.Columns[s].ReadOnly = true;
 
-			for (int j = 0; j < nCol; j++)
+			for (int j = 0; j < nRow; j++)
 			{
 				DataGridView1.Rows[j].Cells[s].Value = "IN";
 			}
@@ -423,9 +423,9 @@ namespace Detail_Motion
 
 		// The level sent to fm1 is taken from the item text, not the index, because DropDown may
 		// drop "weak": with off and strong only, strong has index 1 but still maps to 2.
-		if (ExState[this.NowCol] != cmbBoxCorp.SelectedIndex)
+		if (ExState[this.NowRow] != cmbBoxCorp.SelectedIndex)
 		{
-			ExState[this.NowCol] = cmbBoxCorp.SelectedIndex;
+			ExState[this.NowRow] = cmbBoxCorp.SelectedIndex;
 			// 反映させる
 			int ExSel = 0;
 			string s = cmbBoxCorp.SelectedItem.ToString();
@@ -437,7 +437,7 @@ namespace Detail_Motion
 			{
 				ExSel = 2;
 			}
-			fm1.SetPort[this.NowCol] = ExSel;
+			fm1.SetPort[this.NowRow] = ExSel;
 		}
 
 	}
@@ -452,11 +452,11 @@ namespace Detail_Motion
 		cmbBoxCorp.Items.Clear();
 		cmbBoxCorp.Items.Add(Ex_off);
 		// Weak is offered only when CdPort[row, 2] is 1 and strong only when ExPort[row, 2] is 1.
-		if (fm1.CdPort[NowCol, 2] == 1)
+		if (fm1.CdPort[NowRow, 2] == 1)
 		{
 			cmbBoxCorp.Items.Add(Ex_weak);
 		}
-		if (fm1.ExPort[NowCol, 2] == 1)
+		if (fm1.ExPort[NowRow, 2] == 1)
 		{
 			cmbBoxCorp.Items.Add(Ex_strong);
 		}
@@ -545,21 +545,21 @@ namespace Detail_Motion
 		}
 
 		// ＯＵＴ情報を格納する
-		for (int col = 0; col < 16; col++)
+		for (int row = 0; row < 16; row++)
 		{
 			for (int p = 0; p < fm1.MaxPort; p++)
 			{
 				string s = "P" + p.ToString();
-				string S = fm1.hPCL.GetPortAttribute(col, p);
-				DataGridView1.Rows[col].Cells[s].Value = S;
+				string S = fm1.hPCL.GetPortAttribute(row, p);
+				DataGridView1.Rows[row].Cells[s].Value = S;
 				// OUT情報を格納
 				if (S == "OUT")
 				{
-					port_OUT[col, p] = true;
+					port_OUT[row, p] = true;
 				}
 				else
 				{
-					port_OUT[col, p] = false;
+					port_OUT[row, p] = false;
 				}
 			}
 		}
@@ -883,7 +883,7 @@ namespace Detail_Motion
 
 			// Set after every click on a row, so the combo box handlers work on the row clicked
 			// last.
-			NowCol = hti.RowIndex;
+			NowRow = hti.RowIndex;
 		}
 	}
 
