@@ -599,8 +599,7 @@ namespace Detail_Motion
 		loadf = true;
 		int y = bt_close.Top + bt_close.Height + 4;
 		int x = panel1.Left + panel1.Width + 4;
-		Size fsize = new Size(x, y);
-		Size tmp_size = fsize;
+		Size tmp_size = new Size(x, y);
 		this.ClientSize = tmp_size;
 
 		// Adds the window frame to the client size; minimum and maximum share one width, so only
