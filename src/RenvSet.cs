@@ -109,7 +109,7 @@ namespace Detail_Motion
             }
 
             // 対象外の軸は現在値のまま一時領域へ
-            for (int ax = 0; ax < 16; ax++)
+            for (int ax = 0; ax < Form1.MaxAxis; ax++)
             {
                 long[] w = (fm1.SetRenvByAll || ax == fm1.SetRenvAxis) ? v : GetValues(ax);
 
