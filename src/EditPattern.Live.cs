@@ -1118,7 +1118,7 @@ namespace Detail_Motion
             // the lead.
             fm1.InterP[NotifyNum].SelAxis = -1;
             fm1.InterP[NotifyNum].r_rip = 0;
-            fm1.InterP[NotifyNum].gtoup = 0;
+            fm1.InterP[NotifyNum].group = 0;
 
             for (int S_count = 0; S_count < 4; S_count++)
             {
@@ -1167,14 +1167,14 @@ namespace Detail_Motion
                             fm1.InterP[NotifyNum].r_rip = fm1.REGs[SelAx, wt_Pt].r_rmv;
                         }
 
-                        // Every mod 4 axis sets a bit in gtoup, lead or not: gs picks the group of
+                        // Every mod 4 axis sets a bit in group, lead or not: gs picks the group of
                         // four from bits 2 and 3 of the axis number and w_S the place within it,
                         // e.g. axis 5 gives gs 4, w_S 1 and bit 5.
                         int gs = (SelAx >> 2 & 0x3) * 4;  // 指定軸群
                         int w_S = SelAx & 0x3;        // 何軸目か
                         uint fg = (uint)(1 << w_S);
                         fg = fg << gs;
-                        fm1.InterP[NotifyNum].gtoup |= fg;  //    それが8bitに何ビット目か
+                        fm1.InterP[NotifyNum].group |= fg;  //    それが8bitに何ビット目か
                     }
                 }
             }

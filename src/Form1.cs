@@ -101,7 +101,7 @@ namespace Detail_Motion
             public int SelAxis;
             public int ParaNum;
             public uint r_rip;
-            public uint gtoup;
+            public uint group;
             public uint start_time;
         }
         #endregion

@@ -217,7 +217,7 @@ namespace Detail_Motion
         }
 
         /// <summary>
-        /// 連動 (mod 4) は InterP[].gtoup の実行軸がそろってから開始する
+        /// 連動 (mod 4) は InterP[].group の実行軸がそろってから開始する
         /// </summary>
         private bool GroupReady(EditPattern ep, int n)
         {
@@ -226,7 +226,7 @@ namespace Detail_Motion
             {
                 return true;
             }
-            uint g = fm1.InterP[p.InterNum].gtoup;
+            uint g = fm1.InterP[p.InterNum].group;
             for (int i = 0; i < ep.ExeAxisCnt; i++)
             {
                 if (i == n || (g & (1u << ep.ExeSelAxis[i])) == 0)
