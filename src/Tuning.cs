@@ -623,7 +623,7 @@ namespace Detail_Motion
 
 		// Jog buttons are enabled when any visible row is checked; DellCursor also requires a
 		// connection.
-		bt_ccw.Enabled = bt_cw.Enabled = SerachCheckSelAx();
+		bt_ccw.Enabled = bt_cw.Enabled = SearchCheckSelAx();
 	}
 
 
@@ -678,7 +678,7 @@ namespace Detail_Motion
 	/// 表示中の行にチェックされた軸があるかを調べる
 	/// </summary>
 	/// <returns></returns>
-	private bool SerachCheckSelAx()
+	private bool SearchCheckSelAx()
 	{
 		bool tf = false;
 		for (int i = 0; i < 16; i++)
@@ -706,7 +706,7 @@ namespace Detail_Motion
 			DataGridView1.CurrentCell = null;
 		}
 
-		bool tf = SerachCheckSelAx();
+		bool tf = SearchCheckSelAx();
 
 		if (fm1.Connect == 0)
 		{
@@ -963,7 +963,7 @@ namespace Detail_Motion
 		Close();
 	}
 
-	private void SerBackColor4Column(int row, Color col)
+	private void SetBackColor4Column(int row, Color col)
 	{
 		// Colors the status cells, column 11 to the last, of one row.
 		for (int i = 11; i < DataGridView1.ColumnCount; i++)
@@ -986,12 +986,12 @@ namespace Detail_Motion
 				this.PreStr = msg;
 
 				// 行のバックカラーを変更する
-				SerBackColor4Column(e.RowIndex, Color.Lavender);
+				SetBackColor4Column(e.RowIndex, Color.Lavender);
 
 				// 行切替で以前の行のバックカラーを戻す
 				if (this.pRow >= 0 && this.pRow != e.RowIndex)
 				{
-					SerBackColor4Column(this.pRow, Color.White);
+					SetBackColor4Column(this.pRow, Color.White);
 				}
 
 				this.pRow = e.RowIndex;
